@@ -1,0 +1,8 @@
+namespace LicenseManager.SQLClient
+{
+    public interface ISQLClient
+    {
+        int ValidateSQLConnection();
+        string GetLastError();
+    }
+}

@@ -1,0 +1,145 @@
+using System;
+using System.Linq;
+using System.Net.Security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+
+namespace Priredor.SSL.Client
+{
+    public static class ServerCertificateValidation
+    {
+        public enum ValidationStateEnum
+        {
+            Unknown = 0,
+            Allowed = 1,
+            Denied = 2,
+            UnsecureRevoked = 4,
+            UnsecureExpired = 8,
+            UnsecureNameMismatch = 16,
+            UnsecureChainError = 32
+        }
+
+        private static ValidationStateEnum UpdateValidationState(ValidationStateEnum currentValidationState, ValidationStateEnum newValidationState)
+        {
+            // Do not update IF current validation state is UnsecureRevoked or Denied
+            if (currentValidationState != ValidationStateEnum.UnsecureRevoked && currentValidationState != ValidationStateEnum.Denied)
+                return newValidationState;
+            else
+                return currentValidationState;
+        }
+
+        private static bool IsAlternativeNamesValid(X509Certificate2 cert,string serverIPAdress, out string lastError)
+        {
+            string sans="";
+            lastError = "";
+            const String Oid = "2.5.29.17"; // SANs OID
+            var data = cert.Extensions.Cast<X509Extension>()
+               .Where(n => n.Oid.Value == Oid)
+               .Select(n => new AsnEncodedData(n.Oid, n.RawData))
+               .Select(n => n.Format(true));
+
+            // Convert to string
+            string stringData = data.FirstOrDefault();
+
+            // string to list
+            char[] spliter = { '=', ':' };
+            int minValue = -1;
+
+            var sanStrings = stringData.Split(new string[] { ",", "\r\n", "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            foreach (var sanString in sanStrings)
+            {
+                int seperatorPos = sanString.IndexOfAny(spliter);
+                if (seperatorPos == minValue)
+                {
+                    // No seperator found
+                    continue;
+                }
+                string san = sanString.Substring(seperatorPos + 1);
+                if (String.IsNullOrEmpty(san))
+                {
+                    continue;
+                }
+                if (sans == "")
+                    sans = sanString;
+                else
+                    sans = sans + ", " + sanString;
+                if (String.Compare(san, serverIPAdress, StringComparison.OrdinalIgnoreCase) == 0)
+                    return true;
+            }
+
+            lastError = serverIPAdress + " is not part of Sans: "+sans;
+
+            return false;
+        }
+
+        public static ValidationStateEnum ValidateServerCertificate(object sender, X509Certificate2 cert, string serverIPAdress,
+            X509Chain chain, SslPolicyErrors sslPolicyErrors,
+            string expectedCommonName, string expectedRootName, 
+            out string commonName, out string rootName, out string lastError)
+        {
+            ValidationStateEnum validationState = ValidationStateEnum.Allowed;
+            commonName = "";
+            rootName = "";
+            lastError = "";
+
+            if (cert == null)
+            {
+                validationState = ValidationStateEnum.Denied;
+            }
+            else
+            {
+                try
+                {
+                    if (!IsAlternativeNamesValid(cert, serverIPAdress, out lastError))
+                    {
+                        validationState = UpdateValidationState(validationState,ValidationStateEnum.UnsecureNameMismatch);
+                    }
+                    
+                    if (chain.ChainStatus.Length != 0)
+                    {
+                        X509Certificate2 root = chain.ChainElements[chain.ChainElements.Count - 1].Certificate;
+                        rootName = root.GetNameInfo(X509NameType.SimpleName, false);
+                        if (rootName != expectedRootName)
+                        {
+                            validationState = UpdateValidationState(validationState,ValidationStateEnum.UnsecureChainError);
+                        }
+
+                        // Loop through chain status entries
+                        foreach (X509ChainStatus status in chain.ChainStatus)
+                        {
+                            if (status.Status == X509ChainStatusFlags.Revoked)
+                            {
+                                validationState = UpdateValidationState(validationState,ValidationStateEnum.UnsecureRevoked);
+                            }
+                            else if (status.Status == X509ChainStatusFlags.NotTimeValid)
+                            {
+                                // Certificate was not valid for this time.
+                                validationState = UpdateValidationState(validationState,ValidationStateEnum.UnsecureExpired);
+                            }
+                            else
+                            {
+                                validationState = UpdateValidationState(validationState,ValidationStateEnum.UnsecureChainError);
+                            }
+                        }
+                    }
+                }
+                catch (Exception ex)
+                {
+                    validationState = ValidationStateEnum.Denied;
+                    lastError = ex.Message;
+                }                
+                try
+                {
+                    commonName = cert.GetNameInfo(X509NameType.SimpleName, false);
+                }
+                catch (Exception ex)
+                {
+                    commonName = "";
+                    validationState = ValidationStateEnum.Denied;
+                    lastError = ex.Message;
+                }
+            }
+            return validationState;
+        }
+    }
+}

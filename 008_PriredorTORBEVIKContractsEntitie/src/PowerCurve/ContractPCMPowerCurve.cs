@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+using Priredor.TORBEVIK.Contracts.Functions;
+
+namespace Priredor.TORBEVIK.Contracts.Entities.PowerCurve
+{
+	[DataContract]
+	public class ContractPCMPowerCurve : ContractPCMCurve
+	{
+		/// <summary>
+		/// Ensures every power curve instance reports the PowerCurve type.
+		/// </summary>
+		public ContractPCMPowerCurve()
+		{
+			CurveType = ContractCurveType.PowerCurve;
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+using Priredor.TORBEVIK.Contracts.Functions;
+
+namespace Priredor.TORBEVIK.Contracts.Entities.PowerCurve
+{
+	[DataContract]
+	public class ContractPCMWindCurve : ContractPCMCurve
+	{
+		/// <summary>
+		/// Sets CurveType so the deserialized wind curve reports its kind.
+		/// </summary>
+		public ContractPCMWindCurve()
+		{
+			CurveType = ContractCurveType.WindCurve;
+		}
+	}
+}

@@ -1,0 +1,49 @@
+/*
+ * Reads a typed column value from a SqlDataReader. DBNull becomes default(T). Before any exception
+ * is passed on, the column name is stored in errorMessage so the caller can see which column
+ * failed.
+ */
+using System.Data.SqlClient;
+using System;
+
+namespace Priredor.TORBEVIK.Modules.Common.Data.Helpers
+{
+    public class SqlReaderHelper
+    {
+        public static T GetValue<T>(SqlDataReader reader, string parameter, out string errorMessage)
+        {
+            errorMessage = string.Empty;
+
+            try
+            {
+                if (reader[parameter] != DBNull.Value)
+                {
+                    // This unboxes the value, so T must match the stored type exactly. For
+                    // example, reading an int column as long throws InvalidCastException. Reading
+                    // it as int? works.
+                    return (T)reader[parameter];
+                }
+
+                // A database null gives null for reference and nullable types and zero for
+                // numbers. For example, GetValue<int>() on a NULL returns 0.
+                T result = default(T);
+                return result;
+            }
+            catch (InvalidCastException exception)
+            {
+                errorMessage = parameter;
+                throw exception;
+            }
+            catch (IndexOutOfRangeException exception)
+            {
+                errorMessage = parameter;
+                throw exception;
+            }
+            catch (Exception exception)
+            {
+                errorMessage = parameter;
+                throw exception;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using System.Collections.ObjectModel;
+
+namespace NortaRex.SessionReader.Interfaces
+{
+    public interface IPark
+    {
+        string ParkName { get; }
+        ReadOnlyCollection<IParkUnit> ParkUnits { get; }
+    }
+}
