@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using Priredor.TORBEVIK.Contracts.Functions;
 
 namespace Priredor.TORBEVIK.Contracts.Entities.PowerCurve
 {

@@ -1,0 +1,10 @@
+using Xunit;
+
+namespace Suite.Tests.Part013
+{
+    public class SessionReaderTests
+    {
+        [Fact]
+        public void Placeholder() { Assert.True(true); }
+    }
+}
