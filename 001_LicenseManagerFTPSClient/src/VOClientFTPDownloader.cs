@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Forms;
 using LicenseManager.Client.Commons.Localization;
@@ -125,7 +126,7 @@ namespace LicenseManager.FTPSClient
       
         public void DownloadFile(string localFile, string remoteFile, out int validationState, out string lastError)
         {
-            FTPSClient.DownloadFile(localFile, remoteFile);
+            Task.Run(() => FTPSClient.DownloadFile(localFile, remoteFile)).GetAwaiter().GetResult();
             validationState = FTPSClient.GetValidateConnectionState();
             lastError = FTPSClient.GetLastError();
         }

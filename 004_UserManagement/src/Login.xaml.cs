@@ -166,7 +166,7 @@ namespace UserManagement
                             userEdit.UserName = userName;
                             var result = AppState.WebServiceClient
                                 .ChangeUserPassword(userEdit, oldPassword, newPassword);
-                            if (result.ResultCode == UserManagementServiceReference.SetPasswordResult.Results.Error)
+                            if (result.ResultCode == UserManagementServiceReference.SetPasswordResult.SetPasswordResults.Error)
                             {
                                 MessageHelper.ShowError(
                                     _localizations.GetLocalization("ChangingPasswordFailed_Message"),

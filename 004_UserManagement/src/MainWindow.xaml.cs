@@ -13,7 +13,6 @@ using UserManagement.Business;
 using UserManagement.Classes;
 using UserManagement.Forms;
 using UserManagement.UserManagementServiceReference;
-using Priredor.TORBEVIK.Contracts.UserSessionManagement;
 using Priredor.TORBEVIK.Infrastructure.Services;
 using Priredor.TORBEVIK.Modules.Common.Entities;
 using Priredor.TORBEVIK.Modules.Common.Localization;

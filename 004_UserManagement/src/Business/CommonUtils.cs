@@ -95,7 +95,7 @@ namespace UserManagement.Business
         /// Deep copy through DataContractSerializer, so only data-contract members survive and T
         /// must be serializable by it.
         /// </summary>
-        public static T CloneObject<T>(T obj)
+        public static T CloneObject<T>(this T obj)
         {
             var serializer = new DataContractSerializer(typeof(T));
             using (var memoryStream = new MemoryStream())
@@ -106,7 +106,7 @@ namespace UserManagement.Business
             }
         }
 
-        public static bool CheckObjectsEqualsByData<T>(T a, T b)
+        public static bool CheckObjectsEqualsByData<T>(this T a, T b)
         {
             // Same reference, including both null, counts as equal without serializing.
             if (ReferenceEquals(a, b))

@@ -47,6 +47,36 @@ namespace UserManagement.Classes
             }
             return AdminRoles.Contains(RoleId);
         }
+        public static void ReadSession(string sessionFile)
+        {
+            if (string.IsNullOrEmpty(sessionFile) || !System.IO.File.Exists(sessionFile))
+            {
+                ParseError = SettingsParseState.FileNotFound;
+                return;
+            }
+            Session = new SessionReader(sessionFile).ReadSession();
+            if (Session == null)
+            {
+                ParseError = SettingsParseState.InvalidFileFormat;
+                return;
+            }
+            // The service runs on the database server; an instance name or port is not part of
+            // its host name.
+            Host = Session.OnlineConnection.Address.Split('\\', ',')[0];
+            ConnectionString = Session.OnlineConnection.ConnectionString;
+            UserName = Session.UserInit;
+            UserId = Session.UserId;
+            DBVersion = Session.DBVersion;
+            ReportLogo1 = Session.ReportLogo1;
+            ReportLogo2 = Session.ReportLogo2;
+            SysDir = Session.SessionDir.SysDir;
+            ProjectDir = Session.SessionDir.ProjectDir;
+            Language = Session.Language;
+            Priredor.TORBEVIK.Modules.Common.Entities.StartupArgs.DbVersion = Session.DBVersion;
+            Priredor.TORBEVIK.Modules.Common.Entities.StartupArgs.ParkName = Session.Park.ParkName;
+            Priredor.TORBEVIK.Modules.Common.Entities.StartupArgs.UserInit = Session.UserInit;
+            ParseError = SettingsParseState.Success;
+        }
         public static bool CanAdminFeature(int FeatureId)
         {
             if (AdminIsSuper)

@@ -74,7 +74,7 @@ namespace UserManagement.Forms
 
         private bool AddNewUser()
         {
-            var result = ObjectsController.CreateUser(udUserDetails.Initials, udUserDetails.FirstName, udUserDetails.Surname, udUserDetails.Organisation, udUserDetails.Email, udUserDetails.IsEnabled, udUserDetails.Roles, pbPassword.Password);
+            var result = ObjectsController.CreateUser(udUserDetails.Initials, udUserDetails.FirstName, udUserDetails.Surname, udUserDetails.Organisation, udUserDetails.Email, udUserDetails.HasAccess, udUserDetails.Roles, pbPassword.Password);
             if (result.ResultCode == UserManagementServiceReference.CreateUserResult.CreateUserResults.CreatedOk)
             {
                 return true;

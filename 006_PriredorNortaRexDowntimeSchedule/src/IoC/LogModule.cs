@@ -9,7 +9,7 @@ using log4net;
 namespace Priredor.NortaRex.DowntimeScheduler.Client.IoC
 {
     [ExcludeFromCodeCoverage]
-    public partial class LogModule : Module
+    public partial class LogModule : Autofac.Module
     {
         /// <summary>
         /// Runs for every registration in the container, so every resolved component gets both

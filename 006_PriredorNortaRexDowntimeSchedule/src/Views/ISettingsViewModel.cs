@@ -3,7 +3,7 @@ using Priredor.NortaRex.DowntimeScheduler.Client.Entities;
 
 namespace Priredor.NortaRex.DowntimeScheduler.Client.Views
 {
-    public interface ISettingsViewModel : IBaseViewModelInterface
+    public interface ISettingsViewModel : IBaseViewModelInterface, IRequestClose
     {
         Settings Settings { get; set; }
         /// <summary>

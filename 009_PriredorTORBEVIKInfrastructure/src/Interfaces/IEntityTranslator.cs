@@ -20,8 +20,8 @@ namespace Priredor.TORBEVIK.Infrastructure.Interfaces
     {
         bool CanTranslate(System.Type targetType, System.Type sourceType);
         bool CanTranslate<TTarget, TSource>();
-        object Translate(System.Type targetType, object source, object[] param);
-        TTarget Translate<TTarget>(object source, object[] param);
+        object Translate(System.Type targetType, object source, params object[] param);
+        TTarget Translate<TTarget>(object source, params object[] param);
         void RegisterEntityTranslator(IEntityTranslator translator);
         void RemoveEntityTranslator(IEntityTranslator translator);
     }

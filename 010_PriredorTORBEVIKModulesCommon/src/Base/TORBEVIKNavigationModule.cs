@@ -7,6 +7,7 @@
  */
 using Microsoft.Practices.Composite.Modularity;
 using Microsoft.Practices.Composite.Regions;
+using Microsoft.Practices.Unity;
 using Microsoft.Practices.Unity.Utility;
 using Priredor.TORBEVIK.Modules.Common.Events;
 using Priredor.TORBEVIK.Modules.Common.Entities;

@@ -35,7 +35,7 @@ namespace Priredor.TORBEVIK.Modules.Common.EntityTranslators
 
         protected override IParkUnit TranslateToExport(IEntityTranslatorService service, ContractParkUnit value)
         {
-            return ParkUnitFactory.CreateParkUnit(value.Id, value.Title, value.SerialNumber, value.UnitTypeTitle, value.Device);
+            return Entities.ParkUnitFactory.CreateParkUnit(value.Id, value.Title, value.SerialNumber, value.UnitTypeTitle, (DeviceType)value.Device);
         }
     }
 }

@@ -36,7 +36,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.EntityTranslators
         {
             // The argument order is total, configured, not configured, then monitoring and
             // notification status; swapping two of the int arguments would compile without error.
-            return new LAPGenerelStatus(value.TurbinesTotal, value.TurbinesConfigured, value.TurbinesNotConfigured, value.MonitoringStatus, value.NotificationStatus);
+            return new LAPGenerelStatus(value.TurbinesTotal, value.TurbinesConfigured, value.TurbinesNotConfigured, (MonitoringStatusType)value.MonitoringStatus, (NotificationStatusType)value.NotificationStatus);
         }
     }
 }

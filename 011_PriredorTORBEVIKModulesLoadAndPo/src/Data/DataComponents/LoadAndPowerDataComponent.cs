@@ -6,6 +6,7 @@
  * several calls against the same address.
  */
 using System.Collections.Generic;
+using Priredor.TORBEVIK.Contracts.Entities.Common;
 using Priredor.TORBEVIK.Contracts.Entities.LoadAndPower;
 using Priredor.TORBEVIK.Contracts.Interfaces;
 using Priredor.TORBEVIK.Infrastructure.Interfaces;
@@ -87,12 +88,12 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Data.DataComponents
         }
 
         /// <summary>
-        /// The option is passed unchanged to the service call; the result is translated like the
+        /// The option is passed to the service call as the contract option of the same value; the result is translated like the
         /// other lists.
         /// </summary>
         public List<LAPConfigurationLog> GetConfigurationLogList(OptionTypes option)
         {
-            ContractLaPMConfigurationLog[] contractConfigurationLogList = this.serviceClient.Service.GetLaPMConfigurationLogList(option);
+            ContractLaPMConfigurationLog[] contractConfigurationLogList = this.serviceClient.Service.GetLaPMConfigurationLogList((ContractOptionType)option);
 
             List<LAPConfigurationLog> configurationLogList = new List<LAPConfigurationLog>();
 

@@ -5,7 +5,6 @@ using Microsoft.Practices.Composite.Events;
 using Microsoft.Practices.Unity;
 using Priredor.TORBEVIK.Modules.Common.Business.Interfaces;
 using Priredor.TORBEVIK.Modules.Common.Entities;
-using Priredor.TORBEVIK.Modules.Common.Entities.Exceptions;
 using Priredor.TORBEVIK.Modules.LoadAndPower.Entities;
 using Priredor.TORBEVIK.Modules.LoadAndPower.Business.Interfaces;
 using Priredor.TORBEVIK.Modules.Common.Base;

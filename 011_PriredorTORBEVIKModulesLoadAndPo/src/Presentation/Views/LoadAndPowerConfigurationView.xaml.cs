@@ -10,6 +10,8 @@ using Priredor.TORBEVIK.Modules.LoadAndPower.Business.Interfaces;
 using Priredor.TORBEVIK.Modules.LoadAndPower.Entities;
 using Priredor.TORBEVIK.Infrastructure.Interfaces;
 using Priredor.TORBEVIK.Modules.Common.Helpers;
+using Priredor.TORBEVIK.Modules.Common.DependencyInjections;
+using Priredor.TORBEVIK.Modules.Common.Localization;
 
 namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
 {
@@ -103,19 +105,19 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
         private void button1_Click(object sender, RoutedEventArgs e)
         {
             OptionTypes option;
-            // Both boxes map to ActiveAndHistorical. Otherwise whichever single box is true
+            // Both boxes map to All. Otherwise whichever single box is true
             // decides the option.
             if (ActiveConfiguration == true && HistoricalConfiguration == true)
             {
-                option = OptionTypes.ActiveAndHistorical;
+                option = OptionTypes.All;
             }
             else if (ActiveConfiguration == true)
             {
-                option = OptionTypes.Active;
+                option = OptionTypes.Latest;
             }
             else if (HistoricalConfiguration == true)
             {
-                option = OptionTypes.Historical;
+                option = OptionTypes.Historic;
             }
             else
             {
@@ -158,7 +160,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
                 // repeats the same query.
                 this.ActiveConfiguration = true;
                 this.HistoricalConfiguration = false;
-                Model.GetConfigurationAsync(this, OptionTypes.Active);  
+                Model.GetConfigurationAsync(this, OptionTypes.Latest);  
             }
         }
 
@@ -175,7 +177,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             // report header.
             User user = service.GetUsers(session.Session.OnlineConnection.Address).Find(item => item.Id == session.Session.UserId);
 
-            ReportHeader header = new ReportHeader("Load and Power Modes", "Configuration", string.Empty, DateTime.Now, user, path1, path2);
+            ReportHeader header = new ReportHeader("Load and Power Modes", "Configuration", string.Empty, DateTime.Now, user, path1, path2, ServiceLocator.Resolve<ILocalizations>());
             // The export previews the table view, so it reflects the rows and layout currently in
             // the grid.
             ExportHelper.MakeTableViewPreview(this.tableView, header, true);

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Windows.Input;
 using Microsoft.Practices.Unity;
 using Priredor.TORBEVIK.Modules.Common.Base;
-using Priredor.TORBEVIK.Modules.Common.Entities.Exceptions;
 using Microsoft.Practices.Composite.Wpf.Commands;
 using Priredor.TORBEVIK.Modules.LoadAndPower.Business.Interfaces;
 using Priredor.TORBEVIK.Modules.LoadAndPower.Entities;

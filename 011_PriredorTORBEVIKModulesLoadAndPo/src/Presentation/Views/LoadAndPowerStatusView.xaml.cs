@@ -10,6 +10,8 @@ using Priredor.TORBEVIK.Modules.Common.Business.Interfaces;
 using Priredor.TORBEVIK.Modules.LoadAndPower.Entities;
 using Priredor.TORBEVIK.Modules.Common.Helpers;
 using Priredor.TORBEVIK.Modules.Common.Entities;
+using Priredor.TORBEVIK.Modules.Common.DependencyInjections;
+using Priredor.TORBEVIK.Modules.Common.Localization;
 
 namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
 {
@@ -170,7 +172,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             // Find returns null when no user with the session's UserId is in the list, so the
             // header is built without a user.
             User user = service.GetUsers(session.Session.OnlineConnection.Address).Find(item => item.Id == session.Session.UserId);
-            ReportHeader header = new ReportHeader("Load and Power Modes", "Notification profiles", "", DateTime.Now, user, logoTemp1, logoTemp2);
+            ReportHeader header = new ReportHeader("Load and Power Modes", "Notification profiles", "", DateTime.Now, user, logoTemp1, logoTemp2, ServiceLocator.Resolve<ILocalizations>());
             ExportHelper.MakeTableViewPreview(this.tableViewNotificationUsers, header, true);
         }
         /// <summary>
@@ -184,7 +186,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             string logoTemp1 = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo1;
             string logoTemp2 = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo2;
             User user = service.GetUsers(session.Session.OnlineConnection.Address).Find(item => item.Id == session.Session.UserId);
-            ReportHeader header = new ReportHeader("Load and Power Modes", "Inconsistencies", "Turbine (SCADA)", DateTime.Now, user,logoTemp1,logoTemp2);
+            ReportHeader header = new ReportHeader("Load and Power Modes", "Inconsistencies", "Turbine (SCADA)", DateTime.Now, user,logoTemp1,logoTemp2, ServiceLocator.Resolve<ILocalizations>());
             ExportHelper.MakeTableViewPreview(this.tableViewInconsistency, header, true);
         }
     }

@@ -3,9 +3,7 @@
  * DataContext, so markup bindings resolve against the model.
  */
 using System.Windows.Controls;
-using Priredor.TORBEVIK.Infrastructure.Interface;
 using Priredor.TORBEVIK.Modules.Common.Interfaces;
-using Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.PresentationModels.LoadAndPowerOverview;
 
 namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views.LoadAndPowerOverview
 {

@@ -1,15 +1,12 @@
-using Priredor.NortaRex.DowntimeScheduler.Client.SessionLock.Classes;
-using Priredor.NortaRex.DowntimeScheduler.Client.SessionLock.Events;
+using Priredor.TORBEVIK.Modules.Common.Events;
 using System;
 using System.IO;
 using System.IO.Pipes;
-using System.Windows;
 using System.Threading.Tasks;
-using System.Net.NetworkInformation;
 using System.Globalization;
 using System.Reflection;
 
-namespace Priredor.NortaRex.DowntimeScheduler.Client.SessionLock.Services
+namespace Priredor.TORBEVIK.Infrastructure.Services
 {
     /// <summary>
     /// Talks to a companion process over named pipes: reports user activity and listens for lock,

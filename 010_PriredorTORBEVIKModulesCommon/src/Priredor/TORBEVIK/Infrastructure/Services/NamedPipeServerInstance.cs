@@ -1,17 +1,17 @@
 /*
  * Serves one local client over a named pipe. The constructor creates an asynchronous message-mode
- * pipe and starts waiting for a connection. OnConnected completes the connection, raises
- * newServerInstanceEvent and starts Communication on a task. Communication reads one line, passes
- * it to newRequestEvent and writes an OK reply back. Dispose sets a flag before closing the
- * stream, so a pending connection callback skips EndWaitForConnection.
+ * pipe (byte mode under Mono) and starts waiting for a connection. OnConnected completes the connection,
+ * raises newServerInstanceEvent and starts Communication on a task. Communication reads one line, passes
+ * it to newRequestEvent and writes the Response set by its handler, or OK, back. Dispose sets a flag
+ * before closing the stream, so a pending connection callback skips EndWaitForConnection.
  */
 using System;
 using System.IO;
 using System.IO.Pipes;
 using System.Threading.Tasks;
-using Priredor.NortaRex.DowntimeScheduler.Client.SessionLock.Events;
+using Priredor.TORBEVIK.Modules.Common.Events;
 
-namespace Priredor.NortaRex.DowntimeScheduler.Client.SessionLock.Services
+namespace Priredor.TORBEVIK.Infrastructure.Services
 {
     /// <summary>
     /// Pipe server side implentation. Waits for client message recover it by a thread and return by the pipe the result
@@ -46,7 +46,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.SessionLock.Services
         public NamedPipeServerInstance(string pipeName, int maxNumberOfServerInstances)
         {
             // maxNumberOfServerInstances caps how many server instances may share pipeName.
-            server = new NamedPipeServerStream(pipeName, PipeDirection.InOut, maxNumberOfServerInstances, PipeTransmissionMode.Message, PipeOptions.Asynchronous);
+            // Mono's pipes (Unix domain sockets) have no message mode; the line protocol needs none.
+            var transmissionMode = Environment.OSVersion.Platform == PlatformID.Win32NT ? PipeTransmissionMode.Message : PipeTransmissionMode.Byte;
+            server = new NamedPipeServerStream(pipeName, PipeDirection.InOut, maxNumberOfServerInstances, transmissionMode, PipeOptions.Asynchronous);
             server.BeginWaitForConnection(new AsyncCallback(OnConnected), null);
         }
 
@@ -92,7 +94,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.SessionLock.Services
 
                     // By default de return value is "OK"-
                     var writer = new StreamWriter(server);
-                    var returnValue = $"OK{Environment.NewLine}";
+                    var returnValue = eventArg.Response ?? $"OK{Environment.NewLine}";
 
                     writer.WriteLine(returnValue);
                     // Flush is needed because the writer is never disposed. Otherwise the reply

@@ -1,0 +1,9 @@
+namespace UserManagement.Classes
+{
+    public enum SettingsParseState
+    {
+        Success,
+        FileNotFound,
+        InvalidFileFormat
+    }
+}

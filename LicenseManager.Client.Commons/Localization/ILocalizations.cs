@@ -1,0 +1,7 @@
+namespace LicenseManager.Client.Commons.Localization
+{
+    public interface ILocalizations
+    {
+        string GetLocalization(string key);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Priredor.NortaRex.Client.Common.MVVM
+{
+    public interface IBaseViewModelInterface
+    {
+        void Init();
+    }
+}

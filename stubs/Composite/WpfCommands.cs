@@ -1,0 +1,55 @@
+// Stand-in for Microsoft.Practices.Composite.Wpf.Commands (Composite Application Library v1): DelegateCommand<T>.
+// ICommand lives in System.dll, so this runs under Mono.
+using System;
+using System.Windows.Input;
+
+namespace Microsoft.Practices.Composite.Wpf.Commands
+{
+    public class DelegateCommand<T> : ICommand
+    {
+        private readonly Action<T> executeMethod;
+        private readonly Func<T, bool> canExecuteMethod;
+
+        public DelegateCommand(Action<T> executeMethod)
+            : this(executeMethod, null)
+        {
+        }
+
+        public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod)
+        {
+            if (executeMethod == null)
+                throw new ArgumentNullException("executeMethod");
+            this.executeMethod = executeMethod;
+            this.canExecuteMethod = canExecuteMethod;
+        }
+
+        public event EventHandler CanExecuteChanged;
+
+        public bool CanExecute(T parameter)
+        {
+            return canExecuteMethod == null || canExecuteMethod(parameter);
+        }
+
+        public void Execute(T parameter)
+        {
+            executeMethod(parameter);
+        }
+
+        public void RaiseCanExecuteChanged()
+        {
+            EventHandler handler = CanExecuteChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
+        }
+
+        bool ICommand.CanExecute(object parameter)
+        {
+            return CanExecute(parameter == null ? default(T) : (T)parameter);
+        }
+
+        void ICommand.Execute(object parameter)
+        {
+            Execute(parameter == null ? default(T) : (T)parameter);
+        }
+    }
+}

@@ -1,0 +1,159 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Priredor.SSL.Client;
+using Xunit;
+
+namespace Suite.Tests.Part005
+{
+    public class SocketClientTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "part005_" + Guid.NewGuid().ToString("N"));
+        private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+
+        public SocketClientTests()
+        {
+            Directory.CreateDirectory(folder);
+            listener.Start();
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
+            Directory.Delete(folder, true);
+        }
+
+        private string MakeCertificate(string commonName, string san)
+        {
+            OpenSsl("req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=" + commonName + " -addext subjectAltName=" + san);
+            OpenSsl("pkcs12 -export -out cert.pfx -inkey key.pem -in cert.pem -passout pass:pw -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
+            return Path.Combine(folder, "cert.pfx");
+        }
+
+        private void OpenSsl(string arguments)
+        {
+            var start = new ProcessStartInfo("openssl", arguments) { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardError = true };
+            using (var process = Process.Start(start))
+            {
+                var error = process.StandardError.ReadToEnd();
+                process.WaitForExit();
+                Assert.True(process.ExitCode == 0, error);
+            }
+        }
+
+        // Connects a client to the listener, the accepted end runs the server handshake with the certificate.
+        private SocketClient ConnectTls(string pfx, out SocketClient server, out string clientError, string expectedRoot = "SSL.Server")
+        {
+            var client = new SocketClient();
+            client.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+            server = new SocketClient(listener.AcceptTcpClient());
+
+            string serverError = "unset", clientErr = "unset";
+            var serverDone = new ManualResetEvent(false);
+            var clientDone = new ManualResetEvent(false);
+            server.OnEndAuthenticate += (s, e) => { serverError = e; serverDone.Set(); };
+            client.OnEndAuthenticate += (s, e) => { clientErr = e; clientDone.Set(); };
+            server.BeginAuthenticateAsSslServer(pfx, "pw");
+            client.BeginAuthenticateAsSslClient(false, "SSL.Server", expectedRoot);
+            Assert.True(serverDone.WaitOne(20000) && clientDone.WaitOne(20000), "handshake timed out");
+            Assert.Null(serverError);
+            clientError = clientErr;
+            return client;
+        }
+
+        [Fact]
+        public void TlsClient_WritesAndReads_SyncAndAsync()
+        {
+            var pfx = MakeCertificate("SSL.Server", "DNS:127.0.0.1");
+            SocketClient server;
+            string error;
+            using (var client = ConnectTls(pfx, out server, out error))
+            using (server)
+            {
+                Assert.Null(error);
+                Assert.True(client.IsSslActive);
+
+                client.Write(Encoding.ASCII.GetBytes("hello"));
+                Assert.Equal("hello", Encoding.ASCII.GetString(server.Read()));
+
+                var written = new ManualResetEvent(false);
+                var read = new ManualResetEvent(false);
+                int writtenSize = -1;
+                byte[] data = null;
+                server.OnEndWrite += (s, e, size) => { writtenSize = size; written.Set(); };
+                client.OnEndRead += (s, e, d) => { data = d; read.Set(); };
+                client.BeginRead();
+                server.BeginWrite(Encoding.ASCII.GetBytes("world!"));
+
+                Assert.True(written.WaitOne(10000) && read.WaitOne(10000));
+                Assert.Equal(6, writtenSize);
+                Assert.Equal("world!", Encoding.ASCII.GetString(data));
+
+                int family, port;
+                string familyName, address;
+                client.GetEndPoint(false, out family, out familyName, out address, out port);
+                Assert.Equal("127.0.0.1", address);
+                Assert.Equal(((IPEndPoint)listener.LocalEndpoint).Port, port);
+                Assert.Equal("InterNetwork", familyName);
+            }
+        }
+
+        [Fact]
+        public void Read_PastTheReadTimeout_Throws()
+        {
+            var pfx = MakeCertificate("SSL.Server", "DNS:127.0.0.1");
+            SocketClient server;
+            string error;
+            using (var client = ConnectTls(pfx, out server, out error))
+            using (server)
+            {
+                client.SetTimeouts(300, 300);
+                var watch = Stopwatch.StartNew();
+                Assert.NotNull(Record.Exception(() => client.Read()));
+                Assert.True(watch.ElapsedMilliseconds < 5000);
+            }
+        }
+
+        [Fact]
+        public void ValidationInfo_ReportsTheCertificateFlags()
+        {
+            var pfx = MakeCertificate("SSL.Server", "DNS:127.0.0.1");
+            SocketClient server;
+            string error;
+            using (var client = ConnectTls(pfx, out server, out error))
+            using (server)
+            {
+                int state;
+                string root, common, last;
+                client.GetServerCertificateValidationInfo(out state, out root, out common, out last);
+
+                Assert.Equal("SSL.Server", common);
+                Assert.Equal("SSL.Server", root);
+                Assert.Equal("", last);
+                Assert.Equal((int)ServerCertificateValidation.ValidationStateEnum.UnsecureChainError, state);
+            }
+        }
+
+        [Fact]
+        public void ValidationInfo_ReportsNameMismatch()
+        {
+            var pfx = MakeCertificate("SSL.Server", "DNS:10.1.2.3");
+            SocketClient server;
+            string error;
+            using (var client = ConnectTls(pfx, out server, out error))
+            using (server)
+            {
+                int state;
+                string root, common, last;
+                client.GetServerCertificateValidationInfo(out state, out root, out common, out last);
+
+                Assert.Contains("127.0.0.1 is not part of Sans", last);
+                Assert.Contains("10.1.2.3", last);
+            }
+        }
+    }
+}
