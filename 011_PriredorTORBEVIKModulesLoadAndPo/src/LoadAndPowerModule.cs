@@ -2,6 +2,7 @@ using Microsoft.Practices.Composite.Regions;
 using Microsoft.Practices.Unity;
 using Priredor.TORBEVIK.Modules.Common.Base;
 using System.Windows;
+using System.Windows.Controls;
 using Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views;
 using Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views.LoadAndPowerOverview;
 
@@ -67,6 +68,9 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower
 
             ILoadAndPowerContentPresentationModel contentPresenter = Container.Resolve<ILoadAndPowerContentPresentationModel>();
             RegionManager.Regions["ContentRegion"].Add(contentPresenter.View, contentPresenter.View.ViewName);
+            // The overview's tab control is the region that the status and configuration views
+            // are added to.
+            RegionManager.AttachNewRegion(((UserControl)contentPresenter.View).Content, "LAPTabRegionMain");
         }
 
         /// <summary>

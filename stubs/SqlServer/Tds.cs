@@ -382,8 +382,7 @@ namespace SqlServerStandIn
             private void Fail(BinaryWriter tokens, Exception e, byte doneToken)
             {
                 var procedureException = e as ProcedureException;
-                if (procedureException == null)
-                    Console.Error.WriteLine(e);
+                Console.Error.WriteLine(procedureException != null ? e.Message : e.ToString());
                 tokens.BaseStream.SetLength(0);
                 Error(tokens, procedureException != null ? procedureException.Number : 50000, 16, e.Message);
                 Done(tokens, doneToken, DoneError, doneToken == 0xFE ? (ushort)0xE0 : (ushort)0, 0);

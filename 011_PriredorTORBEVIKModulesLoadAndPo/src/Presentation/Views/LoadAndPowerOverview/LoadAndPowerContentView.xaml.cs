@@ -1,5 +1,5 @@
 /*
- * Code-behind for a view holding an empty tab control; its presentation model lives in the WPF
+ * Code-behind for a view holding the tab control of the LAPTabRegionMain region; its presentation model lives in the WPF
  * DataContext, so markup bindings resolve against the model.
  */
 using System.Windows.Controls;
