@@ -20,7 +20,15 @@ namespace TorraDorHost
             }
             var type = typeof(TorraDor.SQLClient).Assembly.GetType("TorraDor." + args[0], true);
             var instance = Activator.CreateInstance(type);
-            type.GetMethod("Start").Invoke(instance, null);
+            try
+            {
+                type.GetMethod("Start").Invoke(instance, null);
+            }
+            catch (TargetInvocationException ex)
+            {
+                Console.Error.WriteLine(ex.InnerException.Message);
+                return 1;
+            }
             try
             {
                 for (int i = 1; i < args.Length;)

@@ -3,7 +3,7 @@ using Priredor.NortaRex.DowntimeScheduler.Client.Entities;
 
 namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
 {
-    public interface IDowntimeScheduleViewModel : IBaseViewModelInterface
+    public interface IDowntimeScheduleViewModel : IBaseViewModelInterface, IRequestClose
     {
         DowntimeSchedule DowntimeSchedule { get; set; }
         /// <summary>
