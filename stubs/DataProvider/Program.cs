@@ -22,8 +22,8 @@ namespace Suite.Stubs.DataProvider
             int port = args.Length > 1 ? int.Parse(args[1]) : 8006;
             string address = string.Format("http://127.0.0.1:{0}/dataprovider/services/", port);
 
-            var common = Host(new CommonService(data), typeof(IContractCommonService), address + "CommonService/");
-            var loadAndPower = Host(new LoadAndPowerService(data), typeof(IContractLoadAndPowerService), address + "LoadAndPowerService/");
+            var common = Host(new CommonServiceStandIn(data), typeof(IContractCommonService), address + "CommonService/");
+            var loadAndPower = Host(new LoadAndPowerServiceStandIn(data), typeof(IContractLoadAndPowerService), address + "LoadAndPowerService/");
             Console.WriteLine("Listening on " + address);
 
             Console.ReadLine();

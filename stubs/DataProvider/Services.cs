@@ -11,11 +11,11 @@ using Priredor.TORBEVIK.Contracts.Interfaces.Common;
 namespace Suite.Stubs.DataProvider
 {
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
-    public class CommonService : IContractCommonService
+    public class CommonServiceStandIn : IContractCommonService
     {
         private readonly DataProviderData data;
 
-        public CommonService(DataProviderData data)
+        public CommonServiceStandIn(DataProviderData data)
         {
             this.data = data;
         }
@@ -60,11 +60,11 @@ namespace Suite.Stubs.DataProvider
     }
 
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
-    public class LoadAndPowerService : IContractLoadAndPowerService
+    public class LoadAndPowerServiceStandIn : IContractLoadAndPowerService
     {
         private readonly DataProviderData data;
 
-        public LoadAndPowerService(DataProviderData data)
+        public LoadAndPowerServiceStandIn(DataProviderData data)
         {
             this.data = data;
         }

@@ -141,7 +141,7 @@ namespace Suite.Tests.Part001
                 Assert.True(SpinWait.SpinUntil(() => progressViewModel.IsMessageVisible, 5000));
 
                 Assert.True(progressViewModel.IsBusy);
-                Assert.Equal("FTPClient_DownloadFileErrorHeadline", progressViewModel.MessageCaption);
+                Assert.Equal("Download failed", progressViewModel.MessageCaption);
                 for (var e = error; e != null; e = e.InnerException)
                 {
                     Assert.Contains(e.Message, progressViewModel.MessageText);
