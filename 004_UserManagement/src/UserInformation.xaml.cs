@@ -26,9 +26,6 @@ namespace UserManagement
             InitializeComponent();
 
             _user = AppState.WebServiceClient.GetTorbevikUserByInit(userName, AppState.SessionToken);
-            if (_user == null)
-                throw new InvalidOperationException();
-
             uicUserInformation.InitializeData(_user);
             btnOk.IsEnabled = uicUserInformation.IsValid;
             uicUserInformation.PropertyChanged += (s, e) =>

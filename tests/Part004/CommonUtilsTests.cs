@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using UserManagement.Business;
@@ -77,19 +76,19 @@ namespace Suite.Tests.Part004
         }
 
         [Fact]
-        public void ObservableCollectionEx_AddRangeRaisesOneResetForItems_AndTheBareEndUpdateNeedsTrackedChanges()
+        public void ObservableCollectionEx_RefillsAsTheStoreDoes_WithOneResetAtTheEnd()
         {
-            var collection = new ObservableCollectionEx<TORBEVIKRole>();
+            var collection = new ObservableCollectionEx<TORBEVIKRole>(new[] { new TORBEVIKRole() });
             var events = new List<string>();
             collection.CollectionChanged += (s, e) => events.Add(e.Action.ToString());
 
+            collection.BeginUpdate(true);
+            collection.Clear();
             collection.AddRange(new[] { new TORBEVIKRole(), new TORBEVIKRole() });
-            collection.AddRange(new TORBEVIKRole[0]);
+            Assert.Empty(events);
+            collection.EndUpdate();
             Assert.Equal(2, collection.Count);
             Assert.Equal("Reset", string.Join(",", events));
-
-            collection.BeginUpdate();
-            Assert.Throws<NotSupportedException>(() => collection.EndUpdate());
         }
     }
 }

@@ -88,8 +88,8 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Data.DataComponents
         }
 
         /// <summary>
-        /// The option is passed to the service call as the contract option of the same value; the result is translated like the
-        /// other lists.
+        /// The option is passed to the service call as the contract option of the same value; the
+        /// result is translated like the other lists.
         /// </summary>
         public List<LAPConfigurationLog> GetConfigurationLogList(OptionTypes option)
         {

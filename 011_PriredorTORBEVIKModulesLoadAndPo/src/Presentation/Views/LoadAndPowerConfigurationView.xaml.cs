@@ -105,8 +105,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
         private void button1_Click(object sender, RoutedEventArgs e)
         {
             OptionTypes option;
-            // Both boxes map to All. Otherwise whichever single box is true
-            // decides the option.
+            // Both boxes map to All. Otherwise whichever single box is true decides the option.
             if (ActiveConfiguration == true && HistoricalConfiguration == true)
             {
                 option = OptionTypes.All;
