@@ -111,30 +111,30 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
         /// Returns the first failing field only, in the order max stop wind, min start wind, min
         /// stop temperature, max start temperature; null strings count as valid here.
         /// </summary>
-        public ValidationResult ValidateDouble(object obj, ValidationContext context )
+        public static ValidationResult ValidateDouble(object obj, ValidationContext context )
         {
             DowntimeScheduleViewModel vm = (DowntimeScheduleViewModel) context.ObjectInstance;
 
             if ( vm.MaxStopWindSpeed != null &&  !Double.TryParse(vm.MaxStopWindSpeed.ToString(CultureInfo.CurrentCulture), out _) )
             {
                 // Member name list lets the binding attach the message to the matching field.
-                return new ValidationResult(_localizations.GetLocalization("MaxStopWindSpeedIsNotADouble"), new List<string>(){nameof(MaxStopWindSpeed)});
+                return new ValidationResult(vm._localizations.GetLocalization("MaxStopWindSpeedIsNotADouble"), new List<string>(){nameof(MaxStopWindSpeed)});
             }
 
             if ( vm.MinStartWindSpeed != null && !Double.TryParse(vm.MinStartWindSpeed.ToString(CultureInfo.CurrentCulture), out _) )
             {
-                return new ValidationResult(_localizations.GetLocalization("MinStartWindSpeedIsNotADouble"), new List<string>(){nameof(MinStartWindSpeed)});
+                return new ValidationResult(vm._localizations.GetLocalization("MinStartWindSpeedIsNotADouble"), new List<string>(){nameof(MinStartWindSpeed)});
             }
 
             if (!Double.TryParse(vm.MinStopAmbientTemperature.ToString(CultureInfo.InvariantCulture), out _) )
             {
-                return new ValidationResult(_localizations.GetLocalization("MinStopAmbientTemperatureIsNotADouble"), new List<string>(){nameof(MinStopAmbientTemperature)});
+                return new ValidationResult(vm._localizations.GetLocalization("MinStopAmbientTemperatureIsNotADouble"), new List<string>(){nameof(MinStopAmbientTemperature)});
             }
 
 
             if ( vm.MaxStartAmbientTemperature != null && !Double.TryParse(vm.MaxStartAmbientTemperature.ToString(CultureInfo.CurrentCulture), out _) )
             {
-                return new ValidationResult(_localizations.GetLocalization("MaxStartAmbientTemperatureIsNotADouble"), new List<string>(){nameof(MaxStartAmbientTemperature)});
+                return new ValidationResult(vm._localizations.GetLocalization("MaxStartAmbientTemperatureIsNotADouble"), new List<string>(){nameof(MaxStartAmbientTemperature)});
             }
 
             return ValidationResult.Success;
