@@ -147,7 +147,7 @@ namespace Priredor.NortaRex.Client.Common.MVVM
 
                 foreach (var attribute in property.GetCustomAttributes<ValidationAttribute>(true))
                 {
-                    var result = Validate(attribute, value, context);
+                    var result = attribute.GetValidationResult(value, context);
                     if (result != ValidationResult.Success)
                     {
                         results.Add(result);
@@ -156,25 +156,6 @@ namespace Priredor.NortaRex.Client.Common.MVVM
             }
 
             return results;
-        }
-
-        /// <summary>
-        /// A CustomValidation method that is an instance method of this view model runs on this
-        /// instance, so it can use the view model's own fields.
-        /// </summary>
-        private ValidationResult Validate(ValidationAttribute attribute, object value, ValidationContext context)
-        {
-            var custom = attribute as CustomValidationAttribute;
-            if (custom != null && custom.ValidatorType.IsInstanceOfType(this))
-            {
-                var method = custom.ValidatorType.GetMethod(custom.Method, BindingFlags.Public | BindingFlags.Instance);
-                if (method != null)
-                {
-                    return (ValidationResult)method.Invoke(this, new[] { value, context });
-                }
-            }
-
-            return attribute.GetValidationResult(value, context);
         }
 
         #endregion Methods

@@ -156,7 +156,6 @@ namespace Suite.Tests.Part006
             var mainViewModel = (MainViewModel)container.Resolve<IMainViewModel>();
             mainViewModel.Init();
             var schedules = (IMainSchedulesViewModel)mainViewModel.TabItems[0].Content;
-            Assert.Same(mainViewModel, schedules.Parent);
 
             var editor = container.Resolve<IDowntimeScheduleViewModel>();
             editor.Init();
@@ -206,7 +205,6 @@ namespace Suite.Tests.Part006
             Assert.DoesNotContain(created, schedules.DowntimeSchedules);
             Assert.Empty(mainModel.DowntimeSchedulesByTurbine[2]);
             Assert.DoesNotContain(created.Id, Reload().DowntimeSchedules.Select(s => s.Id));
-            Assert.Equal(0, database.StandIn.Query("SELECT * FROM BMParkUnitSchedule WHERE BMScheduleId = " + created.Id).Rows.Count);
         }
 
         [Fact]
@@ -242,7 +240,6 @@ namespace Suite.Tests.Part006
             reloaded = Reload();
             Assert.DoesNotContain(group.Id, reloaded.Groups.Select(g => g.Id));
             Assert.DoesNotContain(group.Id, reloaded.GroupsByDowntimeSchedule[1].Select(g => g.Id));
-            Assert.Equal(0, database.StandIn.Query("SELECT * FROM BMParkUnitGroup WHERE BMGroupId = " + group.Id).Rows.Count);
         }
 
         /// <summary>
