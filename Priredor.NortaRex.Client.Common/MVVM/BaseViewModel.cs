@@ -130,6 +130,14 @@ namespace Priredor.NortaRex.Client.Common.MVVM
             IsMessageVisible = false;
         }
 
+        /// <summary>
+        /// Bindings read every property again, e.g. the commands that Init sets without notice.
+        /// </summary>
+        internal void OnAllPropertiesChanged()
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(string.Empty));
+        }
+
         private IEnumerable<PropertyInfo> ValidatedProperties()
         {
             return GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)

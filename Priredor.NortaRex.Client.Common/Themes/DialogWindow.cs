@@ -18,6 +18,16 @@ namespace Priredor.NortaRex.Client.Common.Themes
         {
             Style = (Style)Theme[typeof(DialogWindow)];
             DataContextChanged += OnDataContextChanged;
+            Loaded += OnLoaded;
+        }
+
+        /// <summary>
+        /// The view model is handed to the window before its Init runs, so its bindings are read
+        /// again once the window is shown.
+        /// </summary>
+        private void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            (DataContext as BaseViewModel)?.OnAllPropertiesChanged();
         }
 
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)

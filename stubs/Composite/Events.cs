@@ -58,21 +58,5 @@ namespace Microsoft.Practices.Composite.Events
             foreach (Action<object> target in targets)
                 target(payload);
         }
-
-        public virtual void Unsubscribe(SubscriptionToken token)
-        {
-            lock (subscriptions)
-            {
-                subscriptions.RemoveAll(s => s.Key == token);
-            }
-        }
-
-        public virtual bool Contains(SubscriptionToken token)
-        {
-            lock (subscriptions)
-            {
-                return subscriptions.Exists(s => s.Key == token);
-            }
-        }
     }
 }

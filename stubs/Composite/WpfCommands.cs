@@ -35,13 +35,6 @@ namespace Microsoft.Practices.Composite.Wpf.Commands
             executeMethod(parameter);
         }
 
-        public void RaiseCanExecuteChanged()
-        {
-            EventHandler handler = CanExecuteChanged;
-            if (handler != null)
-                handler(this, EventArgs.Empty);
-        }
-
         bool ICommand.CanExecute(object parameter)
         {
             return CanExecute(parameter == null ? default(T) : (T)parameter);

@@ -34,7 +34,7 @@ namespace Suite.Stubs.DataProvider
 
         private static ServiceHost Host(object service, Type contract, string address)
         {
-            var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue };
+            var binding = new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue, HostNameComparisonMode = HostNameComparisonMode.Exact };
             var host = new ServiceHost(service);
             host.AddServiceEndpoint(contract, binding, address);
             host.Open();

@@ -65,8 +65,6 @@ namespace DevExpress.Xpf.Editors
             set { SetValue(EditValueProperty, value); }
         }
 
-        public bool HasValidationError { get; private set; }
-
         public event EditValueChangedEventHandler EditValueChanged;
 
         public event ValidationEventHandler Validate;
@@ -77,7 +75,6 @@ namespace DevExpress.Xpf.Editors
             ValidationEventHandler handler = Validate;
             if (handler != null)
                 handler(this, args);
-            HasValidationError = !args.IsValid;
             if (args.IsValid)
             {
                 ClearValue(ToolTipProperty);

@@ -9,8 +9,6 @@ namespace LicenseManager.Client
     public enum LoginStatus
     {
         Authenticated,
-        NotAuthenticated,
-        NoLicense,
         LicenseServerUnavailable
     }
 
