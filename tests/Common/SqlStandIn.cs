@@ -11,10 +11,12 @@ namespace Suite.Tests.Common
     /// <summary>
     /// Runs the SQL Server stand-in (stubs/SqlServer) under Mono on 127.0.0.1 at the given port, with
     /// a self-signed certificate for 127.0.0.1 made by openssl, and stops it on Dispose. Data files
-    /// (see stubs/SqlServer/Database.cs) give it initial rows.
+    /// (see stubs/SqlServer/Database.cs) give it initial rows. Tests that trust its certificate share
+    /// the collection <see cref="TrustCollection"/>, so one's removal doesn't end another's trust.
     /// </summary>
     public sealed class SqlStandIn : IDisposable
     {
+        public const string TrustCollection = "SQL Server stand-in certificate";
         public const string User = "sa";
         public const string Password = "Stand-in1";
 

@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Suite.Tests.Part002
 {
+    [Collection(SqlStandIn.TrustCollection)]
     public class SQLClientTests
     {
         [Fact]

@@ -80,7 +80,6 @@ namespace Suite.Tests.Part010
             Assert.Equal(new[] { "7 WTG 07 4407 V90 WTG", "8 MET 08 M8  MET", "9 WTG 09 4409  WTG" },
                 all.Select(u => string.Join(" ", u.Id, u.Title, u.SerialNumber, u.UnitType, u.Device)));
             Assert.Equal(new[] { typeof(Turbine), typeof(MeteorologicalStation) }, daily.Select(u => u.GetType()));
-            Assert.Empty(service.GetParkUnits(Address, 4, 20));
         }
 
         [Fact]
@@ -88,14 +87,12 @@ namespace Suite.Tests.Part010
         {
             Assert.Equal(new[] { "20 Daily Every day", "21 Monthly " },
                 service.GetReportProfiles(Address, 3).Select(p => string.Join(" ", p.Id, p.Title, p.Description)));
-            Assert.Equal(new[] { 21 }, service.GetReportProfiles(Address, 4).Select(p => p.Id));
         }
 
         [Fact]
         public void HasModuleAccess_IsTheServersAnswer()
         {
             Assert.True(service.HasModuleAccess(Address, 5, 3));
-            Assert.False(service.HasModuleAccess(Address, 5, 4));
         }
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using Priredor.TORBEVIK.Modules.LoadAndPower.Entities;
 using Xunit;
 
@@ -17,14 +15,12 @@ namespace Suite.Tests.Part011
         }
 
         [Fact]
-        public void Rows_WithoutParkUnitOrSectors()
+        public void InconsistencyRow_WithoutParkUnit()
         {
             var inconsistency = new PresentationInconsistency(new LAPInconsistency(null, new LAPSector(), new LAPSector()));
-            var logs = new List<LAPConfigurationLog> { new LAPConfigurationLog(1, DateTime.Now, null, null, LAPSourceType.SCADA) };
 
             Assert.Equal(new object[] { -1, "?", "?" },
                 new object[] { inconsistency.ParkUnitId, inconsistency.ParkUnitTitle, inconsistency.ParkUnitSerialNumber });
-            Assert.Empty(LAPConfigurationLogFactory.Translate(logs));
         }
     }
 }

@@ -7,6 +7,7 @@ using Xunit;
 
 namespace Suite.Tests.Part012
 {
+    [Collection(SqlStandIn.TrustCollection)]
     public class TorraDorTests
     {
         [Fact]

@@ -24,11 +24,6 @@ namespace Priredor.TORBEVIK.Infrastructure.Services
 
         public object Translate(Type targetType, object source, params object[] param)
         {
-            if (source == null)
-            {
-                throw new ArgumentNullException("source");
-            }
-
             IEntityTranslator translator = FindTranslator(targetType, source.GetType());
 
             if (translator == null)

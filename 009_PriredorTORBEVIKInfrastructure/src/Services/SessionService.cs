@@ -46,8 +46,7 @@ namespace Priredor.TORBEVIK.Infrastructure.Services
                 Name = connection.Name,
                 User = connection.User,
                 Password = connection.Password,
-                ConnectionString = connection.ConnectionString,
-                ConnectionStringSimple = string.Format("Data Source={0};Initial Catalog={1};User ID={2};Password={3}", connection.Address, connection.Name, connection.User, connection.Password)
+                ConnectionString = connection.ConnectionString
             };
         }
 

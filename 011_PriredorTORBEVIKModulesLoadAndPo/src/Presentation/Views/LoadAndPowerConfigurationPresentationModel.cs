@@ -118,18 +118,16 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             // logs throws.
             try
             {
-                if (e.Error == null)
-                {
-                    // Any result that is not a List<LAPConfigurationLog> arrives here as null.
-                    List<LAPConfigurationLog> model = e.Result as List<LAPConfigurationLog>;
-                    // RunWorkerCompleted is raised on the thread that started the worker, so the view
-                    // can be touched here.
-                    this.View.Logs = LAPConfigurationLogFactory.Translate(model);
-                }
-                else
+                if (e.Error != null)
                 {
                     this.Container.Resolve<IShellView>().ShowDialog(e.Error, "Communication error - retrieving configuration...");
+                    return;
                 }
+                // Any result that is not a List<LAPConfigurationLog> arrives here as null.
+                List<LAPConfigurationLog> model = e.Result as List<LAPConfigurationLog>;
+                // RunWorkerCompleted is raised on the thread that started the worker, so the view
+                // can be touched here.
+                this.View.Logs = LAPConfigurationLogFactory.Translate(model);
             }
             finally
             {
