@@ -6,7 +6,6 @@ using log4net;
 using log4net.Config;
 using NortaRex.SessionReader;
 using Priredor.NortaRex.DowntimeScheduler.Client.DependencyInjections;
-using Priredor.NortaRex.DowntimeScheduler.Client.IoC;
 
 namespace Priredor.NortaRex.DowntimeScheduler.Client
 {
@@ -48,13 +47,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client
 
             new DependencyInjection().Configure();
 
-            var builder = new ContainerBuilder();
-            builder.RegisterModule<LogModule>();
-            builder.RegisterModule<DataModule>();
-            builder.RegisterModule<ModelsModule>();
-            builder.RegisterModule<ViewModelsModule>();
-            builder.RegisterModule<AppModule>();
-            IoC = builder.Build();
+            IoC = AppStarter.BuildContainer();
 
             await IoC.Resolve<IAppStarter>().Start();
         }

@@ -1,7 +1,9 @@
 using System;
 using System.Threading.Tasks;
 using System.Windows;
+using Autofac;
 using log4net;
+using Priredor.NortaRex.DowntimeScheduler.Client.IoC;
 using Priredor.NortaRex.DowntimeScheduler.Client.Localization;
 using Priredor.NortaRex.DowntimeScheduler.Client.Views;
 using Priredor.TORBEVIK.Controls;
@@ -29,6 +31,20 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client
             this.splashViewModel = splashViewModel;
             this.mainViewModel = mainViewModel;
             this.log = log;
+        }
+
+        /// <summary>
+        /// The program's container: logging, data access, models, view models and this starter.
+        /// </summary>
+        public static IContainer BuildContainer()
+        {
+            var builder = new ContainerBuilder();
+            builder.RegisterModule<LogModule>();
+            builder.RegisterModule<DataModule>();
+            builder.RegisterModule<ModelsModule>();
+            builder.RegisterModule<ViewModelsModule>();
+            builder.RegisterModule<AppModule>();
+            return builder.Build();
         }
 
         public async Task Start()

@@ -6,7 +6,6 @@ using Autofac;
 using Priredor.NortaRex.Client.Common.MVVM;
 using Priredor.NortaRex.DowntimeScheduler.Client;
 using Priredor.NortaRex.DowntimeScheduler.Client.Entities;
-using Priredor.NortaRex.DowntimeScheduler.Client.IoC;
 using Priredor.NortaRex.DowntimeScheduler.Client.Views;
 using Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules;
 using Priredor.NortaRex.DowntimeScheduler.Client.Views.Groups;
@@ -92,13 +91,7 @@ namespace Suite.Tests.Part006
             Globals.ConnectionString = database.StandIn.ConnectionString();
             Globals.TORBEVIKUserId = 42;
 
-            var builder = new ContainerBuilder();
-            builder.RegisterModule<LogModule>();
-            builder.RegisterModule<DataModule>();
-            builder.RegisterModule<ModelsModule>();
-            builder.RegisterModule<ViewModelsModule>();
-            builder.RegisterModule<AppModule>();
-            return builder.Build();
+            return AppStarter.BuildContainer();
         }
 
         private IMainModel Load(IContainer container)
