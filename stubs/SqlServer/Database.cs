@@ -22,11 +22,10 @@
 //     }
 //
 // A procedure reads its parameters with call["@Name"] (null for NULL or when not sent, typed as sent:
-// int, long, short, byte, bool, double, float, decimal, DateTime, string, byte[], Guid), adds result
-// sets with named, typed columns, sets output parameters (sent back in the type the client declared)
-// and returns the RETURN status. An exception becomes an SQL error sent to the client
-// (ProcedureException carries its own number). Column types: int, long, short, byte, bool, double,
-// decimal, datetime, string, binary, guid.
+// int, long, bool, double, DateTime, string), adds result sets with named, typed columns, sets output
+// parameters (sent back in the type the client declared) and returns the RETURN status. An exception
+// becomes an SQL error sent to the client (ProcedureException carries its own number). Column types:
+// int, long, bool, double, datetime, string.
 //
 // Initial data (--data FILE, repeatable): sections of '|'-separated lines; a header names each
 // column with its type, the lines under it are rows. An existing table (created by Register) takes
@@ -88,39 +87,24 @@ namespace SqlServerStandIn
             switch (name.ToLowerInvariant())
             {
                 case "int": return typeof(int);
-                case "long": case "bigint": return typeof(long);
-                case "short": case "smallint": return typeof(short);
-                case "byte": case "tinyint": return typeof(byte);
-                case "bool": case "bit": return typeof(bool);
-                case "double": case "float": return typeof(double);
-                case "decimal": return typeof(decimal);
+                case "long": return typeof(long);
+                case "bool": return typeof(bool);
+                case "double": return typeof(double);
                 case "datetime": return typeof(DateTime);
                 case "string": return typeof(string);
-                case "binary": return typeof(byte[]);
-                case "guid": return typeof(Guid);
             }
             throw new FormatException("Unknown column type '" + name + "'");
         }
 
         public object Convert(object value)
         {
-            if (value == null || value is DBNull)
+            if (value == null)
                 return null;
-            if (Type == typeof(Guid))
-                return value is Guid ? value : new Guid(value.ToString());
-            if (Type == typeof(DateTime) && value is string)
-                return DateTime.Parse((string)value, CultureInfo.InvariantCulture);
             if (Type == typeof(bool) && value is string)
             {
                 var s = ((string)value).Trim();
                 return s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase);
             }
-            if (Type == typeof(byte[]))
-                return value is byte[] ? value : System.Convert.FromBase64String(value.ToString());
-            if (Type == typeof(string) && value is DateTime)
-                return ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
-            if (Type == typeof(string) && value is bool)
-                return (bool)value ? "1" : "0";
             return System.Convert.ChangeType(value, Type, CultureInfo.InvariantCulture);
         }
     }
@@ -219,11 +203,6 @@ namespace SqlServerStandIn
             return Parameters.FirstOrDefault(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
         }
 
-        public bool Has(string name)
-        {
-            return Find(name) != null;
-        }
-
         public object this[string name]
         {
             get
@@ -271,11 +250,6 @@ namespace SqlServerStandIn
             if (!tables.TryGetValue(name, out table))
                 throw new ProcedureException(208, "Invalid object name '" + name + "'.");
             return table;
-        }
-
-        public bool HasTable(string name)
-        {
-            return tables.ContainsKey(name);
         }
 
         public void AddProcedure(string name, Procedure procedure)
@@ -373,35 +347,27 @@ namespace SqlServerStandIn
         #region Initial data
         public void Load(string path)
         {
+            string name = null;
             Table table = null;
             List<Column> header = null;
-            foreach (var raw in File.ReadAllLines(path))
+            foreach (var line in File.ReadAllLines(path))
             {
-                var line = raw.TrimEnd('\r');
                 if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#"))
                     continue;
                 if (line.StartsWith("[") && line.TrimEnd().EndsWith("]"))
                 {
-                    table = null;
+                    name = line.Trim().Trim('[', ']');
                     header = null;
-                    var name = line.Trim().Trim('[', ']');
-                    if (HasTable(name))
-                        table = Table(name);
-                    else
-                        table = new Table(name, new Column[0]);
                     continue;
                 }
-                if (table == null)
+                if (name == null)
                     throw new FormatException(path + ": a line before the first [Table]");
                 var cells = line.Split('|');
                 if (header == null)
                 {
                     header = cells.Select(Column.Parse).ToList();
-                    if (!HasTable(table.Name))
-                    {
-                        table = new Table(table.Name, header);
-                        tables[table.Name] = table;
-                    }
+                    if (!tables.TryGetValue(name, out table))
+                        tables[name] = table = new Table(name, header);
                     continue;
                 }
                 var row = new Row();

@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
@@ -241,6 +242,7 @@ namespace SqlServerStandIn
                 string login = LoginString(message, 40);
                 string secret = LoginString(message, 44, true);
                 string requestedDatabase = LoginString(message, 68);
+                bool newPacketSize = requestedPacketSize >= 512 && requestedPacketSize <= 32767;
 
                 var tokens = new BinaryWriter(new MemoryStream(), Encoding.Unicode);
                 if (login != server.user || secret != server.password)
@@ -265,7 +267,7 @@ namespace SqlServerStandIn
                 tokens.Write(collation);
                 tokens.Write((byte)0);
 
-                if (requestedPacketSize >= 512 && requestedPacketSize <= 32767)
+                if (newPacketSize)
                 {
                     EnvChange(tokens, 4, requestedPacketSize.ToString(), packetSize.ToString());
                 }
@@ -279,7 +281,7 @@ namespace SqlServerStandIn
                 tokens.Write(new byte[] { 15, 0, 0x07, 0xD0 });
                 Done(tokens, 0xFD, 0, 0, 0);
                 WriteMessage(((MemoryStream)tokens.BaseStream).ToArray());
-                if (requestedPacketSize >= 512 && requestedPacketSize <= 32767)
+                if (newPacketSize)
                     packetSize = requestedPacketSize;
                 return true;
             }
@@ -434,7 +436,7 @@ namespace SqlServerStandIn
                 for (int c = 0; c < result.Columns.Count; c++)
                 {
                     int column = c;
-                    types[c] = TdsType.For(result.Columns[c], result.Rows.ConvertAll(r => r[column]));
+                    types[c] = TdsType.For(result.Columns[c], result.Rows.Select(r => r[column]));
                     tokens.Write(0u);
                     tokens.Write((ushort)0x0001);
                     types[c].WriteInfo(tokens);

@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace Suite.Tests.Common
 {
@@ -22,12 +21,8 @@ namespace Suite.Tests.Common
 
         private static readonly Lazy<string> Certificate = new Lazy<string>(MakeCertificate);
         private readonly Process process;
-        private readonly StringBuilder errors = new StringBuilder();
 
         public int Port { get; private set; }
-
-        /// <summary>What the stand-in wrote to its error output so far (failed calls and connections).</summary>
-        public string Errors { get { lock (errors) return errors.ToString(); } }
 
         /// <summary>PEM file of the server's certificate.</summary>
         public static string CertificatePem { get { return Path.ChangeExtension(Certificate.Value, ".pem"); } }
@@ -53,7 +48,6 @@ namespace Suite.Tests.Common
                 Dispose();
                 throw new InvalidOperationException("The SQL Server stand-in did not start: " + error);
             }
-            process.ErrorDataReceived += (s, e) => { lock (errors) errors.AppendLine(e.Data); };
             process.BeginErrorReadLine();
         }
 
