@@ -12,9 +12,7 @@ namespace Microsoft.Practices.Composite.Regions
     {
         ReadOnlyObservableCollection<object> Views { get; }
         ReadOnlyObservableCollection<object> ActiveViews { get; }
-        void Add(object view);
         void Add(object view, string viewName);
-        void Remove(object view);
         void Activate(object view);
         void Deactivate(object view);
         object GetView(string viewName);
@@ -45,11 +43,6 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
         public ReadOnlyObservableCollection<object> Views { get; private set; }
         public ReadOnlyObservableCollection<object> ActiveViews { get; private set; }
 
-        public void Add(object view)
-        {
-            Add(view, null);
-        }
-
         public virtual void Add(object view, string viewName)
         {
             if (view == null)
@@ -69,22 +62,6 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
         protected virtual void OnAdded(object view)
         {
             Activate(view);
-        }
-
-        public virtual void Remove(object view)
-        {
-            if (!views.Contains(view))
-                throw new ArgumentException("The view is not in the region.", "view");
-            Deactivate(view);
-            views.Remove(view);
-            foreach (KeyValuePair<string, object> pair in names)
-            {
-                if (pair.Value == view)
-                {
-                    names.Remove(pair.Key);
-                    break;
-                }
-            }
         }
 
         public virtual void Activate(object view)

@@ -33,14 +33,6 @@ namespace DevExpress.Xpf.Editors
 {
     public class EditValueChangedEventArgs : EventArgs
     {
-        public EditValueChangedEventArgs(object oldValue, object newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public object OldValue { get; private set; }
-        public object NewValue { get; private set; }
     }
 
     public delegate void EditValueChangedEventHandler(object sender, EditValueChangedEventArgs e);
@@ -112,7 +104,7 @@ namespace DevExpress.Xpf.Editors
             }
             EditValueChangedEventHandler handler = edit.EditValueChanged;
             if (handler != null)
-                handler(edit, new EditValueChangedEventArgs(e.OldValue, e.NewValue));
+                handler(edit, new EditValueChangedEventArgs());
             if (edit.Validate != null)
                 edit.DoValidate();
         }

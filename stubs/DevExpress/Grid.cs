@@ -55,14 +55,6 @@ namespace DevExpress.Xpf.Grid
 
     public class FocusedRowChangedEventArgs : EventArgs
     {
-        public FocusedRowChangedEventArgs(object oldRow, object newRow)
-        {
-            OldRow = oldRow;
-            NewRow = newRow;
-        }
-
-        public object OldRow { get; private set; }
-        public object NewRow { get; private set; }
     }
 
     public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
@@ -75,30 +67,24 @@ namespace DevExpress.Xpf.Grid
 
     public class CellValueChangedEventArgs : EventArgs
     {
-        public CellValueChangedEventArgs(object row, GridColumn column, object value)
+        public CellValueChangedEventArgs(object row)
         {
             Row = row;
-            Column = column;
-            Value = value;
         }
 
         public object Row { get; private set; }
-        public GridColumn Column { get; private set; }
-        public object Value { get; private set; }
     }
 
     public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
 
     public class ShowingEditorEventArgs : CancelEventArgs
     {
-        public ShowingEditorEventArgs(object row, GridColumn column)
+        public ShowingEditorEventArgs(object row)
         {
             Row = row;
-            Column = column;
         }
 
         public object Row { get; private set; }
-        public GridColumn Column { get; private set; }
     }
 
     public delegate void ShowingEditorEventHandler(object sender, ShowingEditorEventArgs e);
@@ -461,7 +447,7 @@ namespace DevExpress.Xpf.Grid
             focusedRow = grid.SelectedItem;
             FocusedRowChangedEventHandler focusedRowChanged = FocusedRowChanged;
             if (oldRow != focusedRow && focusedRowChanged != null)
-                focusedRowChanged(this, new FocusedRowChangedEventArgs(oldRow, focusedRow));
+                focusedRowChanged(this, new FocusedRowChangedEventArgs());
         }
 
         private void OnGridBeginningEdit(object sender, DataGridBeginningEditEventArgs e)
@@ -469,7 +455,7 @@ namespace DevExpress.Xpf.Grid
             ShowingEditorEventHandler handler = ShowingEditor;
             if (handler == null)
                 return;
-            ShowingEditorEventArgs args = new ShowingEditorEventArgs(e.Row.Item, gridColumns[e.Column]);
+            ShowingEditorEventArgs args = new ShowingEditorEventArgs(e.Row.Item);
             handler(this, args);
             e.Cancel = args.Cancel;
         }
@@ -483,19 +469,19 @@ namespace DevExpress.Xpf.Grid
             {
                 // A click that starts the edit has already turned the box.
                 if (!Equals(check.IsChecked, GetValue(row, column.FieldName)))
-                    Dispatcher.BeginInvoke(new Action(() => RaiseCellValueChanging(row, column, check.IsChecked)));
-                check.Click += (s, a) => RaiseCellValueChanging(row, column, check.IsChecked);
+                    Dispatcher.BeginInvoke(new Action(() => RaiseCellValueChanging(row)));
+                check.Click += (s, a) => RaiseCellValueChanging(row);
             }
             TextBox box = e.EditingElement as TextBox;
             if (box != null)
-                box.TextChanged += (s, a) => RaiseCellValueChanging(row, column, box.Text);
+                box.TextChanged += (s, a) => RaiseCellValueChanging(row);
         }
 
-        private void RaiseCellValueChanging(object row, GridColumn column, object value)
+        private void RaiseCellValueChanging(object row)
         {
             CellValueChangedEventHandler handler = CellValueChanging;
             if (handler != null)
-                handler(this, new CellValueChangedEventArgs(row, column, value));
+                handler(this, new CellValueChangedEventArgs(row));
         }
     }
 }

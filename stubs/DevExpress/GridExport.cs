@@ -43,6 +43,11 @@ namespace DevExpress.Xpf.Printing
         {
             get { return Rows.Select(row => row.Select(Format).ToArray()); }
         }
+
+        public int ColumnCount
+        {
+            get { return Headers != null ? Headers.Length : Rows.Select(r => r.Length).DefaultIfEmpty(0).Max(); }
+        }
     }
 
     internal static class GridExport
@@ -86,7 +91,7 @@ namespace DevExpress.Xpf.Printing
             ICellStyle dateStyle = workbook.CreateCellStyle();
             dateStyle.DataFormat = workbook.CreateDataFormat().GetFormat("yyyy-mm-dd hh:mm:ss");
             int rowIndex = 0;
-            int columnCount = table.Headers != null ? table.Headers.Length : table.Rows.Select(r => r.Length).DefaultIfEmpty(0).Max();
+            int columnCount = table.ColumnCount;
             int[] widths = new int[columnCount];
             if (table.Headers != null)
             {
@@ -142,7 +147,7 @@ namespace DevExpress.Xpf.Printing
             double available = pageSize.Width * points - left - margins.Right * points;
             double bottom = pageSize.Height * points - margins.Bottom * points;
             List<string[]> rows = table.TextRows.ToList();
-            int columnCount = table.Headers != null ? table.Headers.Length : rows.Select(r => r.Length).DefaultIfEmpty(0).Max();
+            int columnCount = table.ColumnCount;
 
             using (PdfDocument document = new PdfDocument())
             {

@@ -76,11 +76,6 @@ namespace DevExpress.Xpf.Printing
             }
         }
 
-        public void CreateDocument()
-        {
-            CreateDocument(false);
-        }
-
         /// <summary>Lays the rows out at once; the pages are built while shown, whatever buildPagesInBackground says.</summary>
         public void CreateDocument(bool buildPagesInBackground)
         {
@@ -184,7 +179,7 @@ namespace DevExpress.Xpf.Printing
                 if (Model == null)
                     return;
                 if (Model.Link.Document == null)
-                    Model.Link.CreateDocument();
+                    Model.Link.CreateDocument(false);
                 reader.Document = Model.Link.Document;
             };
         }

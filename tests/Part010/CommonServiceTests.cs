@@ -14,7 +14,6 @@ namespace Suite.Tests.Part010
     {
         public CommonServiceFixture()
         {
-            StartupArgs.DbVersion = "3.20.0";
             var data = new DataProviderData();
             data.Users.Add(new ContractUser { Id = 3, Initials = "JS", FirstName = "Jan", SurName = "Smit", Organisation = "Ops", EmailAddress = "js@example.org" });
             data.Users.Add(new ContractUser { Id = 4, Initials = "AB", FirstName = "Anna", SurName = "Berg" });
