@@ -21,21 +21,14 @@ namespace Suite.Tests.Common
         public DataProviderStandIn(DataProviderData data)
         {
             data.Save(dataFile);
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DataProvider.exe");
-            process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" 8006", exe, dataFile))
+            try
             {
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                CreateNoWindow = true
-            });
-            var listening = process.StandardOutput.ReadLineAsync();
-            if (!listening.Wait(TimeSpan.FromSeconds(60)) || listening.Result == null || !listening.Result.StartsWith("Listening"))
+                process = StandInProcess.Start("DataProvider.exe", "\"" + dataFile + "\" 8006", "dataprovider");
+            }
+            catch
             {
-                var error = process.HasExited ? process.StandardError.ReadToEnd() : "no answer";
-                Dispose();
-                throw new InvalidOperationException("The dataprovider stand-in did not start: " + error);
+                File.Delete(dataFile);
+                throw;
             }
         }
 

@@ -30,24 +30,10 @@ namespace Suite.Tests.Common
         public SqlStandIn(int port, params string[] dataFiles)
         {
             Port = port;
-            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SqlServerStandIn.exe");
-            var arguments = string.Format("\"{0}\" --port {1} --user {2} --password {3} --cert \"{4}\" --cert-password pw",
-                exe, port, User, Password, Certificate.Value)
+            var arguments = string.Format("--port {0} --user {1} --password {2} --cert \"{3}\" --cert-password pw",
+                port, User, Password, Certificate.Value)
                 + string.Concat(dataFiles.Select(f => " --data \"" + f + "\""));
-            process = Process.Start(new ProcessStartInfo("mono", arguments)
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true,
-                RedirectStandardError = true,
-                CreateNoWindow = true
-            });
-            var listening = process.StandardOutput.ReadLineAsync();
-            if (!listening.Wait(TimeSpan.FromSeconds(60)) || listening.Result == null || !listening.Result.StartsWith("Listening"))
-            {
-                var error = process.HasExited ? process.StandardError.ReadToEnd() : "no answer";
-                Dispose();
-                throw new InvalidOperationException("The SQL Server stand-in did not start: " + error);
-            }
+            process = StandInProcess.Start("SqlServerStandIn.exe", arguments, "SQL Server");
             process.BeginErrorReadLine();
         }
 
