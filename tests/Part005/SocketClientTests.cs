@@ -27,13 +27,6 @@ namespace Suite.Tests.Part005
             Directory.Delete(folder, true);
         }
 
-        private string MakeCertificate(string commonName, string san)
-        {
-            OpenSsl("req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=" + commonName + " -addext subjectAltName=" + san);
-            OpenSsl("pkcs12 -export -out cert.pfx -inkey key.pem -in cert.pem -passout pass:pw -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
-            return Path.Combine(folder, "cert.pfx");
-        }
-
         private void OpenSsl(string arguments)
         {
             var start = new ProcessStartInfo("openssl", arguments) { WorkingDirectory = folder, UseShellExecute = false, RedirectStandardError = true };
@@ -45,9 +38,13 @@ namespace Suite.Tests.Part005
             }
         }
 
-        // Connects a client to the listener, the accepted end runs the server handshake with the certificate.
-        private SocketClient ConnectTls(string pfx, out SocketClient server, out string clientError, string expectedRoot = "SSL.Server")
+        // Makes a certificate for SSL.Server with the subject alternative name and connects a client to the listener;
+        // the accepted end runs the server handshake with the certificate.
+        private SocketClient ConnectTls(string san, out SocketClient server, out string clientError)
         {
+            OpenSsl("req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=SSL.Server -addext subjectAltName=" + san);
+            OpenSsl("pkcs12 -export -out cert.pfx -inkey key.pem -in cert.pem -passout pass:pw -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
+
             var client = new SocketClient();
             client.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
             server = new SocketClient(listener.AcceptTcpClient());
@@ -57,21 +54,33 @@ namespace Suite.Tests.Part005
             var clientDone = new ManualResetEvent(false);
             server.OnEndAuthenticate += (s, e) => { serverError = e; serverDone.Set(); };
             client.OnEndAuthenticate += (s, e) => { clientErr = e; clientDone.Set(); };
-            server.BeginAuthenticateAsSslServer(pfx, "pw");
-            client.BeginAuthenticateAsSslClient(false, "SSL.Server", expectedRoot);
+            server.BeginAuthenticateAsSslServer(Path.Combine(folder, "cert.pfx"), "pw");
+            client.BeginAuthenticateAsSslClient(false, "SSL.Server", "SSL.Server");
             Assert.True(serverDone.WaitOne(20000) && clientDone.WaitOne(20000), "handshake timed out");
             Assert.Null(serverError);
             clientError = clientErr;
             return client;
         }
 
+        private int ValidationInfo(string san, out string root, out string common, out string last)
+        {
+            SocketClient server;
+            string error;
+            int state;
+            using (var client = ConnectTls(san, out server, out error))
+            using (server)
+            {
+                client.GetServerCertificateValidationInfo(out state, out root, out common, out last);
+            }
+            return state;
+        }
+
         [Fact]
         public void TlsClient_WritesAndReads_SyncAndAsync()
         {
-            var pfx = MakeCertificate("SSL.Server", "DNS:127.0.0.1");
             SocketClient server;
             string error;
-            using (var client = ConnectTls(pfx, out server, out error))
+            using (var client = ConnectTls("DNS:127.0.0.1", out server, out error))
             using (server)
             {
                 Assert.Null(error);
@@ -105,10 +114,9 @@ namespace Suite.Tests.Part005
         [Fact]
         public void Read_PastTheReadTimeout_Throws()
         {
-            var pfx = MakeCertificate("SSL.Server", "DNS:127.0.0.1");
             SocketClient server;
             string error;
-            using (var client = ConnectTls(pfx, out server, out error))
+            using (var client = ConnectTls("DNS:127.0.0.1", out server, out error))
             using (server)
             {
                 client.SetTimeouts(300, 300);
@@ -121,39 +129,23 @@ namespace Suite.Tests.Part005
         [Fact]
         public void ValidationInfo_ReportsTheCertificateFlags()
         {
-            var pfx = MakeCertificate("SSL.Server", "DNS:127.0.0.1");
-            SocketClient server;
-            string error;
-            using (var client = ConnectTls(pfx, out server, out error))
-            using (server)
-            {
-                int state;
-                string root, common, last;
-                client.GetServerCertificateValidationInfo(out state, out root, out common, out last);
+            string root, common, last;
+            var state = ValidationInfo("DNS:127.0.0.1", out root, out common, out last);
 
-                Assert.Equal("SSL.Server", common);
-                Assert.Equal("SSL.Server", root);
-                Assert.Equal("", last);
-                Assert.Equal((int)ServerCertificateValidation.ValidationStateEnum.UnsecureChainError, state);
-            }
+            Assert.Equal("SSL.Server", common);
+            Assert.Equal("SSL.Server", root);
+            Assert.Equal("", last);
+            Assert.Equal((int)ServerCertificateValidation.ValidationStateEnum.UnsecureChainError, state);
         }
 
         [Fact]
         public void ValidationInfo_ReportsNameMismatch()
         {
-            var pfx = MakeCertificate("SSL.Server", "DNS:10.1.2.3");
-            SocketClient server;
-            string error;
-            using (var client = ConnectTls(pfx, out server, out error))
-            using (server)
-            {
-                int state;
-                string root, common, last;
-                client.GetServerCertificateValidationInfo(out state, out root, out common, out last);
+            string root, common, last;
+            ValidationInfo("DNS:10.1.2.3", out root, out common, out last);
 
-                Assert.Contains("127.0.0.1 is not part of Sans", last);
-                Assert.Contains("10.1.2.3", last);
-            }
+            Assert.Contains("127.0.0.1 is not part of Sans", last);
+            Assert.Contains("10.1.2.3", last);
         }
     }
 }
