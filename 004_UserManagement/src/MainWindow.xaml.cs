@@ -575,32 +575,32 @@ namespace UserManagement
 
         private void btnExport_ClickUsersView(object sender, RoutedEventArgs e)
         {
-            ExportHelper.MakeTableViewPreview(tvUsersView, new ReportHeader(_localizations.GetLocalization("Users_Header"), "", "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo2,_localizations), true);
+            ExportHelper.MakeTableViewPreview(tvUsersView, new ReportHeader(_localizations.GetLocalization("Users_Header"), "", "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo1,_localizations), true);
         }
 
         private void btnExport_ClickUserFeaturesView(object sender, RoutedEventArgs e)
         {
-            ExportHelper.MakeTableViewPreview(tvUserFeaturesView, new ReportHeader(_localizations.GetLocalization("Users_Header"), _localizations.GetLocalization("RoleFeatures_Header"), "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo2, _localizations), true);
+            ExportHelper.MakeTableViewPreview(tvUserFeaturesView, new ReportHeader(_localizations.GetLocalization("Users_Header"), _localizations.GetLocalization("RoleFeatures_Header"), "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo1, _localizations), true);
         }
 
         private void btnExport_ClickUserRolesView(object sender, RoutedEventArgs e)
         {
-            ExportHelper.MakeTableViewPreview(tvUserRolesView, new ReportHeader(_localizations.GetLocalization("Users_Header"), _localizations.GetLocalization("Roles_Header"), "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo2, _localizations), true);
+            ExportHelper.MakeTableViewPreview(tvUserRolesView, new ReportHeader(_localizations.GetLocalization("Users_Header"), _localizations.GetLocalization("Roles_Header"), "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo1, _localizations), true);
         }
 
         private void btnExport_ClickRolesView(object sender, RoutedEventArgs e)
         {
-            ExportHelper.MakeTableViewPreview(tvRolesView, new ReportHeader(_localizations.GetLocalization("Roles_Header"), "", "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo2, _localizations), true);
+            ExportHelper.MakeTableViewPreview(tvRolesView, new ReportHeader(_localizations.GetLocalization("Roles_Header"), "", "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo1, _localizations), true);
         }
 
         private void btnExport_ClickRoleFeaturesView(object sender, RoutedEventArgs e)
         {
-            ExportHelper.MakeTableViewPreview(tvRoleFeaturesView, new ReportHeader(_localizations.GetLocalization("Roles_Header"), _localizations.GetLocalization("RoleFeatures_Header"), "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo2, _localizations), true);
+            ExportHelper.MakeTableViewPreview(tvRoleFeaturesView, new ReportHeader(_localizations.GetLocalization("Roles_Header"), _localizations.GetLocalization("RoleFeatures_Header"), "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo1, _localizations), true);
         }
 
         private void btnExport_ClickRoleUsersView(object sender, RoutedEventArgs e)
         {
-            ExportHelper.MakeTableViewPreview(tvRoleUsersView, new ReportHeader(_localizations.GetLocalization("Roles_Header"), _localizations.GetLocalization("Users_Header"), "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo2, _localizations), true);
+            ExportHelper.MakeTableViewPreview(tvRoleUsersView, new ReportHeader(_localizations.GetLocalization("Roles_Header"), _localizations.GetLocalization("Users_Header"), "", DateTime.Now, WebServiceSettings.User, WebServiceSettings.ReportLogo1, WebServiceSettings.ReportLogo1, _localizations), true);
         }
 
         /// <summary>

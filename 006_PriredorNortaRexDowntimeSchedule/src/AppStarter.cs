@@ -66,9 +66,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client
             catch (Exception ex)
             {
                 log.Error("Loading the configuration failed", ex);
-                splashView.Close();
                 var localizations = new Localizations();
                 MessageBox.Show(ex.Message, localizations.GetLocalization("Error_Caption"), MessageBoxButton.OK, MessageBoxImage.Error);
+                splashView.Close();
                 Application.Current.Shutdown(1);
             }
         }

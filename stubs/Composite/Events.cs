@@ -29,31 +29,24 @@ namespace Microsoft.Practices.Composite.Events
         }
     }
 
-    public sealed class SubscriptionToken
-    {
-    }
-
     public abstract class EventBase
     {
-        private readonly List<KeyValuePair<SubscriptionToken, Action<object>>> subscriptions = new List<KeyValuePair<SubscriptionToken, Action<object>>>();
+        private readonly List<Action<object>> subscriptions = new List<Action<object>>();
 
-        protected SubscriptionToken InternalSubscribe(Action<object> subscription)
+        protected void InternalSubscribe(Action<object> subscription)
         {
-            SubscriptionToken token = new SubscriptionToken();
             lock (subscriptions)
             {
-                subscriptions.Add(new KeyValuePair<SubscriptionToken, Action<object>>(token, subscription));
+                subscriptions.Add(subscription);
             }
-            return token;
         }
 
         protected void InternalPublish(object payload)
         {
-            List<Action<object>> targets = new List<Action<object>>();
+            List<Action<object>> targets;
             lock (subscriptions)
             {
-                foreach (KeyValuePair<SubscriptionToken, Action<object>> subscription in subscriptions)
-                    targets.Add(subscription.Value);
+                targets = new List<Action<object>>(subscriptions);
             }
             foreach (Action<object> target in targets)
                 target(payload);

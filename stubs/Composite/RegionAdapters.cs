@@ -1,5 +1,5 @@
 // Stand-in for the WPF region adapters of the Composite Application Library v1: a ContentControl shows the one active
-// view, a Selector (TabControl) shows all views and selects the active one, an ItemsControl shows the active views.
+// view, a Selector (TabControl) shows all views and selects the active one.
 // Only this file needs WPF; it loads only when a region is attached to a control.
 using System;
 using System.Collections.Specialized;
@@ -35,13 +35,6 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
                     if (e.OriginalSource == selector && selector.SelectedItem != null && region.Views.Contains(selector.SelectedItem))
                         region.Activate(selector.SelectedItem);
                 };
-                return region;
-            }
-            ItemsControl items = target as ItemsControl;
-            if (items != null)
-            {
-                Region region = new Region();
-                items.ItemsSource = region.ActiveViews;
                 return region;
             }
             throw new ArgumentException("No region adapter for " + target.GetType().FullName + ".", "target");

@@ -27,14 +27,14 @@ namespace Microsoft.Practices.Composite.Regions
 
 namespace Microsoft.Practices.Composite.Wpf.Regions
 {
-    /// <summary>A region where every added view is active.</summary>
-    public class Region : IRegion
+    /// <summary>A region where at most one view is active; activating a view deactivates the others.</summary>
+    public class SingleActiveRegion : IRegion
     {
         private readonly ObservableCollection<object> views = new ObservableCollection<object>();
         private readonly ObservableCollection<object> activeViews = new ObservableCollection<object>();
         private readonly Dictionary<string, object> names = new Dictionary<string, object>();
 
-        public Region()
+        public SingleActiveRegion()
         {
             Views = new ReadOnlyObservableCollection<object>(views);
             ActiveViews = new ReadOnlyObservableCollection<object>(activeViews);
@@ -43,7 +43,7 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
         public ReadOnlyObservableCollection<object> Views { get; private set; }
         public ReadOnlyObservableCollection<object> ActiveViews { get; private set; }
 
-        public virtual void Add(object view, string viewName)
+        public void Add(object view, string viewName)
         {
             if (view == null)
                 throw new ArgumentNullException("view");
@@ -56,23 +56,22 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
                 names.Add(viewName, view);
             }
             views.Add(view);
-            OnAdded(view);
         }
 
-        protected virtual void OnAdded(object view)
-        {
-            Activate(view);
-        }
-
-        public virtual void Activate(object view)
+        public void Activate(object view)
         {
             if (!views.Contains(view))
                 throw new ArgumentException("The view is not in the region.", "view");
+            foreach (object active in new List<object>(activeViews))
+            {
+                if (active != view)
+                    Deactivate(active);
+            }
             if (!activeViews.Contains(view))
                 activeViews.Add(view);
         }
 
-        public virtual void Deactivate(object view)
+        public void Deactivate(object view)
         {
             activeViews.Remove(view);
         }
@@ -81,24 +80,6 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
         {
             object view;
             return viewName != null && names.TryGetValue(viewName, out view) ? view : null;
-        }
-    }
-
-    /// <summary>A region where at most one view is active; activating a view deactivates the others.</summary>
-    public class SingleActiveRegion : Region
-    {
-        protected override void OnAdded(object view)
-        {
-        }
-
-        public override void Activate(object view)
-        {
-            foreach (object active in new List<object>(ActiveViews))
-            {
-                if (active != view)
-                    Deactivate(active);
-            }
-            base.Activate(view);
         }
     }
 
@@ -112,7 +93,7 @@ namespace Microsoft.Practices.Composite.Wpf.Regions
         }
 
         /// <summary>
-        /// Makes a ContentControl, Selector (e.g. TabControl) or ItemsControl show a new region registered under regionName.
+        /// Makes a ContentControl or Selector (e.g. TabControl) show a new region registered under regionName.
         /// </summary>
         public void AttachNewRegion(object regionTarget, string regionName)
         {

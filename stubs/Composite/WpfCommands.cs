@@ -8,26 +8,19 @@ namespace Microsoft.Practices.Composite.Wpf.Commands
     public class DelegateCommand<T> : ICommand
     {
         private readonly Action<T> executeMethod;
-        private readonly Func<T, bool> canExecuteMethod;
 
         public DelegateCommand(Action<T> executeMethod)
-            : this(executeMethod, null)
-        {
-        }
-
-        public DelegateCommand(Action<T> executeMethod, Func<T, bool> canExecuteMethod)
         {
             if (executeMethod == null)
                 throw new ArgumentNullException("executeMethod");
             this.executeMethod = executeMethod;
-            this.canExecuteMethod = canExecuteMethod;
         }
 
         public event EventHandler CanExecuteChanged;
 
         public bool CanExecute(T parameter)
         {
-            return canExecuteMethod == null || canExecuteMethod(parameter);
+            return true;
         }
 
         public void Execute(T parameter)

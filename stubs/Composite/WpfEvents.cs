@@ -7,11 +7,11 @@ namespace Microsoft.Practices.Composite.Wpf.Events
 {
     public class CompositeWpfEvent<TPayload> : EventBase
     {
-        public SubscriptionToken Subscribe(Action<TPayload> action)
+        public void Subscribe(Action<TPayload> action)
         {
             if (action == null)
                 throw new ArgumentNullException("action");
-            return InternalSubscribe(payload => action((TPayload)payload));
+            InternalSubscribe(payload => action((TPayload)payload));
         }
 
         public virtual void Publish(TPayload payload)

@@ -311,6 +311,24 @@ namespace Suite.Tests.Part006
         }
 
         [Fact]
+        public void DowntimeScheduleViewModel_CancelOfAnEdit_LeavesTheScheduleAsItWas()
+        {
+            var container = Start();
+            var mainModel = Load(container);
+            var vm = (DowntimeScheduleViewModel)container.Resolve<IDowntimeScheduleViewModel>();
+            vm.Init();
+            vm.DowntimeSchedule = mainModel.DowntimeSchedules.Single(s => s.Id == 1);
+            vm.DowntimeSchedule.Name = "Edited";
+            vm.DowntimeSchedule.SunsetOffset = 90;
+
+            vm.CancelCommand.Execute(null);
+
+            var schedule = mainModel.DowntimeSchedules.Single(s => s.Id == 1);
+            Assert.Equal("Bat season", schedule.Name);
+            Assert.Equal(30, schedule.SunsetOffset);
+        }
+
+        [Fact]
         public void DowntimeScheduleViewModel_NumberFieldNotANumber_DisablesSubmit()
         {
             var vm = (DowntimeScheduleViewModel)Start().Resolve<IDowntimeScheduleViewModel>();

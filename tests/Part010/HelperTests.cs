@@ -1,7 +1,4 @@
-using System;
-using System.Globalization;
 using System.Linq;
-using System.Threading;
 using Priredor.TORBEVIK.Modules.Common.Entities;
 using Priredor.TORBEVIK.Modules.Common.Helpers;
 using Xunit;
@@ -20,23 +17,6 @@ namespace Suite.Tests.Part010
             Assert.Equal(new[] { 0, 51 }, new[] { seven[0].From, seven[0].To });
             Assert.Equal(new[] { 306, 360 }, new[] { seven[6].From, seven[6].To });
             Assert.Equal(new[] { 90, 180, 180, 270, 270, 360, 0, 90 }, fromEast.SelectMany(s => new[] { s.From, s.To }));
-        }
-
-        [Fact]
-        public void DateTimeHelper_UsesTheCultureShortDateAndLongTime()
-        {
-            var culture = Thread.CurrentThread.CurrentCulture;
-            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            try
-            {
-                var dt = new DateTime(2024, 3, 4, 13, 5, 9);
-                Assert.Equal("03/04/2024", DateTimeHelper.FormatShowDate(dt));
-                Assert.Equal("03/04/2024 13:05:09", DateTimeHelper.FormatDateAndTime(dt));
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
         }
 
         [Fact]

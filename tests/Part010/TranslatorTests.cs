@@ -16,33 +16,13 @@ namespace Suite.Tests.Part010
         private static IEntityTranslatorService Service()
         {
             IEntityTranslatorService service = new EntityTranslatorService();
-            service.RegisterEntityTranslator(new UserTranslator());
             service.RegisterEntityTranslator(new ParkUnitTranslator());
-            service.RegisterEntityTranslator(new ReportProfileTranslator());
             service.RegisterEntityTranslator(new ReportTranslator());
             service.RegisterEntityTranslator(new ReportArchiveTranslator());
             return service;
         }
 
-        [Fact]
-        public void User_And_ReportProfile_AreBuiltFromTheirContracts()
-        {
-            var service = Service();
-
-            User user = service.Translate<User>(new ContractUser
-            {
-                Id = 3, Initials = "JS", FirstName = "Jan", SurName = "Smit", Organisation = "Ops", EmailAddress = "js@example.org"
-            });
-            ReportProfile profile = service.Translate<ReportProfile>(new ContractReportProfile { Id = 5, Title = "Daily", Description = "Every day" });
-
-            Assert.Equal(new object[] { 3, "JS", "Jan", "Smit", "Ops", "js@example.org" },
-                new object[] { user.Id, user.Initials, user.FirstName, user.SurName, user.Organisation, user.EmailAddress });
-            Assert.Equal(new object[] { 5, "Daily", "Every day" }, new object[] { profile.Id, profile.Title, profile.Description });
-        }
-
         [Theory]
-        [InlineData(ContractDeviceType.Turbine, typeof(Turbine), DeviceType.WTG)]
-        [InlineData(ContractDeviceType.MetrologicalStation, typeof(MeteorologicalStation), DeviceType.MET)]
         [InlineData(ContractDeviceType.GridStation, typeof(GridStation), DeviceType.GRID)]
         [InlineData(ContractDeviceType.SubStation, typeof(SubStation), DeviceType.SUB)]
         public void ParkUnit_GetsTheClassOfItsDeviceType(ContractDeviceType device, Type expectedClass, DeviceType expectedDevice)

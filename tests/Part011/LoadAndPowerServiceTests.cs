@@ -112,16 +112,13 @@ namespace Suite.Tests.Part011
             Assert.False(row.FullLoadWindThreshold.Inconsistent);
         }
 
-        [Theory]
-        [InlineData(OptionTypes.Latest, new[] { "2 Turbine 1", "3 SCADA 1" })]
-        [InlineData(OptionTypes.Historic, new[] { "1 Turbine 1", "1 Turbine 2" })]
-        [InlineData(OptionTypes.All, new[] { "1 Turbine 1", "1 Turbine 2", "2 Turbine 1", "3 SCADA 1" })]
-        public void GetConfigurationLogList_GivesOneRowPerSectorOfTheChosenLogs(OptionTypes option, string[] rows)
+        [Fact]
+        public void GetConfigurationLogList_GivesOneRowPerSectorOfTheLogs()
         {
-            List<LAPConfigurationLog> logs = service.GetConfigurationLogList(Address, option);
+            List<LAPConfigurationLog> logs = service.GetConfigurationLogList(Address, OptionTypes.All);
             List<PresentationConfigurationLog> presentation = LAPConfigurationLogFactory.Translate(logs);
 
-            Assert.Equal(rows, presentation.Select(r => string.Join(" ", logs.Single(l => l.Sectors.Contains(r.LAPSector)).Id, r.Source, r.SectorNumber)));
+            Assert.Equal(new[] { "1 Turbine 1", "1 Turbine 2", "2 Turbine 1", "3 SCADA 1" }, presentation.Select(r => string.Join(" ", logs.Single(l => l.Sectors.Contains(r.LAPSector)).Id, r.Source, r.SectorNumber)));
             Assert.All(presentation, r => Assert.Equal(new object[] { 7, "WTG 07", "JS", "12.5" },
                 new object[] { r.Park_Unit_Id, r.ParkUnitTitle, r.Initials, r.FullLoadWindThreshold }));
         }

@@ -63,12 +63,10 @@ namespace UserManagement.Classes
             // The service runs on the database server; an instance name or port is not part of
             // its host name.
             Host = Session.OnlineConnection.Address.Split('\\', ',')[0];
-            ConnectionString = Session.OnlineConnection.ConnectionString;
             UserName = Session.UserInit;
             UserId = Session.UserId;
             DBVersion = Session.DBVersion;
             ReportLogo1 = Session.ReportLogo1;
-            ReportLogo2 = Session.ReportLogo2;
             SysDir = Session.SessionDir.SysDir;
             ProjectDir = Session.SessionDir.ProjectDir;
             Language = Session.Language;

@@ -40,6 +40,11 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Entities
         public bool IsRainSensorEnabled { get => isRainSensorEnabled; set => Set(ref isRainSensorEnabled, value); }
         public int RainTransitionDelay { get => rainTransitionDelay; set => Set(ref rainTransitionDelay, value); }
 
+        public DowntimeSchedule Copy()
+        {
+            return (DowntimeSchedule)MemberwiseClone();
+        }
+
         public int CompareTo(DowntimeSchedule other)
         {
             return other == null ? 1 : string.Compare(Name, other.Name, StringComparison.CurrentCultureIgnoreCase);

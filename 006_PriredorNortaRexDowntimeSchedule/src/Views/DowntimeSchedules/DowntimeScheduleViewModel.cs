@@ -37,10 +37,8 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
             get => _downtimeSchedule;
             set
             {
-                // The clone field holds the same reference, so Cancel copies each property from
-                // the schedule onto itself.
                 _downtimeSchedule = value;
-                _downtimeScheduleClone = value;
+                _downtimeScheduleClone = value.Copy();
 
                 // Strings are formatted with the current culture, so a German UI shows 12,5 rather
                 // than 12.5.

@@ -1,15 +1,13 @@
 /*
  * Owns a channel factory and one channel to a service contract. Service is the channel typed as the
- * contract, Channel the same channel as IClientChannel. Dispose closes the channel and the factory,
- * or aborts them when they are faulted or the close fails.
+ * contract, Channel the same channel as IClientChannel.
  */
-using System;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 
 namespace Priredor.TORBEVIK.Modules.Common.Data.ServiceAgents
 {
-    public class ClientChannelWrapper<T> : IDisposable where T : class
+    public class ClientChannelWrapper<T> where T : class
     {
         private readonly ChannelFactory<T> factory;
         private readonly T service;
@@ -28,30 +26,6 @@ namespace Priredor.TORBEVIK.Modules.Common.Data.ServiceAgents
         public IClientChannel Channel
         {
             get { return (IClientChannel)service; }
-        }
-
-        public void Dispose()
-        {
-            Close(Channel);
-            Close(factory);
-        }
-
-        private static void Close(ICommunicationObject communicationObject)
-        {
-            if (communicationObject.State == CommunicationState.Faulted)
-            {
-                communicationObject.Abort();
-                return;
-            }
-
-            try
-            {
-                communicationObject.Close();
-            }
-            catch (Exception)
-            {
-                communicationObject.Abort();
-            }
         }
     }
 }

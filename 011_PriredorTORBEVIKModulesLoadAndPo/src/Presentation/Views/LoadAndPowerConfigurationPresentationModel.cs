@@ -11,7 +11,6 @@ using Priredor.TORBEVIK.Modules.Common.Base;
 using System.Windows;
 using Priredor.TORBEVIK.Modules.Common.Presentation.Views.ProgressDialog;
 using Priredor.TORBEVIK.Modules.Common.Interfaces;
-using Priredor.TORBEVIK.Infrastructure.Interfaces;
 
 namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
 {
@@ -118,11 +117,6 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             // logs throws.
             try
             {
-                if (e.Error != null)
-                {
-                    this.Container.Resolve<IShellView>().ShowDialog(e.Error, "Communication error - retrieving configuration...");
-                    return;
-                }
                 // Any result that is not a List<LAPConfigurationLog> arrives here as null.
                 List<LAPConfigurationLog> model = e.Result as List<LAPConfigurationLog>;
                 // RunWorkerCompleted is raised on the thread that started the worker, so the view

@@ -2,7 +2,7 @@
  * Runs a job on a BackgroundWorker while a modal window over the owner's window shows DialogText
  * and a bar that moves on every AutoIncrementInterval milliseconds. The job's handler gets the
  * worker as sender. When the job ends, the window closes and RunWorkerCompleted is raised on the UI
- * thread. Cancel asks the worker to stop and is shown only when IsCancellingEnabled is set.
+ * thread. IsCancellingEnabled lets the worker take cancellation.
  */
 using System;
 using System.ComponentModel;
@@ -16,9 +16,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.ProgressDialog
     {
         private readonly TextBlock text = new TextBlock { Margin = new Thickness(10) };
         private readonly ProgressBar progressBar = new ProgressBar { Height = 18, Margin = new Thickness(10, 0, 10, 10), Maximum = 100 };
-        private readonly Button cancelButton = new Button { Content = "Cancel", Width = 75, Margin = new Thickness(10, 0, 10, 10), HorizontalAlignment = HorizontalAlignment.Right };
         private readonly DispatcherTimer timer = new DispatcherTimer();
-        private BackgroundWorker worker;
 
         public ProgressDialog(UIElement owner)
         {
@@ -43,12 +41,9 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.ProgressDialog
             StackPanel panel = new StackPanel();
             panel.Children.Add(text);
             panel.Children.Add(progressBar);
-            panel.Children.Add(cancelButton);
             Content = panel;
 
-            cancelButton.Click += cancelButton_Click;
             timer.Tick += timer_Tick;
-            IsCancellingEnabled = false;
             AutoIncrementInterval = 100;
         }
 
@@ -62,11 +57,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.ProgressDialog
             }
         }
 
-        public bool IsCancellingEnabled
-        {
-            get { return cancelButton.Visibility == Visibility.Visible; }
-            set { cancelButton.Visibility = value ? Visibility.Visible : Visibility.Collapsed; }
-        }
+        public bool IsCancellingEnabled { get; set; }
 
         /// <summary>
         /// Milliseconds between two steps of the bar.
@@ -79,7 +70,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.ProgressDialog
 
         public void RunWorkerThread(DoWorkEventHandler workHandler)
         {
-            worker = new BackgroundWorker { WorkerSupportsCancellation = IsCancellingEnabled };
+            BackgroundWorker worker = new BackgroundWorker { WorkerSupportsCancellation = IsCancellingEnabled };
             worker.DoWork += workHandler;
             worker.RunWorkerCompleted += worker_RunWorkerCompleted;
 
@@ -97,12 +88,6 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.ProgressDialog
         private void timer_Tick(object sender, EventArgs e)
         {
             progressBar.Value = progressBar.Value >= progressBar.Maximum ? 0 : progressBar.Value + 5;
-        }
-
-        private void cancelButton_Click(object sender, RoutedEventArgs e)
-        {
-            cancelButton.IsEnabled = false;
-            worker.CancelAsync();
         }
     }
 }

@@ -1,6 +1,6 @@
 /*
- * Code-behind for a view holding the tab control of the LAPTabRegionMain region; its presentation
- * model lives in the WPF DataContext, so markup bindings resolve against the model.
+ * Code-behind for a view holding an empty tab control; its presentation model lives in the WPF
+ * DataContext, so markup bindings resolve against the model.
  */
 using System.Windows.Controls;
 using Priredor.TORBEVIK.Modules.Common.Interfaces;

@@ -1,0 +1,44 @@
+using System.Configuration;
+using System.IO;
+using Priredor.TORBEVIK.Modules.Common.ConfigurationsManagement;
+using Xunit;
+
+namespace Suite.Tests.Part010
+{
+    public class ApplicationConfigurationTests
+    {
+        private static GeneralUserSettingsSection Read(string file)
+        {
+            var map = new ExeConfigurationFileMap { ExeConfigFilename = file };
+            var config = ConfigurationManager.OpenMappedExeConfiguration(map, ConfigurationUserLevel.None);
+            return (GeneralUserSettingsSection)config.Sections[GeneralUserSettingsSection.SectionName];
+        }
+
+        /// <summary>
+        /// The user's file is put back as it was at the end.
+        /// </summary>
+        [Fact]
+        public void FirstOpenWritesTheDefaults_ALaterOpenKeepsTheUsersValue()
+        {
+            string file = ApplicationConfiguration.ApplicationConfigurationFileName;
+            byte[] before = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            try
+            {
+                File.Delete(file);
+                new ApplicationConfiguration();
+                Assert.True(Read(file).ShowModuleRegion);
+
+                File.WriteAllText(file, File.ReadAllText(file).Replace("ShowModuleRegion=\"True\"", "ShowModuleRegion=\"False\""));
+                new ApplicationConfiguration();
+                Assert.False(Read(file).ShowModuleRegion);
+            }
+            finally
+            {
+                if (before != null)
+                    File.WriteAllBytes(file, before);
+                else
+                    File.Delete(file);
+            }
+        }
+    }
+}
