@@ -1,7 +1,8 @@
 // Stand-in for the DevExpress WPF grid (DevExpress.Xpf.Grid): GridControl with a TableView, built on WPF's DataGrid.
 // A row handle is the row's index in the grid's current (filtered, grouped) order. Columns come from Columns; when none
-// are declared, or AutoGenerateColumns is AddNew, a column is added for each public property of the rows. Groups always
-// show expanded, and there is no group or filter panel. FilterString takes the one form "[Field] = 'value'".
+// are declared, or AutoGenerateColumns is AddNew, a column is added for each public property of the rows; only a property
+// with a public setter can be edited. Groups always show expanded, and there is no group or filter panel. FilterString
+// takes the one form "[Field] = 'value'".
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -35,7 +36,6 @@ namespace DevExpress.Xpf.Grid
     public enum ShowFilterPanelMode
     {
         Default,
-        ShowAlways,
         Never
     }
 
@@ -394,7 +394,7 @@ namespace DevExpress.Xpf.Grid
             foreach (GridColumn column in DataControl.Columns)
             {
                 PropertyInfo property = FindProperty(rowType, column.FieldName);
-                bool editable = column.AllowEditing && (property == null || property.CanWrite);
+                bool editable = column.AllowEditing && property != null && property.GetSetMethod() != null;
                 Binding binding = new Binding(column.FieldName)
                 {
                     Mode = editable ? BindingMode.TwoWay : BindingMode.OneWay,

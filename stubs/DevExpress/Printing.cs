@@ -1,6 +1,6 @@
 // Stand-in for DevExpress WPF printing (DevExpress.Xpf.Printing): a PrintableControlLink takes the rows a TableView shows,
 // in its column order, and exports them (GridExport.cs) or lays them out as a FlowDocument, with the page header template
-// above the table, which DocumentPreviewWindow shows and can print.
+// above the table, which DocumentPreviewWindow shows, prints and exports.
 using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using DevExpress.Xpf.Grid;
+using Microsoft.Win32;
 
 namespace DevExpress.Xpf.Printing
 {
@@ -58,20 +59,12 @@ namespace DevExpress.Xpf.Printing
 
         internal FlowDocument Document { get; private set; }
 
-        /// <summary>Page size in hundredths of an inch, turned for landscape.</summary>
+        /// <summary>Page size in hundredths of an inch (A4, or else Letter), turned for landscape.</summary>
         internal System.Windows.Size PageSize
         {
             get
             {
-                System.Windows.Size size;
-                switch (PaperKind)
-                {
-                    case PaperKind.A3: size = new System.Windows.Size(1169, 1654); break;
-                    case PaperKind.A4: size = new System.Windows.Size(827, 1169); break;
-                    case PaperKind.A5: size = new System.Windows.Size(583, 827); break;
-                    case PaperKind.Legal: size = new System.Windows.Size(850, 1400); break;
-                    default: size = new System.Windows.Size(850, 1100); break;
-                }
+                System.Windows.Size size = PaperKind == PaperKind.A4 ? new System.Windows.Size(827, 1169) : new System.Windows.Size(850, 1100);
                 return Landscape ? new System.Windows.Size(size.Height, size.Width) : size;
             }
         }
@@ -167,11 +160,14 @@ namespace DevExpress.Xpf.Printing
             Title = "Preview";
             Width = 900;
             Height = 700;
-            Button print = new Button { Content = "Print", Margin = new Thickness(4), HorizontalAlignment = HorizontalAlignment.Left, Padding = new Thickness(12, 2, 12, 2) };
+            Button print = new Button { Content = "Print", Margin = new Thickness(4), Padding = new Thickness(12, 2, 12, 2) };
             print.Click += (s, e) => reader.Print();
+            Button export = new Button { Content = "Export", Margin = new Thickness(4), Padding = new Thickness(12, 2, 12, 2) };
+            export.Click += (s, e) => Export();
+            StackPanel buttons = new StackPanel { Orientation = Orientation.Horizontal, Children = { print, export } };
             DockPanel panel = new DockPanel();
-            DockPanel.SetDock(print, Dock.Top);
-            panel.Children.Add(print);
+            DockPanel.SetDock(buttons, Dock.Top);
+            panel.Children.Add(buttons);
             panel.Children.Add(reader);
             Content = panel;
             Loaded += (s, e) =>
@@ -185,6 +181,20 @@ namespace DevExpress.Xpf.Printing
         }
 
         public LinkPreviewModel Model { get; set; }
+
+        private void Export()
+        {
+            SaveFileDialog dialog = new SaveFileDialog
+            {
+                DefaultExt = "pdf",
+                Filter = "PDF (.pdf)|*.pdf|Excel (.xls)|*.xls|Excel X (.xlsx)|*.xlsx|Comma Separated Values (.csv)|*.csv|HTML (.html)|*.html"
+            };
+            if (Model == null || dialog.ShowDialog(this) != true)
+                return;
+            PrintableControlLink link = Model.Link;
+            Action<string>[] writers = { link.ExportToPdf, link.ExportToXls, link.ExportToXlsx, link.ExportToCsv, link.ExportToHtml };
+            writers[dialog.FilterIndex - 1](dialog.FileName);
+        }
     }
 
     public static class PrintHelper
