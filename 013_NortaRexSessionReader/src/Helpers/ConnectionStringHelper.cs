@@ -23,7 +23,7 @@ namespace NortaRex.SessionReader.Helpers
 
         private static string GetValueFromString(string[] stringArray, string value)
         {
-            return stringArray.Where(item => item.Contains(value)).Select(item => item.Substring(item.IndexOf("=", StringComparison.Ordinal) + 1)).FirstOrDefault();
+            return stringArray.Where(item => item.Split('=')[0].IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0).Select(item => item.Substring(item.IndexOf("=", StringComparison.Ordinal) + 1)).FirstOrDefault();
         }
     }
 }
