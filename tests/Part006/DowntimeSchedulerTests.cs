@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Autofac;
 using Priredor.NortaRex.Client.Common.MVVM;
 using Priredor.NortaRex.DowntimeScheduler.Client;
@@ -326,6 +328,35 @@ namespace Suite.Tests.Part006
             var schedule = mainModel.DowntimeSchedules.Single(s => s.Id == 1);
             Assert.Equal("Bat season", schedule.Name);
             Assert.Equal(30, schedule.SunsetOffset);
+        }
+
+        [Fact]
+        public void DowntimeScheduleViewModel_FractionalStopTemperatureUnderACommaCulture_ComparedAsEntered()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var container = Start();
+                var mainModel = container.Resolve<IMainModel>();
+                var vm = (DowntimeScheduleViewModel)container.Resolve<IDowntimeScheduleViewModel>();
+                vm.Init();
+                vm.DowntimeSchedule.Name = "Valid";
+                vm.DowntimeSchedule.EndDate = vm.DowntimeSchedule.StartDate.AddDays(10);
+                vm.MaxStopWindSpeed = "5";
+                vm.MinStartWindSpeed = "6";
+                vm.MaxStartAmbientTemperature = "13";
+                vm.MinStopAmbientTemperature = 12.5;
+
+                vm.SubmitScheduleCommand.Execute(null);
+
+                Assert.StartsWith("MinStopTempGreatherThanMax_Message", vm.MessageText);
+                Assert.Empty(mainModel.DowntimeSchedules);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Fact]

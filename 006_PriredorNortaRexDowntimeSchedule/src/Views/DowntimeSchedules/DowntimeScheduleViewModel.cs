@@ -249,7 +249,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
             // The stop temperature must exceed the start temperature, e.g. stop 12 with start 10
             // passes; equal values fail.
             if ( Double.TryParse(MaxStartAmbientTemperature.ToString(CultureInfo.InvariantCulture), out double maxStartAmbTemp) && 
-                 Double.TryParse(MinStopAmbientTemperature.ToString(CultureInfo.InvariantCulture), out double minStopAmbTemp) )
+                 Double.TryParse(MinStopAmbientTemperature.ToString(CultureInfo.CurrentCulture), out double minStopAmbTemp) )
 
             {
                 if ( minStopAmbTemp <= maxStartAmbTemp ) 
