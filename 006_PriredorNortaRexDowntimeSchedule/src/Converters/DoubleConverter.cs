@@ -8,11 +8,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // The parse result is thrown away; only a value that is already a double survives, and
-            // anything else becomes 0.
-            double.TryParse(value.ToString(), NumberStyles.Number, CultureInfo.CurrentUICulture, out _);
-
-            var convertedValue = 0.0;
+            // A double is shown as it is; anything else is parsed, and what does not parse, or
+            // null, becomes 0.
+            double.TryParse(value?.ToString(), NumberStyles.Number, CultureInfo.CurrentUICulture, out var convertedValue);
 
             if (value is double)
             {

@@ -28,13 +28,14 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Converters
         }
 
         /// <summary>
-        /// Always reports false for the unit flag and parses with the current culture.
+        /// Always reports false for the unit flag and parses with the invariant culture that
+        /// Convert formats with.
         /// </summary>
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)
         {
             return new object[]
             {
-                double.Parse(value.ToString()),
+                double.Parse(value.ToString(), CultureInfo.InvariantCulture),
                 false
             };
         }

@@ -55,11 +55,11 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Data
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // A corrupt or unreadable file gives false, which means Fahrenheit, not the
-                // default of true. Nothing is logged.
-                return false;
+                // A corrupt or unreadable file is logged and gives the default of Celsius.
+                log.Error("GetPreferences", ex);
+                return true;
             }
 
             return settings?.UseCelsius ?? true;

@@ -302,6 +302,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Data
             }
             catch (SqlException)
             {
+                sqlConnection.Close();
                 throw;
             }
         }

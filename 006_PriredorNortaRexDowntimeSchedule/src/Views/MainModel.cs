@@ -287,7 +287,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views
                     foreach (var groupId in grp.Value)
                     {
                         var tempGroup = Groups.FirstOrDefault(g => g.Id == groupId);
-                        if (tempGroup != null)
+                        if (tempGroup != null && DowntimeSchedules.Any(ds => ds.Id == grp.Key))
                         {
                             if (DowntimeSchedulesByGroup.ContainsKey(tempGroup.Id))
                             {
@@ -404,7 +404,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views
         public Task<bool> SubmitTurbine(Turbine turbine)
         {
             // The adaptor call runs on a thread-pool task. Every exception is logged and turned
-            // into a false result, so the returned task never faults.
+            // into a false result, so the returned task never faults. Changes to Turbines go
+            // through the calling thread's dispatcher.
+            var dispatcher = Dispatcher.CurrentDispatcher;
             var task = new Task<bool>(() =>
             {
                 try
@@ -419,14 +421,12 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views
                         {
                             var index = Turbines.IndexOf(tempTurbine);
                             // Only IsEnabled is copied onto the existing turbine; its other fields
-                            // stay as they were. Dispatcher.CurrentDispatcher belongs to the
-                            // calling thread, which here is the worker thread, not necessarily the
-                            // UI thread.
-                            Dispatcher.CurrentDispatcher.Invoke(() => Turbines[index].IsEnabled = turbine.IsEnabled);
+                            // stay as they were.
+                            dispatcher.Invoke(() => Turbines[index].IsEnabled = turbine.IsEnabled);
                         }
                         else
                         {
-                            Dispatcher.CurrentDispatcher.Invoke(() =>
+                            dispatcher.Invoke(() =>
                             {
                                 // The link maps are filled before the turbine is added, the same
                                 // order SubmitSchedule uses.

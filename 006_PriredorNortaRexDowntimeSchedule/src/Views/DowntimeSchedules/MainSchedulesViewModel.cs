@@ -344,9 +344,8 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
                 var addTurbinesView = new AddTurbinesView { DataContext = addTurbinesViewModel };
                 addTurbinesViewModel.Init();
                 addTurbinesViewModel.DowntimeSchedule = ActiveDowntimeSchedule;
-                // A handler is added each time the dialog opens and never removed, so earlier
-                // handlers still run on later closes.
-                addTurbinesViewModel.RequestClose += (sender, arguments) =>
+                // The handler listens only while this dialog is open.
+                EventHandler<RequestCloseEventArguments> onRequestClose = (sender, arguments) =>
                 {
                     // Changes are applied only when the dialog closes with a true result; any
                     // other outcome discards them.
@@ -378,7 +377,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
                         Turbines.Sort();
                     }
                 };
+                addTurbinesViewModel.RequestClose += onRequestClose;
                 addTurbinesView.ShowDialog();
+                addTurbinesViewModel.RequestClose -= onRequestClose;
             }
         }
 
@@ -399,9 +400,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
                 var addGroupsView = new AddGroupsView { DataContext = addGroupsViewModel };
                 addGroupsViewModel.Init();
                 addGroupsViewModel.DowntimeSchedule = ActiveDowntimeSchedule;
-                // Same flow as the turbine dialog: handlers pile up across openings and changes
-                // apply only on a true close result.
-                addGroupsViewModel.RequestClose += (sender, arguments) =>
+                // Same flow as the turbine dialog: the handler listens only while the dialog is
+                // open and changes apply only on a true close result.
+                EventHandler<RequestCloseEventArguments> onRequestClose = (sender, arguments) =>
                 {
                     if (arguments != null && Convert.ToBoolean(arguments.Args))
                     {
@@ -426,7 +427,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
                         Groups.Sort();
                     }
                 };
+                addGroupsViewModel.RequestClose += onRequestClose;
                 addGroupsView.ShowDialog();
+                addGroupsViewModel.RequestClose -= onRequestClose;
             }
         }
 

@@ -288,9 +288,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Groups
 
             groupViewModel.Init();
 
-            // A new handler is attached each time the dialog opens and is never removed, so
-            // earlier handlers on the shared view model run again on later closes.
-            groupViewModel.RequestClose += (sender, arguments) =>
+            // The handler listens only while this dialog is open, so closing an edit dialog
+            // does not run it.
+            EventHandler<RequestCloseEventArguments> onRequestClose = (sender, arguments) =>
             {
                 // A group passed back on close becomes active; any other close argument leaves the
                 // selection as it was.
@@ -300,7 +300,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Groups
                 }
             };
 
+            groupViewModel.RequestClose += onRequestClose;
             view.ShowDialog();
+            groupViewModel.RequestClose -= onRequestClose;
         }
 
         private void EditGroup(object obj)
@@ -364,7 +366,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Groups
                 // the group.
                 addTurbinesViewModel.Group = ActiveGroup;
 
-                addTurbinesViewModel.RequestClose += (sender, arguments) =>
+                EventHandler<RequestCloseEventArguments> onRequestClose = (sender, arguments) =>
                 {
                     // Convert.ToBoolean yields false for a null Args, so only an explicit true
                     // applies the changes.
@@ -392,7 +394,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Groups
                     }
                 };
                 
+                addTurbinesViewModel.RequestClose += onRequestClose;
                 view.ShowDialog();
+                addTurbinesViewModel.RequestClose -= onRequestClose;
             }
         }
 
@@ -417,7 +421,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Groups
                 addDowntimeSchedulesViewModel.Init();
                 addDowntimeSchedulesViewModel.Group = ActiveGroup;
 
-                addDowntimeSchedulesViewModel.RequestClose += (sender, arguments) =>
+                EventHandler<RequestCloseEventArguments> onRequestClose = (sender, arguments) =>
                 {
                     if (arguments != null && Convert.ToBoolean(arguments.Args))
                     {
@@ -440,7 +444,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Groups
                     }
                 };
 
+                addDowntimeSchedulesViewModel.RequestClose += onRequestClose;
                 view.ShowDialog();
+                addDowntimeSchedulesViewModel.RequestClose -= onRequestClose;
             }
         }
 

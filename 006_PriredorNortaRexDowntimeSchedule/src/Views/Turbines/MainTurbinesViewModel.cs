@@ -244,10 +244,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Turbines
 
 				this.addDowntimeSchedulesViewModel.Init();
 				this.addDowntimeSchedulesViewModel.Turbine = this.ActiveTurbine;
-				// A new handler is added each time the dialog opens, and none is ever removed. The
-				// dialog view model is shared, so handlers from earlier openings are still
-				// attached when it closes.
-				this.addDowntimeSchedulesViewModel.RequestClose += (sender, arguments) =>
+				// The dialog view model is shared, so the handler listens only while this dialog
+				// is open.
+				EventHandler<RequestCloseEventArguments> onRequestClose = (sender, arguments) =>
 				{
 					// Only a close whose Args converts to true applies the checkboxes; any other
 					// close leaves the links as they were.
@@ -276,7 +275,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Turbines
 						this.DowntimeSchedules.Sort();
 					}
 				};
+				this.addDowntimeSchedulesViewModel.RequestClose += onRequestClose;
 				addDowntimeSchedulesView.ShowDialog();
+				this.addDowntimeSchedulesViewModel.RequestClose -= onRequestClose;
 			}
 		}
 
@@ -295,7 +296,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Turbines
 
 				this.addGroupsViewModel.Init();
 				this.addGroupsViewModel.Turbine = this.ActiveTurbine;
-				this.addGroupsViewModel.RequestClose += (sender, arguments) =>
+				EventHandler<RequestCloseEventArguments> onRequestClose = (sender, arguments) =>
 				{
 					if (arguments != null && Convert.ToBoolean(arguments.Args))
 					{
@@ -317,7 +318,9 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Turbines
 					}
 				};
 
+				this.addGroupsViewModel.RequestClose += onRequestClose;
 				addGroupsView.ShowDialog();
+				this.addGroupsViewModel.RequestClose -= onRequestClose;
 			}
 		}
 
