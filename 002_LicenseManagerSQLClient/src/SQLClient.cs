@@ -39,7 +39,7 @@ namespace LicenseManager.SQLClient
         private string DatabaseName;
         private string Login;
         private string Password;
-        static private string ErrorMessage;
+        private string ErrorMessage;
         #endregion
 
         #region Constructor
@@ -184,23 +184,29 @@ namespace LicenseManager.SQLClient
             connection.Open();
         }
         /// <summary>
-        /// Attempt to connect using an unsecure policy to get connectivity. Full exception handling in place
+        /// Attempt to connect using an unsecure policy to get connectivity, without sending the login to the unverified server;
+        /// the server refusing the empty login shows it is reached. Full exception handling in place
         /// </summary>
         /// <param name="connection"></param>
         /// <param name="builder"></param>
         /// <param name="error"></param>
         /// <returns></returns>
-        private static bool OpenSqlUnsecureConnection(SqlConnection connection, SqlConnectionStringBuilder builder, string error)
+        private bool OpenSqlUnsecureConnection(SqlConnection connection, SqlConnectionStringBuilder builder, string error)
         {
             bool success = false;
             builder.TrustServerCertificate = true;  // Always set this if running a "unsecure" connection
 
             // Need to destroy & recreate connection by inserting the new builder string
             connection.ConnectionString = builder.ToString();
+            connection.Credential = null;
 
             try
             {
                 connection.Open();
+                success = true;
+            }
+            catch (SqlException se) when (se.Number == (int)Errorcodes.Denied)
+            {
                 success = true;
             }
             catch (Exception e)

@@ -90,12 +90,13 @@ namespace Priredor.SSL.Client
             {
                 try
                 {
-                    if (!IsAlternativeNamesValid(cert, serverIPAdress, out lastError))
+                    if (!IsAlternativeNamesValid(cert, serverIPAdress, out lastError) ||
+                        cert.GetNameInfo(X509NameType.SimpleName, false) != expectedCommonName)
                     {
                         validationState = UpdateValidationState(validationState,ValidationStateEnum.UnsecureNameMismatch);
                     }
                     
-                    if (chain.ChainStatus.Length != 0)
+                    if (chain.ChainElements.Count != 0)
                     {
                         X509Certificate2 root = chain.ChainElements[chain.ChainElements.Count - 1].Certificate;
                         rootName = root.GetNameInfo(X509NameType.SimpleName, false);

@@ -62,11 +62,20 @@ namespace Suite.Tests.Common
         /// </summary>
         public static IDisposable TrustCertificate()
         {
+            return TrustCertificate(CertificatePem);
+        }
+
+        /// <summary>
+        /// Lets Mono's TLS trust the certificate of the PEM file (the current user's Mono trust store)
+        /// until the result is disposed.
+        /// </summary>
+        public static IDisposable TrustCertificate(string pem)
+        {
             var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), ".mono", "new-certs", "Trust");
             Directory.CreateDirectory(folder);
-            var hash = Run("openssl", "x509 -hash -noout -in \"" + CertificatePem + "\"").Trim();
+            var hash = Run("openssl", "x509 -hash -noout -in \"" + pem + "\"").Trim();
             var file = Path.Combine(folder, hash + ".0");
-            File.Copy(CertificatePem, file, true);
+            File.Copy(pem, file, true);
             return new Removal(file);
         }
 

@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Priredor.SSL.Client;
+using Suite.Tests.Common;
 using Xunit;
 
 namespace Suite.Tests.Part005
@@ -39,8 +40,9 @@ namespace Suite.Tests.Part005
         }
 
         // Makes a certificate for SSL.Server with the subject alternative name and connects a client to the listener;
-        // the accepted end runs the server handshake with the certificate.
-        private SocketClient ConnectTls(string san, out SocketClient server, out string clientError)
+        // the accepted end runs the server handshake with the certificate, which the client trusts when asked.
+        private SocketClient ConnectTls(string san, out SocketClient server, out string clientError,
+            bool trusted = false, string expectedCommonName = "SSL.Server", string expectedRootName = "SSL.Server")
         {
             OpenSsl("req -x509 -newkey rsa:2048 -nodes -keyout key.pem -out cert.pem -days 1 -subj /CN=SSL.Server -addext subjectAltName=" + san);
             OpenSsl("pkcs12 -export -out cert.pfx -inkey key.pem -in cert.pem -passout pass:pw -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1");
@@ -54,20 +56,24 @@ namespace Suite.Tests.Part005
             var clientDone = new ManualResetEvent(false);
             server.OnEndAuthenticate += (s, e) => { serverError = e; serverDone.Set(); };
             client.OnEndAuthenticate += (s, e) => { clientErr = e; clientDone.Set(); };
-            server.BeginAuthenticateAsSslServer(Path.Combine(folder, "cert.pfx"), "pw");
-            client.BeginAuthenticateAsSslClient(false, "SSL.Server", "SSL.Server");
-            Assert.True(serverDone.WaitOne(20000) && clientDone.WaitOne(20000), "handshake timed out");
+            using (trusted ? SqlStandIn.TrustCertificate(Path.Combine(folder, "cert.pem")) : null)
+            {
+                server.BeginAuthenticateAsSslServer(Path.Combine(folder, "cert.pfx"), "pw");
+                client.BeginAuthenticateAsSslClient(false, expectedCommonName, expectedRootName);
+                Assert.True(serverDone.WaitOne(20000) && clientDone.WaitOne(20000), "handshake timed out");
+            }
             Assert.Null(serverError);
             clientError = clientErr;
             return client;
         }
 
-        private int ValidationInfo(string san, out string root, out string common, out string last)
+        private int ValidationInfo(string san, out string root, out string common, out string last,
+            bool trusted = false, string expectedCommonName = "SSL.Server", string expectedRootName = "SSL.Server")
         {
             SocketClient server;
             string error;
             int state;
-            using (var client = ConnectTls(san, out server, out error))
+            using (var client = ConnectTls(san, out server, out error, trusted, expectedCommonName, expectedRootName))
             using (server)
             {
                 client.GetServerCertificateValidationInfo(out state, out root, out common, out last);
@@ -146,6 +152,28 @@ namespace Suite.Tests.Part005
 
             Assert.Contains("127.0.0.1 is not part of Sans", last);
             Assert.Contains("10.1.2.3", last);
+        }
+
+        [Fact]
+        public void ValidationInfo_TrustedChainToAnotherRoot_ReportsChainError()
+        {
+            string root, common, last;
+            Assert.Equal((int)ServerCertificateValidation.ValidationStateEnum.Allowed,
+                ValidationInfo("DNS:SSL.Server,DNS:127.0.0.1", out root, out common, out last, true));
+
+            var state = ValidationInfo("DNS:SSL.Server,DNS:127.0.0.1", out root, out common, out last, true, "SSL.Server", "Other.Root");
+            Assert.Equal((int)ServerCertificateValidation.ValidationStateEnum.UnsecureChainError, state);
+            Assert.Equal("SSL.Server", root);
+        }
+
+        [Fact]
+        public void ValidationInfo_TrustedCertificateForAnotherCommonName_ReportsNameMismatch()
+        {
+            string root, common, last;
+            var state = ValidationInfo("DNS:SSL.Server,DNS:127.0.0.1", out root, out common, out last, true, "Other.Server", "SSL.Server");
+
+            Assert.Equal("SSL.Server", common);
+            Assert.Equal((int)ServerCertificateValidation.ValidationStateEnum.UnsecureNameMismatch, state);
         }
     }
 }
