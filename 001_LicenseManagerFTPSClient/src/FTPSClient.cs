@@ -224,9 +224,8 @@ namespace LicenseManager.FTPSClient
 
             int retries = 0;
 
-            // IOExceptions do not increment retries, so a file that stays locked makes this loop
-            // retry every 2 seconds without limit. Only other exceptions count toward the 3
-            // attempts.
+            // IOExceptions wait 2 seconds before the next attempt, other exceptions 1 second; both
+            // count toward the 3 attempts.
             while (retries < 3)
             {
                 try
@@ -269,7 +268,13 @@ namespace LicenseManager.FTPSClient
                 }
                 catch (IOException ex)
                 {
+                    retries++;
                     Logger.Error("File is in use: {0}", ex.Message);
+
+                    if (retries == 3)
+                    {
+                        throw;
+                    }
 
                     // Wait a bit and retry
                     Thread.Sleep(2000);

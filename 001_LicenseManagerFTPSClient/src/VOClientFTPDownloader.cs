@@ -233,6 +233,8 @@ namespace LicenseManager.FTPSClient
             }
             catch (Exception e)
             {
+                validationState = FTPSClient.GetValidateConnectionState();
+                lastError = e.Message;
                 progressViewModel.ShowErrorMessage(e);
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Forms;
+using System.Windows.Media;
 
 
 namespace LicenseManager.FTPSClient
@@ -63,14 +64,15 @@ namespace LicenseManager.FTPSClient
             }
 
             var workingArea = screen.WorkingArea;
+            var dpi = VisualTreeHelper.GetDpi(window);
             window.WindowStartupLocation = WindowStartupLocation.Manual;
 
             // Uses window.Width, so the width must be set explicitly. A NaN auto width makes Left
             // NaN.
-            window.Left = workingArea.Left + (workingArea.Width - window.Width) / 2.0;
+            window.Left = (workingArea.Left + (workingArea.Width - window.Width * dpi.DpiScaleX) / 2.0) / dpi.DpiScaleX;
             // The window's top edge sits at 40% of the working-area height, so it appears slightly
             // above centre rather than vertically centred.
-            window.Top = workingArea.Top + workingArea.Height * 0.4;
+            window.Top = (workingArea.Top + workingArea.Height * 0.4) / dpi.DpiScaleY;
         }
     }
 }

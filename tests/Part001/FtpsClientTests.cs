@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
+using System.Threading.Tasks;
 using LicenseManager.Client.Commons.Localization;
 using LicenseManager.FTPSClient;
 using LicenseManager.FTPSClient.ProgressDialog;
@@ -71,6 +72,22 @@ namespace Suite.Tests.Part001
                 {
                     File.Delete(local);
                 }
+            }
+        }
+
+        [Fact]
+        public void DownloadFileAsync_IntoAMissingFolder_FailsAfterItsAttempts()
+        {
+            using (var server = new FtpServer())
+            {
+                File.WriteAllText(Path.Combine(server.Root, "package.zip"), "zip");
+                var ftps = new FTPSClient(server.Host, FtpServer.User, FtpServer.Password, true, false);
+                var local = Path.Combine(Path.GetTempPath(), "ftp001_" + Guid.NewGuid().ToString("N"), "package.zip");
+
+                var download = Task.Run(() => ftps.DownloadFileAsync(local, "/package.zip"));
+
+                var error = Assert.Throws<AggregateException>(() => download.Wait(30000));
+                Assert.IsAssignableFrom<IOException>(error.InnerException);
             }
         }
 
@@ -152,6 +169,17 @@ namespace Suite.Tests.Part001
                 Assert.False(progressViewModel.IsBusy);
                 Assert.True(closed);
             }
+        }
+
+        [Fact]
+        public void ErrorDialog_ShowsAMessageWithBraces()
+        {
+            var progressViewModel = new ProgressViewModel(new Localizations());
+
+            progressViewModel.ShowErrorMessage(new IOException("Could not find a part of the path {0}"));
+
+            Assert.True(SpinWait.SpinUntil(() => progressViewModel.IsMessageVisible, 5000));
+            Assert.Contains("Could not find a part of the path {0}", progressViewModel.MessageText);
         }
     }
 }

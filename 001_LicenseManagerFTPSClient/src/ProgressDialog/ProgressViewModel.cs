@@ -72,7 +72,7 @@ namespace LicenseManager.FTPSClient.ProgressDialog
             Task task = new Task(() =>
             {
                 ShowMessage(localizations.GetLocalization("FTPClient_DownloadFileErrorHeadline"),
-                    string.Format(localizations.GetLocalization("FTPClient_DownloadFileeErrorText") + " " + e.AllMessages()),
+                    string.Format("{0} {1}", localizations.GetLocalization("FTPClient_DownloadFileeErrorText"), e.AllMessages()),
                     localizations.GetLocalization("FTPClient_DownloadFileOKButton"),
                     new RelayCommand(p => Close(p)),
                     null, null);
