@@ -56,9 +56,9 @@ namespace Suite.Tests.Part003
         }
 
         [Fact]
-        public void ForceSyncProcess_ServerUnreachable_LastErrorTellsOnce()
+        public void ForceSyncProcess_ServerUnreachable_LastErrorTellsOnce_AndNotAgainAfterASuccess()
         {
-            var manager = VOClientUsageConnector.Connect("Data Source=127.0.0.1,20302;Initial Catalog=TORBEVIK;User ID=sa;Password=x;Connect Timeout=3", 3600, 0);
+            var manager = VOClientUsageConnector.Connect("Data Source=127.0.0.1,20302;Initial Catalog=TORBEVIK;User ID=" + SqlStandIn.User + ";Password=" + SqlStandIn.Password + ";Pooling=false;Connect Timeout=3", 3600, 0);
             manager.Clear();
             manager.AddUsage(false, 1, 1, 1, "Map");
 
@@ -66,6 +66,37 @@ namespace Suite.Tests.Part003
 
             Assert.StartsWith("Validating that WMS_SP_CRQ_UpdateTORBEVIKClientUsage exist failed: ", manager.GetLastError());
             Assert.Equal("", manager.GetLastError());
+
+            using (var server = new SqlStandIn(20302))
+            {
+                manager.ForceSyncProcess();
+
+                Assert.Equal("", manager.GetLastError());
+                Assert.Single(Stored(server));
+            }
+        }
+
+        [Fact]
+        public void EnableSyncProcess_AfterDisableSyncProcess_StoresAgain()
+        {
+            using (var server = new SqlStandIn(20303))
+            {
+                var manager = VOClientUsageConnector.Connect(server.ConnectionString(), 1, 0);
+                manager.Clear();
+                manager.EnableSyncProcess();
+                manager.DisableSyncProcess();
+                manager.EnableSyncProcess();
+                try
+                {
+                    manager.AddUsage(false, 1, 1, 1, "Map");
+
+                    Assert.True(SpinWait.SpinUntil(() => Stored(server).Length == 1, 10000));
+                }
+                finally
+                {
+                    manager.DisableSyncProcess();
+                }
+            }
         }
     }
 }

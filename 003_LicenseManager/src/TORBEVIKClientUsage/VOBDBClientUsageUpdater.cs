@@ -44,6 +44,7 @@ namespace LicenseManager.TORBEVIKClientUsage
         public bool DBSupportUsageCollection()
         {
             bool supported = false;
+            LastError = "";
 
             try
             {

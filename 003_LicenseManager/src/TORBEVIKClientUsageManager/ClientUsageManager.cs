@@ -6,6 +6,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -22,8 +23,8 @@ namespace LicenseManager.TORBEVIKClientUsageManager
         private static TimeSpan SecondsBetweenDBUpdate { get; set; }
         private static CancellationToken CancellationTokenUpdateUsage;
         /// <summary>
-        /// One source for the process lifetime; once cancelled, later EnableSyncProcess calls see a
-        /// cancelled token and their loop stops.
+        /// DisableSyncProcess cancels it and puts a fresh source in its place, so a later
+        /// EnableSyncProcess or new manager starts a loop that runs.
         /// </summary>
         private static CancellationTokenSource tokenSource = new CancellationTokenSource();
         private static string ConnectionString { get; set; }
@@ -51,6 +52,7 @@ namespace LicenseManager.TORBEVIKClientUsageManager
             }
 
             //configure the logger.
+            Log.CloseAndFlush();
             if (logLevel == 5) // Verbose 
             {
                 // Level 5 logs everything; any other value keeps only Fatal events. Files roll
@@ -96,6 +98,8 @@ namespace LicenseManager.TORBEVIKClientUsageManager
             Log.Information("DisableSyncProcess");
             // Stops the periodic loop; a sync already in progress still finishes.
             tokenSource.Cancel();
+            tokenSource = new CancellationTokenSource();
+            CancellationTokenUpdateUsage = tokenSource.Token;
         }
 
         public void ForceSyncProcess()
@@ -173,6 +177,7 @@ namespace LicenseManager.TORBEVIKClientUsageManager
         /// Sends each changed item to the database and stops at the first failure, leaving the rest
         /// for the next run.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void StoreUsage()
         {
             long SuccessFullyStored = 0;
