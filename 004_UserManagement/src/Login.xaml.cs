@@ -166,12 +166,12 @@ namespace UserManagement
                             userEdit.UserName = userName;
                             var result = AppState.WebServiceClient
                                 .ChangeUserPassword(userEdit, oldPassword, newPassword);
-                            if (result.ResultCode == UserManagementServiceReference.SetPasswordResult.SetPasswordResults.Error)
+                            if (result == null || result.ResultCode == UserManagementServiceReference.SetPasswordResult.SetPasswordResults.Error)
                             {
                                 MessageHelper.ShowError(
                                     _localizations.GetLocalization("ChangingPasswordFailed_Message"),
                                     _localizations.GetLocalization("ChangingPasswordFailed_Caption"),
-                                    result.Message);
+                                    result == null ? string.Empty : result.Message);
                                 return false;
                             }
                             MessageBox.Show(_localizations.GetLocalization("ChangingPasswordSuccess_Message"),
@@ -184,11 +184,11 @@ namespace UserManagement
                         // ShowDialog returns a nullable bool. Null or false means no successful
                         // change, so the login window is shown again and false clears the password
                         // field. On success the login is retried with the new password, which runs
-                        // this whole method again.
+                        // this whole method again; if that retry fails, the window is shown again too.
                         var show = frm.ShowDialog();
                         // If user put in new valid password -> try to login
-                        if (show != null && show.Value)
-                            return TryLogin(userName, password1);
+                        if (show != null && show.Value && TryLogin(userName, password1))
+                            return true;
                         Visibility = Visibility.Visible;
                         return false;
                     case UserManagementServiceReference.LoginResult.LoginResults.LoginOk: // Log in user. 

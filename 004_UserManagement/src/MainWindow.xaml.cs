@@ -352,11 +352,11 @@ namespace UserManagement
             SetPassword setPassword = new SetPassword(user.UserName, pass =>
                 {
                     SetPasswordResult result = ObjectsController.SetUserPassword(user, pass);
-                    if (result.ResultCode == SetPasswordResult.SetPasswordResults.Ok)
+                    if (result != null && result.ResultCode == SetPasswordResult.SetPasswordResults.Ok)
                         return true;
-                    else if (result.ResultCode == SetPasswordResult.SetPasswordResults.WriteFailed)
+                    else if (result == null || result.ResultCode == SetPasswordResult.SetPasswordResults.WriteFailed)
                     {
-                        MessageHelper.ShowError(_localizations.GetLocalization("ChangingPasswordFailed_Message"), _localizations.GetLocalization("ChangingPasswordFailed_Caption"), result.Message);
+                        MessageHelper.ShowError(_localizations.GetLocalization("ChangingPasswordFailed_Message"), _localizations.GetLocalization("ChangingPasswordFailed_Caption"), result == null ? string.Empty : result.Message);
                         return false;
                     }
                     else

@@ -227,10 +227,13 @@ namespace UserManagement.Business
                 {
                     res = operation();
                 }
+                catch (Exception)
+                {
+                }
                 finally
                 {
                     // Closing runs in finally so the UI unblocks even when operation throws; the
-                    // exception itself stays on the worker thread and default(T) is returned.
+                    // exception itself is dropped on the worker thread and default(T) is returned.
                     hw.Dispatcher.Invoke(new Action(() =>
                     {
                         disallowClose = false;

@@ -166,6 +166,7 @@ namespace UserManagement.Business {
             var addedRoles = new List<TORBEVIKRole>();
             var originalRoles = new List<TORBEVIKRole>();
             var modifiedRoles = new List<TORBEVIKRole>();
+            var unmatchedRoles = new Dictionary<int, TORBEVIKRole>(savedRoles);
             foreach (var rl in allRoles) {
                 if (savedRoles.ContainsKey(rl.RoleId)) {
                     // Features are sorted by FeatId the same way as in the saved snapshot. Without
@@ -175,19 +176,20 @@ namespace UserManagement.Business {
                         originalRoles.Add(savedRoles[rl.RoleId]);
                         modifiedRoles.Add(rl);
                     }
-                    savedRoles.Remove(rl.RoleId);
+                    unmatchedRoles.Remove(rl.RoleId);
                 } else {
                     addedRoles.Add(rl);
                 }
             }
-            // This is a live view over savedRoles, not a copy. After the loop only the unmatched,
-            // removed roles are left in it, and it is enumerated again later inside the batch.
-            var removedRoles = savedRoles.Values;
+            // This is a live view over unmatchedRoles, a copy of the snapshot. After the loop only the
+            // unmatched, removed roles are left in it, and it is enumerated again later inside the batch.
+            var removedRoles = unmatchedRoles.Values;
             var addedUsers = new List<TORBEVIKUser>();
             var originalUsers = new List<TORBEVIKUser>();
             var modifiedUsers = new List<TORBEVIKUser>();
-            // Users go through the same matching as roles. savedUsers is emptied of matched ids
-            // here, so savedUsers.Values ends up holding only the removed users.
+            var unmatchedUsers = new Dictionary<int, TORBEVIKUser>(savedUsers);
+            // Users go through the same matching as roles. unmatchedUsers is emptied of matched ids
+            // here, so unmatchedUsers.Values ends up holding only the removed users.
             foreach (var usr in allUsers) {
                 if (savedUsers.ContainsKey(usr.UserId)) {
                     Array.Sort(usr.TorbevikRoles, (ra, rb) => ra.RoleId.CompareTo(rb.RoleId));
@@ -195,12 +197,12 @@ namespace UserManagement.Business {
                         originalUsers.Add(savedUsers[usr.UserId]);
                         modifiedUsers.Add(usr);
                     }
-                    savedUsers.Remove(usr.UserId);
+                    unmatchedUsers.Remove(usr.UserId);
                 } else {
                     addedUsers.Add(usr);
                 }
             }
-            var removedUsers = savedUsers.Values;
+            var removedUsers = unmatchedUsers.Values;
 
             // Perform persistance list of actions
 
@@ -243,7 +245,8 @@ namespace UserManagement.Business {
                             AppState.WebServiceClient.MoveBatchProgress();
                             continue;
                         }
-                    }
+                    } else
+                        AppState.WebServiceClient.MoveBatchProgress();
                     AppState.WebServiceClient.UpdateTorbevikRoleInformation(originalRoles[idx], modifiedRoles[idx], AppState.SessionToken);
                 }
 
@@ -396,7 +399,7 @@ namespace UserManagement.Business {
             CreateRoleResult result = null;
             var act = new Action(() => {
                 result = AppState.WebServiceClient.CreateRole(role, baseRole == null ? 0 : baseRole.RoleId, AppState.SessionToken);
-                if (result.ResultCode == CreateRoleResult.CreateRoleResults.CreatedOk) {
+                if (result != null && result.ResultCode == CreateRoleResult.CreateRoleResults.CreatedOk) {
                     try {
                         var appUser = new TORBEVIKUser();
                         // The admin user is found by comparing the lower-cased name with
@@ -441,7 +444,7 @@ namespace UserManagement.Business {
                 var act = new Action(() =>
                 {
                     result = AppState.WebServiceClient.UpdateTorbevikRoleInformation(oldRole, role, AppState.SessionToken);
-                    if (result.ResultCode == UpdateRoleResult.UpdateRoleResults.UpdateOk)
+                    if (result != null && result.ResultCode == UpdateRoleResult.UpdateRoleResults.UpdateOk)
                     {
                         Refresh();
                     }
@@ -529,7 +532,7 @@ namespace UserManagement.Business {
             CreateUserResult result = null;
             var act = new Action(() => {
                 result = AppState.WebServiceClient.CreateUser(user, password, AppState.SessionToken);
-                if (result.ResultCode == CreateUserResult.CreateUserResults.CreatedOk)
+                if (result != null && result.ResultCode == CreateUserResult.CreateUserResults.CreatedOk)
                     Refresh();
             });
             AppState.WebServiceClient.InvokeBatchOperation(act, 4);
@@ -570,7 +573,7 @@ namespace UserManagement.Business {
                 // runs only if both succeed.
                 if (result != null && result.ResultCode == UpdateUserResult.UpdateUserResults.UpdateOk) {
                     result = AppState.WebServiceClient.UpdateTorbevikUserRoles(oldUser, user, AppState.SessionToken);
-                    if (result.ResultCode == UpdateUserResult.UpdateUserResults.UpdateOk)
+                    if (result != null && result.ResultCode == UpdateUserResult.UpdateUserResults.UpdateOk)
                         Refresh();
                 }
             });

@@ -113,6 +113,9 @@ namespace UserManagement.Business
                 TryUpdateUserAccessLevel(userPair.Value);
             }
 
+            WebServiceSettings.AdminIsSuper = false;
+            WebServiceSettings.AdminRoles.Clear();
+            WebServiceSettings.AdminFeatures.Clear();
             foreach (var userPair in usersDict)
             {
                 // Only the first user whose lower-cased name matches the administrator's name is

@@ -160,7 +160,7 @@ namespace UserManagement.Classes
 
             // Check for SSL/TLS handshake errors
             if (sslPolicyErrors != System.Net.Security.SslPolicyErrors.None &&
-            (sslPolicyErrors & System.Net.Security.SslPolicyErrors.RemoteCertificateNotAvailable) != 0)
+            (sslPolicyErrors & (System.Net.Security.SslPolicyErrors.RemoteCertificateNotAvailable | System.Net.Security.SslPolicyErrors.RemoteCertificateNameMismatch)) != 0)
             {
                 Logger.Info("SSL Policy error");
                 return false;
@@ -323,7 +323,7 @@ namespace UserManagement.Classes
             UpdateUserResult result;
             try
             {
-                result = InvokeWebMethod(_localizations.GetLocalization("UpdatingUserInformation_Message"), updateCall);
+                result = InvokeWebMethod(_localizations.GetLocalization("UpdatingUserInformation_Message"), updateCall) ?? throw new CommunicationException();
             }
             catch
             {

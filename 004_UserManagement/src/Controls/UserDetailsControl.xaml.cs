@@ -220,7 +220,7 @@ namespace UserManagement.Controls
             set
             {
                 ceUserLevel.IsChecked = value;
-                OnPropertyChanged("AccessLevel");
+                OnPropertyChanged("HasAccess");
             }
         }
 

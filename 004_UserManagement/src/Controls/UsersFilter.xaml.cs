@@ -64,14 +64,16 @@ namespace UserManagement.Controls
             tvFilter.ShowFilterPanelMode = ShowFilterPanelMode.Never;
 
             RefreshOrganisations();
-            // The organisation index handler is attached after this, so the first selection set by
-            // RefreshOrganisations does not run a filter before ApplyFilter below.
+            // RefreshOrganisations sets the first selection with the organisation index handler
+            // detached, so it runs no filter before ApplyFilter below; it may attach the handler on
+            // its way out, so the handler is detached below before it is attached once.
             tvFilter.UnselectAll();
 
             ceDisabledUsers.EditValueChanged += OnCheckEditEditValueChanged;
             ceInactiveUsers.EditValueChanged += OnCheckEditEditValueChanged;
             cePriredorUsers.EditValueChanged += OnCheckEditEditValueChanged;
 
+            cbOrganisation.SelectedIndexChanged -= OnOrganisationSelectedIndexChanged;
             cbOrganisation.SelectedIndexChanged += OnOrganisationSelectedIndexChanged;
             tvFilter.SelectionChanged += OnUsersFilterSelectionChanged;
 

@@ -72,7 +72,7 @@ namespace UserManagement.Forms
                 BaseRole = ((ComboBoxEditItem)ceBaseRole.SelectedItem).Tag as TORBEVIKRole;
                 var result = ObjectsController.CreateRole(RoleName, Description, UserLevel, BaseRole);
                 // Result codes without a case leave the dialog open with no message.
-                switch (result.ResultCode)
+                switch (result == null ? CreateRoleResult.CreateRoleResults.CreateFailed : result.ResultCode)
                 {
                     case CreateRoleResult.CreateRoleResults.CreatedOk:
                         Close();

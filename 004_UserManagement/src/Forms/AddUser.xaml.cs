@@ -75,13 +75,13 @@ namespace UserManagement.Forms
         private bool AddNewUser()
         {
             var result = ObjectsController.CreateUser(udUserDetails.Initials, udUserDetails.FirstName, udUserDetails.Surname, udUserDetails.Organisation, udUserDetails.Email, udUserDetails.HasAccess, udUserDetails.Roles, pbPassword.Password);
-            if (result.ResultCode == UserManagementServiceReference.CreateUserResult.CreateUserResults.CreatedOk)
+            if (result != null && result.ResultCode == UserManagementServiceReference.CreateUserResult.CreateUserResults.CreatedOk)
             {
                 return true;
             }
             else
             {
-                MessageHelper.ShowError(result.Message, "User creation failed");
+                MessageHelper.ShowError(result == null ? string.Empty : result.Message, "User creation failed");
                 return false;
             }
         }
