@@ -35,6 +35,7 @@ namespace TorraDor
             appDomainFacade.Stop();
             var domain = ((AppDomainFacade)appDomainFacade).AppDomain;
             AppDomain.Unload(domain);
+            AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
         }
 
         private Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)

@@ -13,10 +13,15 @@ namespace TorraDor
 
     public class AppDomainManagerFTPSClient : IAppDomainManagerFTPSClient
     {
+        /// <summary>
+        /// Depth counter for the resolve handler. Load calls made inside the handler can raise
+        /// AssemblyResolve again.
+        /// </summary>
+        private uint recursiveCount_AssemblyResolve;
         public IAppDomainFacadeFTPSClient Start()
         {
-            // The handler is added again on every Start, so repeated starts stack up identical
-            // handlers in the default domain.
+            // Stop removes the handler again, so repeated starts do not stack up handlers in the
+            // default domain.
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 
             string domainName = "TorraDor";
@@ -40,21 +45,35 @@ namespace TorraDor
             appDomainFacade.Stop();
             var domain = ((AppDomainFacadeFTPSClient)appDomainFacade).AppDomain;
             AppDomain.Unload(domain);
+            AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
         }
 
         private Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
-            Assembly loadAssembly;
+            // A nested resolve returns null so that loading inside the handler cannot recurse
+            // without end.
+            if (recursiveCount_AssemblyResolve > 0)
+                return null;
+
+            recursiveCount_AssemblyResolve++;
             try
             {
-                loadAssembly = Assembly.Load(args.Name);
-                if (loadAssembly != null)
-                    return loadAssembly;
+                Assembly loadAssembly;
+                try
+                {
+                    loadAssembly = Assembly.Load(args.Name);
+                    if (loadAssembly != null)
+                        return loadAssembly;
+                }
+                catch { }
+                var assemblyParts = args.Name.Split(',');
+                var assemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + assemblyParts[0].Trim() + ".dll";
+                return Assembly.LoadFrom(assemblyPath);
             }
-            catch { }
-            var assemblyParts = args.Name.Split(',');
-            var assemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + assemblyParts[0].Trim() + ".dll";
-            return Assembly.LoadFrom(assemblyPath);
+            finally
+            {
+                recursiveCount_AssemblyResolve--;
+            }
         }
     }
 }

@@ -12,9 +12,14 @@ namespace TorraDor
     [ComVisible(false)]
     public class AppDomainManagerSQLClient : IAppDomainManagerSQLClient
     {
+        /// <summary>
+        /// Depth counter for the resolve handler. Load calls made inside the handler can raise
+        /// AssemblyResolve again.
+        /// </summary>
+        private uint recursiveCount_AssemblyResolve;
         public IAppDomainFacadeSQLClient Start()
         {
-            // The handler is added again on each Start and is never removed.
+            // The handler is added on each Start and removed again in Stop.
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 
             string domainName = "SQL Client";
@@ -32,23 +37,37 @@ namespace TorraDor
             var domain = ((AppDomainFacadeSQLClient)appDomainFacade).AppDomain;
             // Unload only; this facade has no thread that needs stopping first.
             AppDomain.Unload(domain);
+            AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
         }
 
         private Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
-            Assembly loadAssembly;
+            // A nested resolve returns null so that loading inside the handler cannot recurse
+            // without end.
+            if (recursiveCount_AssemblyResolve > 0)
+                return null;
+
+            recursiveCount_AssemblyResolve++;
             try
             {
-                loadAssembly = Assembly.Load(args.Name);
-                if (loadAssembly != null)
-                    return loadAssembly;
+                Assembly loadAssembly;
+                try
+                {
+                    loadAssembly = Assembly.Load(args.Name);
+                    if (loadAssembly != null)
+                        return loadAssembly;
+                }
+                catch { }
+                // Fallback probes for the simple name plus .dll next to this assembly, ignoring the
+                // version.
+                var assemblyParts = args.Name.Split(',');
+                var assemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + assemblyParts[0].Trim() + ".dll";
+                return Assembly.LoadFrom(assemblyPath);
             }
-            catch { }
-            // Fallback probes for the simple name plus .dll next to this assembly, ignoring the
-            // version.
-            var assemblyParts = args.Name.Split(',');
-            var assemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + assemblyParts[0].Trim() + ".dll";
-            return Assembly.LoadFrom(assemblyPath);
+            finally
+            {
+                recursiveCount_AssemblyResolve--;
+            }
         }
     }
 }

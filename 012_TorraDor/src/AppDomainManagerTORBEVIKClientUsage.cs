@@ -11,9 +11,14 @@ namespace TorraDor
     [ComVisible(false)]
     public class AppDomainManagerTORBEVIKClientUsage : IAppDomainManagerTORBEVIKClientUsage
     {
+        /// <summary>
+        /// Depth counter for the resolve handler. Load calls made inside the handler can raise
+        /// AssemblyResolve again.
+        /// </summary>
+        private uint recursiveCount_AssemblyResolve;
         public IAppDomainFacadeTORBEVIKClientUsage Start()
         {
-            // Adds another resolve handler on every Start; handlers are never removed.
+            // Adds the resolve handler on every Start; Stop removes it again.
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 
             string domainName = "Priredor Usage collector";
@@ -30,23 +35,37 @@ namespace TorraDor
         {
             var domain = ((AppDomainFacadeTORBEVIKClientUsage)appDomainFacade).AppDomain;
             AppDomain.Unload(domain);
+            AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
         }
 
         private Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
-            Assembly loadAssembly;
+            // A nested resolve returns null so that loading inside the handler cannot recurse
+            // without end.
+            if (recursiveCount_AssemblyResolve > 0)
+                return null;
+
+            recursiveCount_AssemblyResolve++;
             try
             {
-                loadAssembly = Assembly.Load(args.Name);
-                if (loadAssembly != null)
-                    return loadAssembly;
+                Assembly loadAssembly;
+                try
+                {
+                    loadAssembly = Assembly.Load(args.Name);
+                    if (loadAssembly != null)
+                        return loadAssembly;
+                }
+                catch { }
+                // Fallback probes for the simple name plus .dll next to this assembly, ignoring the
+                // version.
+                var assemblyParts = args.Name.Split(',');
+                var assemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + assemblyParts[0].Trim() + ".dll";
+                return Assembly.LoadFrom(assemblyPath);
             }
-            catch { }
-            // Fallback probes for the simple name plus .dll next to this assembly, ignoring the
-            // version.
-            var assemblyParts = args.Name.Split(',');
-            var assemblyPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + assemblyParts[0].Trim() + ".dll";
-            return Assembly.LoadFrom(assemblyPath);
+            finally
+            {
+                recursiveCount_AssemblyResolve--;
+            }
         }
 
 

@@ -12,10 +12,16 @@ namespace TorraDor
     [ComVisible(false)]
     public class AppDomainManagerWebView : IAppDomainManagerWebView
     {
+        /// <summary>
+        /// Depth counter for the resolve handler. Load calls made inside the handler can raise
+        /// AssemblyResolve again.
+        /// </summary>
+        private uint recursiveCount_AssemblyResolve;
+
         public IAppDomainFacadeWebView Start()
         {
             // Registered before the domain is created so the proxy type can be resolved back in
-            // this domain when unwrapped.
+            // this domain when unwrapped; Stop removes it again.
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 
             // MultiDomain lets the new domain share loaded framework code with this one.
@@ -37,6 +43,7 @@ namespace TorraDor
             // any call on it fails.
             var appDomain = ((AppDomainFacadeWebView)appDomainFacade).AppDomain;
             AppDomain.Unload(appDomain);
+            AppDomain.CurrentDomain.AssemblyResolve -= CurrentDomain_AssemblyResolve;
         }
 
         //
@@ -45,26 +52,39 @@ namespace TorraDor
         //
         private System.Reflection.Assembly CurrentDomain_AssemblyResolve(object sender, ResolveEventArgs args)
         {
-            // check the GAC first
+            // A nested resolve returns null so that loading inside the handler cannot recurse
+            // without end.
+            if (recursiveCount_AssemblyResolve > 0)
+                return null;
+
+            recursiveCount_AssemblyResolve++;
             try
             {
-                // Load by full display name finds assemblies already resolvable through the normal
-                // probe or the GAC.
-                var assembly = System.Reflection.Assembly.Load(args.Name);
-                if (assembly != null)
+                // check the GAC first
+                try
                 {
-                    return assembly;
+                    // Load by full display name finds assemblies already resolvable through the
+                    // normal probe or the GAC.
+                    var assembly = System.Reflection.Assembly.Load(args.Name);
+                    if (assembly != null)
+                    {
+                        return assembly;
+                    }
                 }
+                catch { } // avoid crashing the app-domain manager if assembly is not in GAC
+
+                // default to same folder as the executing assembly
+                var assemblyName = args.Name.Split(',')[0].Trim();
+                var assemblyDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
+                var pathToAssembly = $@"{assemblyDir}\{assemblyName}.dll";
+
+                // LoadFrom throws if the file is missing, so a failed lookup surfaces as an exception.
+                return System.Reflection.Assembly.LoadFrom(pathToAssembly);
             }
-            catch { } // avoid crashing the app-domain manager if assembly is not in GAC
-
-            // default to same folder as the executing assembly
-            var assemblyName = args.Name.Split(',')[0].Trim();
-            var assemblyDir = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location);
-            var pathToAssembly = $@"{assemblyDir}\{assemblyName}.dll";
-
-            // LoadFrom throws if the file is missing, so a failed lookup surfaces as an exception.
-            return System.Reflection.Assembly.LoadFrom(pathToAssembly);
+            finally
+            {
+                recursiveCount_AssemblyResolve--;
+            }
         }
     }
 }

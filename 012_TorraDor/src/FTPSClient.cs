@@ -40,8 +40,8 @@ namespace TorraDor
             // does no harm.
             if (isStarted)
                 return;
-            isStarted = true;
             _appDomainFacade = _appDomainManager.Start();
+            isStarted = true;
         }
 
         public void Stop()
@@ -56,10 +56,10 @@ namespace TorraDor
 
         public void DownloadFile(string host, string localFile, string remoteFile, string username, string password, bool usePassive, bool useSSL)
         {
-            // Download does not copy the state or error back, so the getters keep the values from
-            // the previous operation.
             Start();
             _appDomainFacade.DownloadFile(host, localFile, remoteFile, username, password, usePassive, useSSL);
+            ValidationState = _appDomainFacade.GetValidateConnectionState();
+            LastError = _appDomainFacade.GetLastError();
             Stop();
         }
         public void UploadFile(string host, string localFile, string remoteFile, string username, string password, bool usePassive, bool useSSL)

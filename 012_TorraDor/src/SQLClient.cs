@@ -30,8 +30,8 @@ namespace TorraDor
         {
             if (isStarted)
                 return;
-            isStarted = true;
             _appDomainFacade = _appDomainManager.Start();
+            isStarted = true;
         }
 
         public void Stop()

@@ -33,11 +33,12 @@ namespace TorraDor
 
         public void Start()
         {
-            // Because the flag is static, only the first Start in the process creates a domain.
+            // Because the flag is static, only the first Start in the process that succeeds
+            // creates a domain.
             if (isStarted)
                 return;
-            isStarted = true;
             _appDomainFacade = _appDomainManager.Start();
+            isStarted = true;
         }
 
         public void Init(string connectionString,int seconds, int logLevel)

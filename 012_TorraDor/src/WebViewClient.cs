@@ -46,11 +46,11 @@ namespace TorraDor
             if (isStarted)
                 return;
 
-            isStarted = true;
             //
             // setup web-view-domain
             //
             _appDomainFacade = _appDomainManager.Start();
+            isStarted = true;
         }
 
         public void Stop()

@@ -64,6 +64,46 @@ namespace Suite.Tests.Part012
         }
 
         [Fact]
+        public void TORBEVIKClientUsage_AfterAFailedStart_StartsAgain()
+        {
+            var usage = new TORBEVIKClientUsage(new FailingOnceManager());
+            Assert.Throws<InvalidOperationException>(() => usage.Start());
+
+            usage.Start();
+            try
+            {
+                usage.Init("Data Source=127.0.0.1,1;Initial Catalog=TORBEVIK;User ID=sa;Password=x", 3600, 0);
+                Assert.True(usage.AddUsage(false, 1, 2, 3, "Map"));
+                Assert.Equal(1, usage.GetUsageCount());
+            }
+            finally
+            {
+                usage.Stop();
+            }
+        }
+
+        private sealed class FailingOnceManager : IAppDomainManagerTORBEVIKClientUsage
+        {
+            private readonly AppDomainManagerTORBEVIKClientUsage manager = new AppDomainManagerTORBEVIKClientUsage();
+            private bool failed;
+
+            public IAppDomainFacadeTORBEVIKClientUsage Start()
+            {
+                if (!failed)
+                {
+                    failed = true;
+                    throw new InvalidOperationException("The domain could not be created");
+                }
+                return manager.Start();
+            }
+
+            public void Stop(IAppDomainFacadeTORBEVIKClientUsage appDomainFacade)
+            {
+                manager.Stop(appDomainFacade);
+            }
+        }
+
+        [Fact]
         public void LicenseManager_BeforeStart_RefusesEveryCall()
         {
             var licenseManager = new TorraDor.LicenseManager();
