@@ -11,6 +11,7 @@ using Priredor.TORBEVIK.Modules.Common.Base;
 using System.Windows;
 using Priredor.TORBEVIK.Modules.Common.Presentation.Views.ProgressDialog;
 using Priredor.TORBEVIK.Modules.Common.Interfaces;
+using Priredor.TORBEVIK.Infrastructure.Interfaces;
 
 namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
 {
@@ -117,11 +118,20 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             // logs throws.
             try
             {
-                // Any result that is not a List<LAPConfigurationLog> arrives here as null.
-                List<LAPConfigurationLog> model = e.Result as List<LAPConfigurationLog>;
-                // RunWorkerCompleted is raised on the thread that started the worker, so the view
-                // can be touched here.
-                this.View.Logs = LAPConfigurationLogFactory.Translate(model);
+                // Result is read only when no error occurred, because reading Result after a
+                // failure throws.
+                if (e.Error == null)
+                {
+                    // Any result that is not a List<LAPConfigurationLog> arrives here as null.
+                    List<LAPConfigurationLog> model = e.Result as List<LAPConfigurationLog>;
+                    // RunWorkerCompleted is raised on the thread that started the worker, so the
+                    // view can be touched here.
+                    this.View.Logs = LAPConfigurationLogFactory.Translate(model);
+                }
+                else
+                {
+                    this.Container.Resolve<IShellView>().ShowDialog(e.Error, "Communication error - retrieving configuration...");
+                }
             }
             finally
             {
