@@ -1,3 +1,4 @@
+using System;
 using System.Configuration;
 using System.IO;
 using Priredor.TORBEVIK.Modules.Common.ConfigurationsManagement;
@@ -39,6 +40,36 @@ namespace Suite.Tests.Part010
                 else
                     File.Delete(file);
             }
+        }
+
+        /// <summary>
+        /// The folder is set in the config file of a domain of its own, as the app's config would.
+        /// </summary>
+        [Fact]
+        public void AConfiguredFolderWithoutTrailingSeparator_HoldsTheFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(folder + ".config", "<configuration><appSettings><add key=\"LocalStorageDirectory\" value=\"" + folder + "\" /></appSettings></configuration>");
+            var setup = new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = folder + ".config" };
+            AppDomain domain = AppDomain.CreateDomain("LocalStorageDirectory", null, setup);
+            try
+            {
+                domain.DoCallBack(Open);
+
+                Assert.True(File.Exists(Path.Combine(folder, "TORBEVIK.config")));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+                File.Delete(folder + ".config");
+                Directory.Delete(folder, true);
+            }
+        }
+
+        private static void Open()
+        {
+            new ApplicationConfiguration();
         }
     }
 }

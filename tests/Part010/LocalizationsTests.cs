@@ -40,5 +40,28 @@ namespace Suite.Tests.Part010
                 Directory.Delete(root, true);
             }
         }
+
+        [Fact]
+        public void SetLocalizations_CalledAgainForAnotherLanguage_TakesItsTexts()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(root);
+            try
+            {
+                File.WriteAllLines(root + @"UK\texts.txt", new[] { "OK;button=OK", "CANCEL;button=Cancel" });
+                File.WriteAllLines(root + @"DE\texts.txt", new[] { "OK;button=Gut" });
+
+                var localizations = new Localizations();
+                localizations.SetLocalizations(root, root, "DE", "texts.txt");
+                localizations.SetLocalizations(root, root, "UK", "texts.txt");
+
+                Assert.Equal("OK", localizations.GetLocalization("OK"));
+                Assert.Equal("Cancel", localizations.GetLocalization("CANCEL"));
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+        }
     }
 }

@@ -67,6 +67,20 @@ namespace Suite.Tests.Part010
         }
 
         [Fact]
+        public void Report_WithAColumnMadeWithoutDescription_TranslatesItsValues()
+        {
+            var column = new Report.ReportColumn<string>();
+            column.AddData("T7");
+            var report = new Report(3);
+            report.AddColumn(column);
+
+            ContractReport contract = Service().Translate<ContractReport>(report);
+
+            Assert.Equal("No description", contract.Columns[0].Description);
+            Assert.Equal(new[] { "T7" }, ((ContractReportColumn<string>)contract.Columns[0]).Data);
+        }
+
+        [Fact]
         public void Report_RejectsAnUnsupportedColumnType()
         {
             var contract = new ContractReport

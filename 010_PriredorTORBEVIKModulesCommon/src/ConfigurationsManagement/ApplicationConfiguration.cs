@@ -57,7 +57,7 @@ namespace Priredor.TORBEVIK.Modules.Common.ConfigurationsManagement
             {
                 // Evaluated on every access, so reading this property can create the storage
                 // directory.
-                return LocalStorageDirectory + "TORBEVIK.config";
+                return Path.Combine(LocalStorageDirectory, "TORBEVIK.config");
             }
         }
 

@@ -63,11 +63,12 @@ namespace Priredor.TORBEVIK.Modules.Common.Entities
         {
             public ReportColumn()
             {
+                Data = new List<T>();
             }
 
             public ReportColumn(string description, string format) : base(description, format)
             {
-                // Only this constructor creates the Data list. The AddData methods depend on it.
+                // Both constructors create the Data list. The AddData methods depend on it.
                 Data = new List<T>();
             }
 

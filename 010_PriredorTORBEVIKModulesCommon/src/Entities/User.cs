@@ -83,9 +83,10 @@ namespace Priredor.TORBEVIK.Modules.Common.Entities
                     }
                     else
                     {
-                        // string.CompareTo compares using the current culture. For example, "AB"
-                        // against "CD" gives a negative value, so "AB" comes first.
-                        return x.Initials.CompareTo(y.Initials);
+                        // string.Compare compares using the current culture and puts null initials
+                        // first. For example, "AB" against "CD" gives a negative value, so "AB"
+                        // comes first.
+                        return string.Compare(x.Initials, y.Initials);
                     }
 
                 }

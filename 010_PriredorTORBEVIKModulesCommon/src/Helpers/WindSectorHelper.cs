@@ -42,14 +42,14 @@ namespace Priredor.TORBEVIK.Modules.Common.Helpers
                     from = from - 359 - 1;
                 }
 
-                if (to > 360)
-                {
-                    to = to - 360;
-                }
-
                 if (i == intervals - 1) // last item in the seq
                 {
                     to = to + remainder;
+                }
+
+                if (to > 360)
+                {
+                    to = to - 360;
                 }
 
                 result.Add(new SectorSpan(from, to));

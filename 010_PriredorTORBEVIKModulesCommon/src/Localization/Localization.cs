@@ -96,10 +96,9 @@ namespace Priredor.TORBEVIK.Modules.Common.Localization
                         }
                         else
                         {
-                            // Add throws on a key already present, such as a duplicate in the UK
-                            // file or one left from an earlier SetLocalizations call. The catch
-                            // rethrows, so the remaining lines of that file are not read.
-                            localizations.Add(locKey, longtext);
+                            // A key already present, such as a duplicate in the UK file or one
+                            // left from an earlier SetLocalizations call, takes the new text.
+                            localizations[locKey] = longtext;
                         }
                     }
                 }

@@ -2,8 +2,8 @@
  * Shows a message dialog laid over its parent window with an icon, a header line and a read-only
  * details box. Both constructors size and place the window through SetupDialog and set the
  * MessageBoxImage dependency property. The exception constructor also makes a DialogObject holding
- * a bitmap the data context of the grid. MessageBoxImageConverter turns a MessageBoxImage into one
- * of the module's resource bitmaps.
+ * a bitmap the data context of the grid. MessageBoxImageConverter turns a MessageBoxImage into an
+ * image source of one of the module's resource bitmaps.
  */
 using System;
 using System.Drawing;
@@ -53,6 +53,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.DefaultDialog
             this.txtHeader.Text = header;
 
             StringBuilder sb = new StringBuilder();
+            sb.Append(ex);
 
             textEditDetails.Text = sb.ToString();
 
@@ -131,21 +132,34 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.DefaultDialog
             switch ((MessageBoxImage)value)
             {
                 case MessageBoxImage.Information:
-                    return Resources.Information;
+                    return ToImageSource(Resources.Information);
                 case MessageBoxImage.Error:
-                    return Resources.Error;
+                    return ToImageSource(Resources.Error);
                 case MessageBoxImage.Warning:
-                    return Resources.Warning;
+                    return ToImageSource(Resources.Warning);
                 case MessageBoxImage.Question:
-                    return Resources.Question;
+                    return ToImageSource(Resources.Question);
                 default:
-                    return Resources.Question;
+                    return ToImageSource(Resources.Question);
             }
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             throw new NotSupportedException();
+        }
+
+        /// <summary>
+        /// The bitmap is written as PNG and read back, so the image control gets a WPF image source.
+        /// </summary>
+        private static System.Windows.Media.ImageSource ToImageSource(Bitmap bitmap)
+        {
+            using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+            {
+                bitmap.Save(stream, ImageFormat.Png);
+                stream.Position = 0;
+                return System.Windows.Media.Imaging.BitmapFrame.Create(stream, System.Windows.Media.Imaging.BitmapCreateOptions.None, System.Windows.Media.Imaging.BitmapCacheOption.OnLoad);
+            }
         }
 
         /// <summary>

@@ -118,7 +118,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.ExportingDialog
                 link.CreateDocument(true);
                 this.Close();
                 PrintHelper.ShowPrintPreview(
-                    this,
+                    Owner,
                     link,
                     "Grid Document"
                 );

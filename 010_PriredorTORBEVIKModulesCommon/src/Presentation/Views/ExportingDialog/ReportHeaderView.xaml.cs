@@ -56,7 +56,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.ExportingDialog
                 DevExpress.Xpf.Printing.DocumentPreviewWindow window = new DocumentPreviewWindow();
                 window.Owner = Application.Current.MainWindow;
                 window.Model = new LinkPreviewModel(link);
-                link.PrintingSystem.PageSettings.Landscape = true;
+                link.PrintingSystem.PageSettings.Landscape = landscape;
                 // Builds all pages synchronously before the modal preview opens.
                 link.CreateDocument(false);
                 link.PrintingSystem.AutoFitToPagesWidth = 1;
