@@ -40,10 +40,8 @@ namespace Priredor.TORBEVIK.Infrastructure.Services
                 }
 
                 instances.RemoveAll(item => item.TaskCommunication != null && item.TaskCommunication.IsCompleted);
-                var instance = new NamedPipeServerInstance(pipeName, NamedPipeServerStream.MaxAllowedServerInstances);
-                instance.newServerInstanceEvent += (s, e) => NewServerInstance();
-                instance.newRequestEvent += (s, e) => newRequestEvent.Invoke(this, e);
-                instances.Add(instance);
+                instances.Add(new NamedPipeServerInstance(pipeName, NamedPipeServerStream.MaxAllowedServerInstances,
+                    (s, e) => NewServerInstance(), (s, e) => newRequestEvent.Invoke(this, e)));
             }
         }
 

@@ -1,6 +1,6 @@
 /*
- * Serves one local client over a named pipe. The constructor creates an asynchronous message-mode
- * pipe (byte mode under Mono) and starts waiting for a connection. OnConnected completes the connection,
+ * Serves one local client over a named pipe. The constructor attaches the given handlers, creates an
+ * asynchronous message-mode pipe (byte mode under Mono) and starts waiting for a connection. OnConnected completes the connection,
  * raises newServerInstanceEvent and starts Communication on a task. Communication reads one line, passes
  * it to newRequestEvent and writes the Response set by its handler, or OK, back. Dispose sets a flag
  * before closing the stream, so a pending connection callback skips EndWaitForConnection.
@@ -43,8 +43,11 @@ namespace Priredor.TORBEVIK.Infrastructure.Services
 
 
         #region Constructors
-        public NamedPipeServerInstance(string pipeName, int maxNumberOfServerInstances)
+        public NamedPipeServerInstance(string pipeName, int maxNumberOfServerInstances, EventHandler onNewServerInstance, EventHandler<PipeMsgEventArgs> onNewRequest)
         {
+            // The handlers are attached before the wait starts: a client already waiting connects at once.
+            newServerInstanceEvent += onNewServerInstance;
+            newRequestEvent += onNewRequest;
             // maxNumberOfServerInstances caps how many server instances may share pipeName.
             // Mono's pipes (Unix domain sockets) have no message mode; the line protocol needs none.
             var transmissionMode = Environment.OSVersion.Platform == PlatformID.Win32NT ? PipeTransmissionMode.Message : PipeTransmissionMode.Byte;
