@@ -98,8 +98,8 @@ namespace Priredor.TORBEVIK.Contracts.Configuration
             };
             binding.Elements.Add(https);
 
-            binding.ReceiveTimeout = new TimeSpan(0, 0, 5, 0);
-            binding.SendTimeout = new TimeSpan(0, 0, 5, 0);
+            binding.ReceiveTimeout = Timeout;
+            binding.SendTimeout = Timeout;
 
             ServicePointManager.ServerCertificateValidationCallback += ValidateServerCertificate;
 
@@ -174,7 +174,7 @@ namespace Priredor.TORBEVIK.Contracts.Configuration
                 Binding secureBinding = CreateSecureBinding();
                 Uri endpointAddress = new Uri(string.Format(AddressPostfixSecure, ipAddress, SecurePort) + serviceName);
                 var channelFactory = new ChannelFactory<IContractLoadAndPowerService>(secureBinding, new EndpointAddress(endpointAddress));
-                var client = channelFactory.CreateChannel();
+                channelFactory.CreateChannel();
                 return endpointAddress;
             }
             catch (Exception ex)
