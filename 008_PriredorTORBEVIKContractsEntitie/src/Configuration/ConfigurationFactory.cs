@@ -19,8 +19,8 @@ namespace Priredor.TORBEVIK.Contracts.Configuration
     {
         private static readonly int Port = 8006;
         private static readonly int SecurePort = 8016;
-        private static readonly string AddressPostfixSecure = @"https://{0}:{1}/dataprovider/services/";
-        private static readonly string AddressPostfix = @"http://{0}:{1}/dataprovider/services/";
+        private static readonly string AddressFormatSecure = @"https://{0}:{1}/dataprovider/services/";
+        private static readonly string AddressFormat = @"http://{0}:{1}/dataprovider/services/";
         private static readonly TimeSpan Timeout = new TimeSpan(0, 0, 5, 0);
         private static readonly Logger Logger = ConfigurationHelper.ConfigureNLog("LAP.log");
 
@@ -155,7 +155,7 @@ namespace Priredor.TORBEVIK.Contracts.Configuration
             var serviceName = GetServiceName(typeof(TInterface));
 
             if (serviceName != null)
-                return new Uri(string.Format(AddressPostfix, ipAddress, Port) + serviceName);
+                return new Uri(string.Format(AddressFormat, ipAddress, Port) + serviceName);
 
             throw new ArgumentException(typeof(TInterface).ToString() + " was not found");
         }
@@ -172,7 +172,7 @@ namespace Priredor.TORBEVIK.Contracts.Configuration
                 }
 
                 Binding secureBinding = CreateSecureBinding();
-                Uri endpointAddress = new Uri(string.Format(AddressPostfixSecure, ipAddress, SecurePort) + serviceName);
+                Uri endpointAddress = new Uri(string.Format(AddressFormatSecure, ipAddress, SecurePort) + serviceName);
                 var channelFactory = new ChannelFactory<IContractLoadAndPowerService>(secureBinding, new EndpointAddress(endpointAddress));
                 channelFactory.CreateChannel();
                 return endpointAddress;
@@ -207,7 +207,7 @@ namespace Priredor.TORBEVIK.Contracts.Configuration
 
                 int secureConnectionTimeout = ConfigurationHelper.SecureConnectionTimeout;
 
-                var uri = new Uri(string.Format(AddressPostfixSecure, ipAddress, SecurePort));
+                var uri = new Uri(string.Format(AddressFormatSecure, ipAddress, SecurePort));
                 string host = uri.Host;
                 int port = uri.Port;
 
