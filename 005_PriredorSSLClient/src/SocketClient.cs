@@ -157,8 +157,7 @@ namespace Priredor.SSL.Client
             ThrowIfDisconnected();
             var data = new Byte[ReadDataLengthBytes];
             var size = _stream.Read(data, 0, data.Length);
-            var result = data.Take(size).ToArray();
-            return result;
+            return data.Take(size).ToArray();
         }
 
         public void BeginRead()
