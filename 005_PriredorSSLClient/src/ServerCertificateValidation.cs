@@ -28,7 +28,7 @@ namespace Priredor.SSL.Client
                 return currentValidationState;
         }
 
-        private static bool IsAlternativeNamesValid(X509Certificate2 cert,string serverIPAdress, out string lastError)
+        private static bool IsAlternativeNamesValid(X509Certificate2 cert,string serverIPAddress, out string lastError)
         {
             string sans="";
             lastError = "";
@@ -42,19 +42,19 @@ namespace Priredor.SSL.Client
             string stringData = data.FirstOrDefault();
 
             // string to list
-            char[] spliter = { '=', ':' };
-            int minValue = -1;
+            char[] separators = { '=', ':' };
+            int notFound = -1;
 
             var sanStrings = stringData.Split(new string[] { ",", "\r\n", "\r", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var sanString in sanStrings)
             {
-                int seperatorPos = sanString.IndexOfAny(spliter);
-                if (seperatorPos == minValue)
+                int separatorPos = sanString.IndexOfAny(separators);
+                if (separatorPos == notFound)
                 {
-                    // No seperator found
+                    // No separator found
                     continue;
                 }
-                string san = sanString.Substring(seperatorPos + 1);
+                string san = sanString.Substring(separatorPos + 1);
                 if (String.IsNullOrEmpty(san))
                 {
                     continue;
@@ -63,16 +63,16 @@ namespace Priredor.SSL.Client
                     sans = sanString;
                 else
                     sans = sans + ", " + sanString;
-                if (String.Compare(san, serverIPAdress, StringComparison.OrdinalIgnoreCase) == 0)
+                if (String.Compare(san, serverIPAddress, StringComparison.OrdinalIgnoreCase) == 0)
                     return true;
             }
 
-            lastError = serverIPAdress + " is not part of Sans: "+sans;
+            lastError = serverIPAddress + " is not part of Sans: "+sans;
 
             return false;
         }
 
-        public static ValidationStateEnum ValidateServerCertificate(object sender, X509Certificate2 cert, string serverIPAdress,
+        public static ValidationStateEnum ValidateServerCertificate(object sender, X509Certificate2 cert, string serverIPAddress,
             X509Chain chain, SslPolicyErrors sslPolicyErrors,
             string expectedCommonName, string expectedRootName, 
             out string commonName, out string rootName, out string lastError)
@@ -90,7 +90,7 @@ namespace Priredor.SSL.Client
             {
                 try
                 {
-                    if (!IsAlternativeNamesValid(cert, serverIPAdress, out lastError) ||
+                    if (!IsAlternativeNamesValid(cert, serverIPAddress, out lastError) ||
                         cert.GetNameInfo(X509NameType.SimpleName, false) != expectedCommonName)
                     {
                         validationState = UpdateValidationState(validationState,ValidationStateEnum.UnsecureNameMismatch);
