@@ -16,14 +16,14 @@ namespace NortaRex.SessionReader.Helpers
         public static string FtpPassword { get { return "Password"; } }
         public static string FtpVirtualDir { get { return "Virtual Dir"; } }
 
-        public static string ReadConnectionStringValue(string connectionString, string value)
+        public static string ReadConnectionStringValue(string connectionString, string key)
         {
-            return GetValueFromString(connectionString.Split(new[] { ";" }, StringSplitOptions.RemoveEmptyEntries), value);
+            return GetValueFromString(connectionString.Split(new[] { ";" }, StringSplitOptions.RemoveEmptyEntries), key);
         }
 
-        private static string GetValueFromString(string[] stringArray, string value)
+        private static string GetValueFromString(string[] pairs, string key)
         {
-            return stringArray.Where(item => item.Split('=')[0].IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0).Select(item => item.Substring(item.IndexOf("=", StringComparison.Ordinal) + 1)).FirstOrDefault();
+            return pairs.Where(item => item.Split('=')[0].IndexOf(key, StringComparison.OrdinalIgnoreCase) >= 0).Select(item => item.Substring(item.IndexOf("=", StringComparison.Ordinal) + 1)).FirstOrDefault();
         }
     }
 }
