@@ -37,9 +37,7 @@ namespace NortaRex.SessionReader
         {
             try
             {
-                {
-                    return ReadSession(sessionFileName);
-                }
+                return ReadSession(sessionFileName);
             }
             catch (Exception e)
             {
