@@ -28,7 +28,7 @@ namespace LicenseManager.FTPSClient
         UnsecureChainError = 0x00000020,
         UnsecurePartialChainError = 0x00010000,
         UnsecureNameMismatch_UnsecureChainError = 0x00000006,
-        NotSelected = 100 + 434
+        NotSelected = 534
     };
 
     /// <summary>
