@@ -156,25 +156,25 @@ namespace LicenseManager.FTPSClient
             String errString = Enum.GetName(typeof(Errorcodes), errorNum);
             switch (errorNum)
             {
-                case 1:
+                case (int)Errorcodes.UnsecureExpired:
                     validstate = ValidationStateEnum.UnsecureExpired;
                     break;
-                case 4:
+                case (int)Errorcodes.UnsecureRevoked:
                     validstate = ValidationStateEnum.UnsecureRevoked;
                     break;
-                case 2:
+                case (int)Errorcodes.UnsecureNameMismatch:
                     validstate = ValidationStateEnum.UnsecureNameMismatch;
                     break;
-                case 6:
+                case (int)Errorcodes.UnsecureNameMismatch_UnsecureChainError:
                     validstate = ValidationStateEnum.UnsecureChainError;
                     break;
-                case 0x20:
+                case (int)Errorcodes.UnsecureChainError:
                     validstate = ValidationStateEnum.UnsecureChainError;
                     break;
-                case 65536:
+                case (int)Errorcodes.UnsecurePartialChainError:
                     validstate = ValidationStateEnum.UnsecureChainError;
                     break;
-                case 534:
+                case (int)Errorcodes.NotSelected:
                     validstate = ValidationStateEnum.Denied;
                     break;
 
@@ -548,7 +548,7 @@ namespace LicenseManager.FTPSClient
                 if (ex.Message.Contains("(534)"))
                 {
                     // fix error code 534 reporting "Policy Required"
-                    ValidationState = ValidateFTPConnection(534);
+                    ValidationState = ValidateFTPConnection((int)Errorcodes.NotSelected);
                 }
 
                 Logger.Warn("Failed to retrieve directory listing for {0}. Error: {1}", directory, ex.Message);
