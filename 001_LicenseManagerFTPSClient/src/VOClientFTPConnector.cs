@@ -17,7 +17,7 @@ namespace LicenseManager.FTPSClient
         {
             // Starts from 2, which matches Denied in ValidationStateEnum. A constructor failure
             // therefore reports Denied along with a null downloader.
-            validationState = 2;
+            validationState = (int)ValidationStateEnum.Denied;
             lastError = "";
             try
             {
