@@ -23,7 +23,7 @@ namespace LicenseManager.FTPSClient
     /// </summary>
     public interface IVOClientFTPDownloader
     {
-        string SyncDirectories(string remoteDir, string LocalDir, out int validationState, out string lastError);
+        string SyncDirectories(string remoteDir, string localDir, out int validationState, out string lastError);
         void DownloadFile(string localFile, string remoteFile, out int validationState, out string lastError);
         void UploadFile(string localFile, string remoteFile, out int validationState, out string lastError);
         bool HasFileChanged(string remoteFile, string localFilePath, out int validationState, out string lastError);

@@ -170,11 +170,11 @@ namespace LicenseManager.FTPSClient
         /// True only when the remote time is strictly later than the local write time; equal times
         /// count as unchanged.
         /// </summary>
-        public bool HasFileChanged(string remoteFile, string localFilePath, out int ValidationState, out string LastError)
+        public bool HasFileChanged(string remoteFile, string localFilePath, out int validationState, out string lastError)
         {
             var changed = FTPSClient.GetFileLastModifiedDate(remoteFile).CompareTo(File.GetLastWriteTime(localFilePath)) > 0;
-            ValidationState = FTPSClient.GetValidateConnectionState();
-            LastError = FTPSClient.GetLastError();
+            validationState = FTPSClient.GetValidateConnectionState();
+            lastError = FTPSClient.GetLastError();
             return changed;
         }
 
