@@ -85,7 +85,7 @@ namespace LicenseManager.FTPSClient.ProgressDialog
         /// <summary>
         /// Close clears IsBusy before raising RequestClose, so the view closes in a non-busy state.
         /// </summary>
-        private void Close(object obj)
+        private void Close(object parameter)
         {
             this.IsBusy = false;
 
