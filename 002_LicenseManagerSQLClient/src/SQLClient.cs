@@ -218,16 +218,16 @@ namespace LicenseManager.SQLClient
         }
         private static SecureString ConvertToSecureString(string password)
         {
-            var SecPassword = new SecureString();
+            var securePassword = new SecureString();
 
             foreach (char c in password)
             {
-                SecPassword.AppendChar(c);
+                securePassword.AppendChar(c);
             }
 
-            SecPassword.MakeReadOnly();
+            securePassword.MakeReadOnly();
 
-            return SecPassword;
+            return securePassword;
         }
         #endregion
     }
