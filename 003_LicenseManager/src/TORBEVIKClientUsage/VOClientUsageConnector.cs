@@ -10,8 +10,7 @@ namespace LicenseManager.TORBEVIKClientUsage
     {
         public static ClientUsageManager Connect(string connectionString, int seconds, int logLevel)
         {
-            var clientUsageManager = new ClientUsageManager(connectionString, TimeSpan.FromSeconds(seconds), logLevel);
-            return clientUsageManager;
+            return new ClientUsageManager(connectionString, TimeSpan.FromSeconds(seconds), logLevel);
         }
     }
 }
