@@ -31,8 +31,8 @@ namespace LicenseManager.TORBEVIKClientUsage
         {
             // Keeps every other ';'-separated part and appends ';' to each, so a trailing
             // separator yields an extra empty part.
-            var builder = connectionString.Split(';');
-            return builder.
+            var parts = connectionString.Split(';');
+            return parts.
                 Where(element => !element.ToLowerInvariant().
                     StartsWith("provider")).
                 Aggregate("", (current, element) => current + element + ";");
