@@ -89,9 +89,9 @@ namespace LicenseManager.TORBEVIKClientUsage
             return supported;
         }
 
-        public bool Update(ClientUsage clientUsage, out long occurencesStored, out DateTime lastStored)
+        public bool Update(ClientUsage clientUsage, out long occurrencesStored, out DateTime lastStored)
         {
-            occurencesStored = 0;
+            occurrencesStored = 0;
             lastStored = DateTime.UtcNow;
             try
             {
@@ -99,7 +99,7 @@ namespace LicenseManager.TORBEVIKClientUsage
                 {
                     // Sends only uses since the last successful store, e.g. 7 total minus 5 stored
                     // sends 2.
-                    occurencesStored = clientUsage.Occurrences - clientUsage.OcccencesStored;
+                    occurrencesStored = clientUsage.Occurrences - clientUsage.OcccencesStored;
                     lastStored = DateTime.UtcNow;
                     cmd.CommandType = CommandType.StoredProcedure;
 
@@ -114,7 +114,7 @@ namespace LicenseManager.TORBEVIKClientUsage
                     cmd.Parameters.Add("@DeviceType", SqlDbType.Int).Value = clientUsage.DeviceType;
                     cmd.Parameters.Add("@UsageTitle", SqlDbType.VarChar).Value = clientUsage.UsageTitle;
 
-                    cmd.Parameters.Add("@Occurrences", SqlDbType.BigInt).Value = occurencesStored;
+                    cmd.Parameters.Add("@Occurrences", SqlDbType.BigInt).Value = occurrencesStored;
                     
                     // Duration counts from the last store, so each call sends only time not yet
                     // reported.

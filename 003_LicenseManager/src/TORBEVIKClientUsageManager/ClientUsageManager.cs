@@ -197,11 +197,11 @@ namespace LicenseManager.TORBEVIKClientUsageManager
                             continue;
                         }
                     }
-                    long occurencesStored = 0;
+                    long occurrencesStored = 0;
                     DateTime lastStored;
-                    if (VOBDBClientUsageUpdater.Update(entry.Value, out occurencesStored, out lastStored))
+                    if (VOBDBClientUsageUpdater.Update(entry.Value, out occurrencesStored, out lastStored))
                     {
-                        entry.Value.MarkAsStoredInDB(occurencesStored, lastStored);
+                        entry.Value.MarkAsStoredInDB(occurrencesStored, lastStored);
                         SuccessFullyStored++;
                     }
                     else

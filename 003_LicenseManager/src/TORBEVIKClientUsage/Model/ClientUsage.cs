@@ -101,10 +101,10 @@ namespace LicenseManager.TORBEVIKClientUsage.Model
         /// Adds the delta just sent, so Occurrences minus OcccencesStored is the count still
         /// unsent; lastStored starts the next Duration window.
         /// </summary>
-        public void MarkAsStoredInDB(long occurences, DateTime lastStored)
+        public void MarkAsStoredInDB(long occurrences, DateTime lastStored)
         {
             IsStored = true;
-            OcccencesStored = OcccencesStored + occurences;
+            OcccencesStored = OcccencesStored + occurrences;
             LastStored = lastStored;
         }
 
