@@ -180,7 +180,7 @@ namespace LicenseManager.TORBEVIKClientUsageManager
         [MethodImpl(MethodImplOptions.Synchronized)]
         public static void StoreUsage()
         {
-            long SuccessFullyStored = 0;
+            long successfullyStored = 0;
 
             Log.Information("StoreUsage");
 
@@ -202,7 +202,7 @@ namespace LicenseManager.TORBEVIKClientUsageManager
                     if (VOBDBClientUsageUpdater.Update(entry.Value, out occurrencesStored, out lastStored))
                     {
                         entry.Value.MarkAsStoredInDB(occurrencesStored, lastStored);
-                        SuccessFullyStored++;
+                        successfullyStored++;
                     }
                     else
                     {
@@ -219,7 +219,7 @@ namespace LicenseManager.TORBEVIKClientUsageManager
             {
                 LastError = VOBDBClientUsageUpdater.LastError;
             }
-            Log.Information("SuccessFullyStored: " + SuccessFullyStored);
+            Log.Information("SuccessFullyStored: " + successfullyStored);
         }
 
         public static async Task Run(TimeSpan period, CancellationToken cancellationToken)
