@@ -99,7 +99,7 @@ namespace LicenseManager.TORBEVIKClientUsage
                 {
                     // Sends only uses since the last successful store, e.g. 7 total minus 5 stored
                     // sends 2.
-                    occurrencesStored = clientUsage.Occurrences - clientUsage.OcccencesStored;
+                    occurrencesStored = clientUsage.Occurrences - clientUsage.OccurrencesStored;
                     lastStored = DateTime.UtcNow;
                     cmd.CommandType = CommandType.StoredProcedure;
 

@@ -44,7 +44,7 @@ namespace LicenseManager.TORBEVIKClientUsage.Model
         private DateTime? LastUpdated { get; set; }
         private int DiscontinueCount { get; set; }
         public bool IsStored;
-        public long OcccencesStored { get; set; }
+        public long OccurrencesStored { get; set; }
         private DateTime? LastStored { get; set; }
 
         public ClientUsage(bool externalUser, int userType, int usageType, int deviceType, string usageTitle)
@@ -67,7 +67,7 @@ namespace LicenseManager.TORBEVIKClientUsage.Model
             TORBEVIKClientUsageId = HashGenerator.CreateMD5Hash(input);
 
             LastUpdated = DateTime.UtcNow;
-            OcccencesStored = 0;
+            OccurrencesStored = 0;
             // Starts the first Duration window at creation time.
             LastStored = DateTime.UtcNow;
         }
@@ -98,13 +98,13 @@ namespace LicenseManager.TORBEVIKClientUsage.Model
         }
 
         /// <summary>
-        /// Adds the delta just sent, so Occurrences minus OcccencesStored is the count still
+        /// Adds the delta just sent, so Occurrences minus OccurrencesStored is the count still
         /// unsent; lastStored starts the next Duration window.
         /// </summary>
         public void MarkAsStoredInDB(long occurrences, DateTime lastStored)
         {
             IsStored = true;
-            OcccencesStored = OcccencesStored + occurrences;
+            OccurrencesStored = OccurrencesStored + occurrences;
             LastStored = lastStored;
         }
 
