@@ -129,7 +129,6 @@ namespace LicenseManager.TORBEVIKClientUsage
                     int returnValue = (int) retval.Value;
                     if (returnValue != 0)
                     {
-                        string errorMessage = cmd.Parameters["@ReturnValue"].Value.ToString();
                         LastError = "Stored procedure WMS_SP_CRQ_UpdateTORBEVIKClientUsage failed";
                         dbConnection.Close();
                         return false;
