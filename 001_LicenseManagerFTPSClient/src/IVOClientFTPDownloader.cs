@@ -27,6 +27,6 @@ namespace LicenseManager.FTPSClient
         void DownloadFile(string localFile, string remoteFile, out int validationState, out string lastError);
         void UploadFile(string localFile, string remoteFile, out int validationState, out string lastError);
         bool HasFileChanged(string remoteFile, string localFilePath, out int validationState, out string lastError);
-        DateTime GetLastModifedDate(string remoteFile, out int validationState, out string lastError);
+        DateTime GetLastModifiedDate(string remoteFile, out int validationState, out string lastError);
     }
 }

@@ -178,7 +178,7 @@ namespace LicenseManager.FTPSClient
             return changed;
         }
 
-        public System.DateTime GetLastModifedDate(string remoteFile, out int validationState, out string lastError)
+        public System.DateTime GetLastModifiedDate(string remoteFile, out int validationState, out string lastError)
         {
             var lastDate = FTPSClient.GetFileLastModifiedDate(remoteFile);
             validationState = FTPSClient.GetValidateConnectionState();

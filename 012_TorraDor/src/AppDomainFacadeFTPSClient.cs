@@ -111,7 +111,7 @@ namespace TorraDor
         public DateTime GetLastModifiedDate(string host, string remoteFile, string username, string password, bool usePassive, bool useSSL)
         {
             var client = VOClientFTPConnector.Connect(host, username, password, usePassive, useSSL, out ValidationState, out LastError);
-            return client.GetLastModifedDate(remoteFile, out ValidationState, out LastError);
+            return client.GetLastModifiedDate(remoteFile, out ValidationState, out LastError);
         }
 
         public void DownloadFile(string host, string localFile, string remoteFile, string username, string password, bool usePassive, bool useSSL)

@@ -106,7 +106,7 @@ namespace Suite.Tests.Part001
                 {
                     var client = Connect(server);
 
-                    Assert.Equal(new DateTime(2024, 5, 1, 12, 0, 0), client.GetLastModifedDate("/background.jpg", out _, out _));
+                    Assert.Equal(new DateTime(2024, 5, 1, 12, 0, 0), client.GetLastModifiedDate("/background.jpg", out _, out _));
 
                     File.SetLastWriteTimeUtc(local, remoteTime.AddDays(-1));
                     Assert.True(client.HasFileChanged("/background.jpg", local, out _, out _));
@@ -129,7 +129,7 @@ namespace Suite.Tests.Part001
                 File.WriteAllText(Path.Combine(server.Root, "package.zip"), "zip");
 
                 var client = VOClientFTPConnector.Connect(server.Host, FtpServer.User, "wrong", true, false, out var validationState, out var lastError);
-                var error = Assert.Throws<WebException>(() => client.GetLastModifedDate("/package.zip", out _, out _));
+                var error = Assert.Throws<WebException>(() => client.GetLastModifiedDate("/package.zip", out _, out _));
 
                 Assert.Equal(FtpStatusCode.NotLoggedIn, ((FtpWebResponse)error.Response).StatusCode);
                 Assert.Equal(Denied, validationState);
@@ -146,7 +146,7 @@ namespace Suite.Tests.Part001
                 var ftps = new FTPSClient(server.Host, FtpServer.User, FtpServer.Password, true, true);
                 var client = new VOClientFTPDownloader(ftps);
 
-                var error = Assert.ThrowsAny<Exception>(() => client.GetLastModifedDate("/package.zip", out _, out _));
+                var error = Assert.ThrowsAny<Exception>(() => client.GetLastModifiedDate("/package.zip", out _, out _));
 
                 Assert.Equal(UnsecureChainError, ftps.GetValidateConnectionState());
                 Assert.Equal("UnsecureChainError", ftps.GetLastError());
