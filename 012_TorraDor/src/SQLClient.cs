@@ -48,8 +48,7 @@ namespace TorraDor
         public int ValidateSQLConnection(string strServer, string strDatabaseName, string strLogin, string strPassword)
         {
             // Throws NullReferenceException if called before Start.
-            int result = _appDomainFacade.ValidateSQLConnection(strServer, strDatabaseName, strLogin, strPassword);
-            return result;
+            return _appDomainFacade.ValidateSQLConnection(strServer, strDatabaseName, strLogin, strPassword);
         }
 
         public string GetLastError()
