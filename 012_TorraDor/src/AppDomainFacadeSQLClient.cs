@@ -16,12 +16,12 @@ namespace TorraDor
         public int ValidateSQLConnection(string strServer, string strDatabaseName, string strLogin, string strPassword)
         {
             var client = VOClientSQLConnector.Connect(strServer, strDatabaseName, strLogin, strPassword);
-            int isValidateSQL = client.ValidateSQLConnection();
+            int validationState = client.ValidateSQLConnection();
             // Read straight away, because the client is local to this call and unreachable
             // afterwards.
             LastErrorMessage = client.GetLastError();
 
-            return isValidateSQL;
+            return validationState;
         }
 
         public string GetLastError()
