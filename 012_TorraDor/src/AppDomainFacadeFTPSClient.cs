@@ -82,13 +82,13 @@ namespace TorraDor
 
         public string SyncDirectories(string host, string localDir, string remoteDir, string username, string password, bool usePassive, bool useSSL)
         {
-            var downloadedFile = "";
+            var downloadedFiles = "";
             try
             {
                 // Both out parameters are overwritten by Connect and then again by the sync call,
                 // so only the result of the last step survives.
                 var client = VOClientFTPConnector.Connect(host, username, password, usePassive, useSSL, out ValidationState, out LastError);
-                downloadedFile = client.SyncDirectories(remoteDir, localDir, out ValidationState, out LastError);
+                downloadedFiles = client.SyncDirectories(remoteDir, localDir, out ValidationState, out LastError);
             }
             catch(Exception ex)
             {
@@ -97,7 +97,7 @@ namespace TorraDor
                 LastError = ex.Message.ToString();
                 return "";
             }
-            return downloadedFile;
+            return downloadedFiles;
         }
 
         public bool HasFileChanged(string host, string localFilePath, string remoteFile, string username, string password, bool usePassive, bool useSSL)

@@ -86,10 +86,10 @@ namespace TorraDor
             // Stop is never called here, so the domain stays loaded after the sync until the next
             // method that does call Stop.
             Start();
-            var downloadedFile = _appDomainFacade.SyncDirectories(host, localDir, remoteDir, username, password, usePassive, useSSL);
+            var downloadedFiles = _appDomainFacade.SyncDirectories(host, localDir, remoteDir, username, password, usePassive, useSSL);
             ValidationState = _appDomainFacade.GetValidateConnectionState();
             LastError = _appDomainFacade.GetLastError();//Stop is clearing the _appDomainFacade so if stop is before GetLastError then Get Last Error is failing with a null pointer exception
-            return downloadedFile;
+            return downloadedFiles;
         }
 
         public bool HasFileChanged(string host, string localFilePath, string remoteFile, string username, string password, bool usePassive, bool useSSL)
@@ -116,11 +116,11 @@ namespace TorraDor
         {
             Start();
             // Same as SyncDirectories, except that the domain is unloaded afterwards.
-            var downloadedFile = _appDomainFacade.SyncDirectories(host, localDir, remoteDir, username, password, usePassive, useSSL);
+            var downloadedFiles = _appDomainFacade.SyncDirectories(host, localDir, remoteDir, username, password, usePassive, useSSL);
             ValidationState = _appDomainFacade.GetValidateConnectionState();
             LastError = _appDomainFacade.GetLastError();
             Stop();
-            return downloadedFile;
+            return downloadedFiles;
         }
 
         public int GetValidationState()
