@@ -25,7 +25,9 @@ namespace TorraDor
             AppDomain.CurrentDomain.AssemblyResolve += CurrentDomain_AssemblyResolve;
 
             // MultiDomain lets the new domain share loaded framework code with this one.
-            var assemblyPath = typeof(AppDomainFacadeWebView).Assembly.Location; var appDomainName = "Web View Client"; var appDomain = AppDomain.CreateDomain(appDomainName, null, new AppDomainSetup { LoaderOptimization = LoaderOptimization.MultiDomain });
+            var assemblyPath = typeof(AppDomainFacadeWebView).Assembly.Location;
+            var appDomainName = "Web View Client";
+            var appDomain = AppDomain.CreateDomain(appDomainName, null, new AppDomainSetup { LoaderOptimization = LoaderOptimization.MultiDomain });
             // The cast works because the facade is returned as a remoting proxy of its own type.
             var appDomainFacade = (AppDomainFacadeWebView)appDomain.CreateInstanceFromAndUnwrap(assemblyPath, typeof(AppDomainFacadeWebView).FullName);
             // The facade keeps its domain so Stop can find it without any other bookkeeping.
