@@ -28,7 +28,7 @@ namespace LicenseManager.FTPSClient
         UnsecureChainError = 0x00000020,
         UnsecurePartialChainError = 0x00010000,
         UnsecureNameMismatch_UnsecureChainError = 0x00000006,
-        NotSelected = 100 + 434
+        NotSelected = 534
     };
 
     /// <summary>
@@ -170,15 +170,15 @@ namespace LicenseManager.FTPSClient
         /// True only when the remote time is strictly later than the local write time; equal times
         /// count as unchanged.
         /// </summary>
-        public bool HasFileChanged(string remoteFile, string localFilePath, out int ValidationState, out string LastError)
+        public bool HasFileChanged(string remoteFile, string localFilePath, out int validationState, out string lastError)
         {
             var changed = FTPSClient.GetFileLastModifiedDate(remoteFile).CompareTo(File.GetLastWriteTime(localFilePath)) > 0;
-            ValidationState = FTPSClient.GetValidateConnectionState();
-            LastError = FTPSClient.GetLastError();
+            validationState = FTPSClient.GetValidateConnectionState();
+            lastError = FTPSClient.GetLastError();
             return changed;
         }
 
-        public System.DateTime GetLastModifedDate(string remoteFile, out int validationState, out string lastError)
+        public System.DateTime GetLastModifiedDate(string remoteFile, out int validationState, out string lastError)
         {
             var lastDate = FTPSClient.GetFileLastModifiedDate(remoteFile);
             validationState = FTPSClient.GetValidateConnectionState();

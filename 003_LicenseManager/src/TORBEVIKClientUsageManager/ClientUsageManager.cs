@@ -180,7 +180,7 @@ namespace LicenseManager.TORBEVIKClientUsageManager
         [MethodImpl(MethodImplOptions.Synchronized)]
         public static void StoreUsage()
         {
-            long SuccessFullyStored = 0;
+            long successfullyStored = 0;
 
             Log.Information("StoreUsage");
 
@@ -197,12 +197,12 @@ namespace LicenseManager.TORBEVIKClientUsageManager
                             continue;
                         }
                     }
-                    long occurencesStored = 0;
+                    long occurrencesStored = 0;
                     DateTime lastStored;
-                    if (VOBDBClientUsageUpdater.Update(entry.Value, out occurencesStored, out lastStored))
+                    if (VOBDBClientUsageUpdater.Update(entry.Value, out occurrencesStored, out lastStored))
                     {
-                        entry.Value.MarkAsStoredInDB(occurencesStored, lastStored);
-                        SuccessFullyStored++;
+                        entry.Value.MarkAsStoredInDB(occurrencesStored, lastStored);
+                        successfullyStored++;
                     }
                     else
                     {
@@ -219,7 +219,7 @@ namespace LicenseManager.TORBEVIKClientUsageManager
             {
                 LastError = VOBDBClientUsageUpdater.LastError;
             }
-            Log.Information("SuccessFullyStored: " + SuccessFullyStored);
+            Log.Information("SuccessFullyStored: " + successfullyStored);
         }
 
         public static async Task Run(TimeSpan period, CancellationToken cancellationToken)
