@@ -174,12 +174,12 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Data
                 // inserted from here.
                 var opParameter = new SqlParameter("@Operation", (int)DowntimeSchedulerOperator.UpdateParkUnit);
                 var idParameter = new SqlParameter("@ParkUnitId", id);
-                var isBMEneabledParameter = new SqlParameter("@Enabled", isEnabled);
+                var isBMEnabledParameter = new SqlParameter("@Enabled", isEnabled);
                 var userIdParameter = new SqlParameter("@UserId", Globals.TORBEVIKUserId);
 
                 parameters.Add(opParameter);
                 parameters.Add(idParameter);
-                parameters.Add(isBMEneabledParameter);
+                parameters.Add(isBMEnabledParameter);
                 parameters.Add(userIdParameter);
 
                 sqlDataAccess.StoredProcedureQuery("WMS_SP_BM_OperateParkUnitSchedule", parameters.ToArray());
