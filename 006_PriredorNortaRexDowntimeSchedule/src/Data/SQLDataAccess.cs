@@ -100,8 +100,8 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Data
         /// </summary>
         public DataSet StoredProcedureQuery(string procedureName, SqlParameter[] parameters, string connectionString)
         {
-            SqlCommand sqlSqlCommand;
-            return StoredProcedureQuery(procedureName, parameters, connectionString, out sqlSqlCommand);
+            SqlCommand sqlCommand;
+            return StoredProcedureQuery(procedureName, parameters, connectionString, out sqlCommand);
         }
 
         /// <summary>
