@@ -203,12 +203,10 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views
                 }
             }
 
-            // In spite of the variable name, this holds group ids keyed by downtime schedule id,
-            // the same shape as the turbine map above.
-            var tempDtSchedulesByGroup = _dataAdaptor.GroupsByDowntimeSchedule;
-            if (tempDtSchedulesByGroup != null)
+            var tempGroupsByDtSchedule = _dataAdaptor.GroupsByDowntimeSchedule;
+            if (tempGroupsByDtSchedule != null)
             {
-                foreach (var dt in tempDtSchedulesByGroup)
+                foreach (var dt in tempGroupsByDtSchedule)
                 {
                     var tempList = dt.Value.Select(groupId => Groups.FirstOrDefault(g => g.Id == groupId))
                         .Where(tempGroup => tempGroup != null).ToList();
@@ -264,39 +262,39 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views
             {
                 foreach (var turbine in grp.Value)
                 {
-                    var tempDowntimeSchedule = Groups.FirstOrDefault(g => g.Id == grp.Key);
-                    if (tempDowntimeSchedule != null)
+                    var tempGroup = Groups.FirstOrDefault(g => g.Id == grp.Key);
+                    if (tempGroup != null)
                     {
                         if (GroupsByTurbine.ContainsKey(turbine.Id))
                         {
-                            GroupsByTurbine[turbine.Id].Add(tempDowntimeSchedule);
+                            GroupsByTurbine[turbine.Id].Add(tempGroup);
                         }
                         else
                         {
                             GroupsByTurbine.Add(turbine.Id,
-                                new ObservableCollection<Group>{tempDowntimeSchedule});
+                                new ObservableCollection<Group>{tempGroup});
                         }
                     }
                 }
             }
             //Create the downtime schedules by group dictionary
-            if (tempDtSchedulesByGroup != null)
+            if (tempGroupsByDtSchedule != null)
             {
-                foreach (var grp in tempDtSchedulesByGroup)
+                foreach (var dt in tempGroupsByDtSchedule)
                 {
-                    foreach (var groupId in grp.Value)
+                    foreach (var groupId in dt.Value)
                     {
                         var tempGroup = Groups.FirstOrDefault(g => g.Id == groupId);
-                        if (tempGroup != null && DowntimeSchedules.Any(ds => ds.Id == grp.Key))
+                        if (tempGroup != null && DowntimeSchedules.Any(ds => ds.Id == dt.Key))
                         {
                             if (DowntimeSchedulesByGroup.ContainsKey(tempGroup.Id))
                             {
-                                DowntimeSchedulesByGroup[tempGroup.Id].Add(DowntimeSchedules.FirstOrDefault(ds =>ds.Id == grp.Key));
+                                DowntimeSchedulesByGroup[tempGroup.Id].Add(DowntimeSchedules.FirstOrDefault(ds =>ds.Id == dt.Key));
                             }
                             else
                             {
                                 DowntimeSchedulesByGroup.Add(tempGroup.Id,
-                                    new ObservableCollection<DowntimeSchedule>{DowntimeSchedules.FirstOrDefault(ds => ds.Id == grp.Key)});
+                                    new ObservableCollection<DowntimeSchedule>{DowntimeSchedules.FirstOrDefault(ds => ds.Id == dt.Key)});
                             }
                         }
                     }
