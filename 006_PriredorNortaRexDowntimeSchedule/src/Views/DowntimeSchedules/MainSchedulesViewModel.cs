@@ -152,12 +152,12 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
                 var items = args.OldItems.OfType<DowntimeSchedule>().Select(oldItem => oldItem);
                 foreach (var downtimeSchedule in items)
                 {
-                    var i = DowntimeSchedules.FirstOrDefault(dsp => dsp.Id == downtimeSchedule.Id);
-                    if (i != null)
+                    var listedSchedule = DowntimeSchedules.FirstOrDefault(ds => ds.Id == downtimeSchedule.Id);
+                    if (listedSchedule != null)
                     {
-                        DowntimeSchedules.Remove(i);
+                        DowntimeSchedules.Remove(listedSchedule);
 
-                        if (i == ActiveDowntimeSchedule)
+                        if (listedSchedule == ActiveDowntimeSchedule)
                         {
                             // A removed active schedule is replaced by the first remaining one, or
                             // by null when the list is empty.
@@ -194,15 +194,15 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
         /// Only collections that already exist for the Id are touched; a schedule without links has
         /// nothing to detach.
         /// </summary>
-        private void UnobserveUpdates(DowntimeSchedule downtimeSchedulePresenter)
+        private void UnobserveUpdates(DowntimeSchedule downtimeSchedule)
         {
-            if (mainModel.TurbinesByDowntimeSchedule.ContainsKey(downtimeSchedulePresenter.Id))
+            if (mainModel.TurbinesByDowntimeSchedule.ContainsKey(downtimeSchedule.Id))
             {
-                mainModel.TurbinesByDowntimeSchedule[downtimeSchedulePresenter.Id].CollectionChanged -= TurbinesByDowntimeScheduleOnCollectionChanged;
+                mainModel.TurbinesByDowntimeSchedule[downtimeSchedule.Id].CollectionChanged -= TurbinesByDowntimeScheduleOnCollectionChanged;
             }
-            if (mainModel.GroupsByDowntimeSchedule.ContainsKey(downtimeSchedulePresenter.Id))
+            if (mainModel.GroupsByDowntimeSchedule.ContainsKey(downtimeSchedule.Id))
             {
-                mainModel.GroupsByDowntimeSchedule[downtimeSchedulePresenter.Id].CollectionChanged -= GroupsByDowntimeScheduleOnCollectionChanged;
+                mainModel.GroupsByDowntimeSchedule[downtimeSchedule.Id].CollectionChanged -= GroupsByDowntimeScheduleOnCollectionChanged;
             }
         }
 
@@ -210,15 +210,15 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
         /// Only link collections present when the schedule becomes active are watched; one created
         /// for it later is not observed until it is selected again.
         /// </summary>
-        private void ObserveUpdates(DowntimeSchedule downtimeSchedulePresenter)
+        private void ObserveUpdates(DowntimeSchedule downtimeSchedule)
         {
-            if (mainModel.TurbinesByDowntimeSchedule.ContainsKey(downtimeSchedulePresenter.Id))
+            if (mainModel.TurbinesByDowntimeSchedule.ContainsKey(downtimeSchedule.Id))
             {
-                mainModel.TurbinesByDowntimeSchedule[downtimeSchedulePresenter.Id].CollectionChanged += TurbinesByDowntimeScheduleOnCollectionChanged;
+                mainModel.TurbinesByDowntimeSchedule[downtimeSchedule.Id].CollectionChanged += TurbinesByDowntimeScheduleOnCollectionChanged;
             }
-            if (mainModel.GroupsByDowntimeSchedule.ContainsKey(downtimeSchedulePresenter.Id))
+            if (mainModel.GroupsByDowntimeSchedule.ContainsKey(downtimeSchedule.Id))
             {
-                mainModel.GroupsByDowntimeSchedule[downtimeSchedulePresenter.Id].CollectionChanged += GroupsByDowntimeScheduleOnCollectionChanged;
+                mainModel.GroupsByDowntimeSchedule[downtimeSchedule.Id].CollectionChanged += GroupsByDowntimeScheduleOnCollectionChanged;
             }
         }
 
@@ -287,14 +287,14 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
         
         private void DeleteDowntimeSchedule(object obj)
         {
-            var downtimeSchedulePresenter = obj as DowntimeSchedule;
-            if (downtimeSchedulePresenter != null)
+            var downtimeSchedule = obj as DowntimeSchedule;
+            if (downtimeSchedule != null)
             {
                 // Removed from the list only when the model reports success; the message is hidden
                 // either way.
-                if (mainModel.DeleteDowntimeSchedule(downtimeSchedulePresenter.Id))
+                if (mainModel.DeleteDowntimeSchedule(downtimeSchedule.Id))
                 {
-                    DowntimeSchedules.Remove((DowntimeSchedule)obj);
+                    DowntimeSchedules.Remove(downtimeSchedule);
                 }
 
                 Parent.HideMessage(null);
