@@ -176,7 +176,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
 
             DowntimeSchedule.MaxStopWindSpeed = Convert.ToDouble(MaxStopWindSpeed);
             DowntimeSchedule.MinStartWindSpeed = Convert.ToDouble(MinStartWindSpeed);
-            DowntimeSchedule.MinStopAmbientTemperature = Convert.ToDouble(MinStopAmbientTemperature);
+            DowntimeSchedule.MinStopAmbientTemperature = MinStopAmbientTemperature;
             DowntimeSchedule.MaxStartAmbientTemperature = Convert.ToDouble(MaxStartAmbientTemperature);
 
             if (  _mainModel.SubmitSchedule(DowntimeSchedule) )
