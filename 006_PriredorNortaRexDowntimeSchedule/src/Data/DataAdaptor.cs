@@ -215,13 +215,11 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Data
 
         public bool SubmitSchedule(DowntimeSchedule downtimeSchedule, out int newId)
         {
-            var result = dbDataAccess.SubmitDowntimeSchedule(downtimeSchedule.Id, downtimeSchedule.IsEnabled, downtimeSchedule.Name,
+            return dbDataAccess.SubmitDowntimeSchedule(downtimeSchedule.Id, downtimeSchedule.IsEnabled, downtimeSchedule.Name,
                     downtimeSchedule.Description, downtimeSchedule.StartDate, downtimeSchedule.EndDate, downtimeSchedule.IsRecurring,
                     downtimeSchedule.SunsetOffset, downtimeSchedule.SunriseOffset, downtimeSchedule.MaxStopWindSpeed, downtimeSchedule.MinStartWindSpeed,
                     downtimeSchedule.MaxStartAmbientTemperature, downtimeSchedule.MinStopAmbientTemperature, downtimeSchedule.IsRainSensorEnabled, downtimeSchedule.RainTransitionDelay,
                     out newId);
-
-            return result;
         }
 
         public bool DeleteDowntimeSchedule(int downtimeScheduleId)
