@@ -97,7 +97,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Turbines
 			// Init can be called more than once, but the copy and the CollectionChanged
 			// subscription happen only the first time; a second subscription would add each new
 			// turbine twice.
-			if (!this._isInitiated)
+			if (!this._isInitialized)
 			{
 				if (this.mainModel.Turbines.Any())
 				{
@@ -115,7 +115,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Turbines
 					this.ActiveTurbine = null;
 
 				this.mainModel.Turbines.CollectionChanged += TurbinesOnCollectionChanged;
-				this._isInitiated = true;
+				this._isInitialized = true;
 			}
 		}
 		/// <summary>
@@ -342,7 +342,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Turbines
 		private readonly ITurbineViewModel turbineViewModel;
 		private readonly IAddDowntimeSchedulesViewModel addDowntimeSchedulesViewModel;
 		private readonly IAddGroupsViewModel addGroupsViewModel;
-		private bool _isInitiated;
+		private bool _isInitialized;
 		#endregion
 	}
 }
