@@ -42,7 +42,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views
         /// </summary>
         private bool originalIsDowntimeSchedulingEnabled;
         private int originalWindSpeedUpdateAverageInterval;
-        private bool originalTemperature;
+        private bool originalUseCelsius;
 
         #endregion Properties and Variables
 
@@ -68,7 +68,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views
 
             originalIsDowntimeSchedulingEnabled = Settings.IsDowntimeSchedulingEnabled;
             originalWindSpeedUpdateAverageInterval = Settings.WindSpeedUpdateAverageInterval;
-            originalTemperature = Settings.UseCelsius;
+            originalUseCelsius = Settings.UseCelsius;
 
             SubmitSettingsCommand = new RelayCommand(SubmitSettings);
             CancelCommand = new RelayCommand(Cancel);
@@ -139,7 +139,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views
             // the receiver of RequestClose gets the values as they were loaded.
             Settings.IsDowntimeSchedulingEnabled = originalIsDowntimeSchedulingEnabled;
             Settings.WindSpeedUpdateAverageInterval = originalWindSpeedUpdateAverageInterval;
-            Settings.UseCelsius = originalTemperature;
+            Settings.UseCelsius = originalUseCelsius;
             Close(null);
         }
 
