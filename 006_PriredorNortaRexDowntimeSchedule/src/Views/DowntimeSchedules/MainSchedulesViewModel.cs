@@ -149,8 +149,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.DowntimeSchedules
             // Id still removes the listed entry.
             if (args.OldItems != null)
             {
-                var items = args.OldItems.OfType<DowntimeSchedule>().Select(oldItem => oldItem);
-                foreach (var downtimeSchedule in items)
+                foreach (var downtimeSchedule in args.OldItems.OfType<DowntimeSchedule>())
                 {
                     var listedSchedule = DowntimeSchedules.FirstOrDefault(ds => ds.Id == downtimeSchedule.Id);
                     if (listedSchedule != null)

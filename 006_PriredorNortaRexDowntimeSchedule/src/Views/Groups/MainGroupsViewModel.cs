@@ -151,7 +151,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Groups
             // with the same Id is removed too.
             if (notifyCollectionChangedEventArgs.OldItems != null)
             {
-                foreach (var oldItem in notifyCollectionChangedEventArgs.OldItems.OfType<Entities.Group>().Select(oldItem => oldItem))
+                foreach (var oldItem in notifyCollectionChangedEventArgs.OldItems.OfType<Entities.Group>())
                 {
                     Groups.RemoveByMatch(g => g.Id == oldItem.Id);
                 }

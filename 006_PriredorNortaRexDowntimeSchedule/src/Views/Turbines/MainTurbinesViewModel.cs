@@ -127,15 +127,13 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Views.Turbines
 		{
 			if (notifyCollectionChangedEventArgs.OldItems != null)
 			{
-				var turbines = notifyCollectionChangedEventArgs.OldItems.OfType<Turbine>();
-				foreach (var turbine in turbines)
+				foreach (var turbine in notifyCollectionChangedEventArgs.OldItems.OfType<Turbine>())
 					this.Turbines.RemoveByMatch(t => t.Id == turbine.Id);
 			}
 
 			if (notifyCollectionChangedEventArgs.NewItems != null)
 			{
-				var turbines = notifyCollectionChangedEventArgs.NewItems.OfType<Turbine>();
-				foreach (var turbine in turbines)
+				foreach (var turbine in notifyCollectionChangedEventArgs.NewItems.OfType<Turbine>())
 				{
 					this.Turbines.Add(turbine);
 					this.ActiveTurbine = turbine;
