@@ -31,22 +31,22 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Localization
         {
             if (File.Exists(projectDir + @"Files\SYS\UK\" + fileName))
             {
-                AddLanguageLocalizationDate(false, projectDir + @"Files\SYS\UK\" + fileName);
+                AddLanguageLocalizationData(false, projectDir + @"Files\SYS\UK\" + fileName);
             }
             else if (File.Exists(sysDir + @"UK\" + fileName))
             {
-                AddLanguageLocalizationDate(false, sysDir + @"UK\" + fileName);
+                AddLanguageLocalizationData(false, sysDir + @"UK\" + fileName);
             }
 
             if (language != "UK")
             {
                 if (File.Exists(projectDir + @"Files\SYS\" + language + @"\" + fileName))
                 {
-                    AddLanguageLocalizationDate(true, projectDir + @"Files\SYS\" + language + @"\" + fileName);
+                    AddLanguageLocalizationData(true, projectDir + @"Files\SYS\" + language + @"\" + fileName);
                 }
                 else if (File.Exists(sysDir + language + @"\" + fileName))
                 {
-                    AddLanguageLocalizationDate(true, sysDir + language + @"\" + fileName);
+                    AddLanguageLocalizationData(true, sysDir + language + @"\" + fileName);
                 }
             }
         }
@@ -55,7 +55,7 @@ namespace Priredor.NortaRex.DowntimeScheduler.Client.Localization
         /// With update false, a duplicate key throws inside Add and is reported per line; update
         /// true overwrites.
         /// </summary>
-        private void AddLanguageLocalizationDate(bool update, string fileName)
+        private void AddLanguageLocalizationData(bool update, string fileName)
         {
             string[] Lines;
 
