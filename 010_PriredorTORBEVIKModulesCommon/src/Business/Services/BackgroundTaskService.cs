@@ -107,7 +107,6 @@ namespace Priredor.TORBEVIK.Modules.Common.Business.Services
             this.workCompletedCallback = workCompletedCallback;
 
             this.worker = new BackgroundWorker();
-            this.worker = new BackgroundWorker();
             // Both handlers forward to the caller's callbacks, passing this task as sender.
             this.worker.DoWork += new DoWorkEventHandler(worker_DoWork);
             this.worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);                   
