@@ -26,8 +26,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Data.Helpers
 
                 // A database null gives null for reference and nullable types and zero for
                 // numbers. For example, GetValue<int>() on a NULL returns 0.
-                T result = default(T);
-                return result;
+                return default(T);
             }
             catch (InvalidCastException exception)
             {
