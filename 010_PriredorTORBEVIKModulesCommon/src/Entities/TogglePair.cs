@@ -18,16 +18,16 @@ namespace Priredor.TORBEVIK.Modules.Common.Entities
 
     public class TogglePair : INotifyPropertyChanged
     {
-        private bool isCheched;
+        private bool isChecked;
         public bool IsChecked
             {
                 get
                 {
-                    return isCheched;
+                    return isChecked;
                 }
                 set
                 {
-                    isCheched = value;
+                    isChecked = value;
                     // Setting true leaves IsEnabled false, and setting false re-enables it.
                     IsEnabled = !value;
                     Notify("IsEnabled");
@@ -35,13 +35,13 @@ namespace Priredor.TORBEVIK.Modules.Common.Entities
             }
         public bool IsEnabled { get; set; }
 
-        private void Notify(string value)
+        private void Notify(string propertyName)
             {
                 // Copying the handler first means a subscriber detaching after the null check
                 // cannot cause a null invocation.
-                var p = PropertyChanged;
-                if (p != null)
-                    p(this, new PropertyChangedEventArgs(value));
+                var handler = PropertyChanged;
+                if (handler != null)
+                    handler(this, new PropertyChangedEventArgs(propertyName));
             }
         
         public event PropertyChangedEventHandler PropertyChanged;
