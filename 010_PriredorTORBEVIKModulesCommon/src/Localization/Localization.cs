@@ -40,11 +40,11 @@ namespace Priredor.TORBEVIK.Modules.Common.Localization
             // they must end with a backslash.
             if (File.Exists(projectDir + @"Files\SYS\UK\" + fileName))
             {
-                AddLanguageLocalizationDate(false, projectDir + @"Files\SYS\UK\" + fileName);
+                AddLanguageLocalizationData(false, projectDir + @"Files\SYS\UK\" + fileName);
             }
             else if (File.Exists(sysDir + @"UK\" + fileName))
             {
-                AddLanguageLocalizationDate(false, sysDir + @"UK\" + fileName);
+                AddLanguageLocalizationData(false, sysDir + @"UK\" + fileName);
             }
 
             // Keys missing from the language file keep their UK text.
@@ -52,22 +52,22 @@ namespace Priredor.TORBEVIK.Modules.Common.Localization
             {
                 if (File.Exists(projectDir + @"Files\SYS\" + language + @"\" + fileName))
                 {
-                    AddLanguageLocalizationDate(true, projectDir + @"Files\SYS\" + language + @"\" + fileName);
+                    AddLanguageLocalizationData(true, projectDir + @"Files\SYS\" + language + @"\" + fileName);
                 }
                 else if (File.Exists(sysDir + language + @"\" + fileName))
                 {
-                    AddLanguageLocalizationDate(true, sysDir + language + @"\" + fileName);
+                    AddLanguageLocalizationData(true, sysDir + language + @"\" + fileName);
                 }
             }
         }
 
-        private void AddLanguageLocalizationDate(bool update, string fileName)
+        private void AddLanguageLocalizationData(bool update, string fileName)
         {
-            string[] allLocalizations;
+            string[] lines;
 
             try
             {
-                allLocalizations = File.ReadAllLines(fileName);
+                lines = File.ReadAllLines(fileName);
             }
             catch (Exception)
             {
@@ -75,36 +75,36 @@ namespace Priredor.TORBEVIK.Modules.Common.Localization
                 return;
             }
 
-            foreach (var locTest in allLocalizations)
+            foreach (var line in lines)
             {
                 try
                 {
                     // Accepts lines shaped like key;comment=text, where the first ';' comes before
                     // the first '='. A line without either character, or with '=' first, is
                     // skipped.
-                    if (locTest.IndexOf(';') != -1 && locTest.IndexOf(';') < locTest.IndexOf('=') && locTest.IndexOf('=') < locTest.Length)
+                    if (line.IndexOf(';') != -1 && line.IndexOf(';') < line.IndexOf('=') && line.IndexOf('=') < line.Length)
                     {
-                        var locKey = locTest.Substring(0, locTest.IndexOf(';')).Trim();
+                        var key = line.Substring(0, line.IndexOf(';')).Trim();
 
                         // Text after the first '=' is kept whole, so "TITLE;x= a=b " yields the
                         // key TITLE and the text "a=b".
-                        var longtext = locTest.Substring(locTest.IndexOf('=') + 1, locTest.Length - (locTest.IndexOf('=') + 1)).Trim();
+                        var text = line.Substring(line.IndexOf('=') + 1, line.Length - (line.IndexOf('=') + 1)).Trim();
 
                         if (update)
                         {
-                            localizations[locKey] = longtext;
+                            localizations[key] = text;
                         }
                         else
                         {
                             // A key already present, such as a duplicate in the UK file or one
                             // left from an earlier SetLocalizations call, takes the new text.
-                            localizations[locKey] = longtext;
+                            localizations[key] = text;
                         }
                     }
                 }
-                catch(Exception e0)
+                catch(Exception exception)
                 {
-                    Console.WriteLine(e0);
+                    Console.WriteLine(exception);
                     throw;
                 }
             }
