@@ -135,8 +135,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Localization
                 string translation;
                 // A null key throws inside TryGetValue, and the catch returns the key, which is
                 // null.
-                bool success = localizations.TryGetValue(key, out translation);
-                if (success)
+                if (localizations.TryGetValue(key, out translation))
                 {
                     return translation;
                 }
