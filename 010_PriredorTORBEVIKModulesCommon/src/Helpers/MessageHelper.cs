@@ -16,11 +16,11 @@ namespace Priredor.TORBEVIK.Modules.Common.Helpers
         /// <summary>
         /// Shows a standard error message
         /// </summary>
-        /// <param name="parrent"></param>
+        /// <param name="parent"></param>
         /// <param name="caption"></param>
         /// <param name="header"></param>
         /// <param name="e"></param>
-        public static void ShowError(Window parrent, string caption, string header, Exception e)
+        public static void ShowError(Window parent, string caption, string header, Exception e)
         {
             ShowError(caption, header, e);
         }
@@ -35,7 +35,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Helpers
         {
             string shortDesc = "";
             string details = "";
-            string exTypeS = "";
+            string exceptionType = "";
 
             if (e != null)
             {
@@ -47,27 +47,27 @@ namespace Priredor.TORBEVIK.Modules.Common.Helpers
                 details = details + "Stack trace: " + e.StackTrace + "\n";
                 details = details + "Target site: " + e.TargetSite + "\n";
 
-                exTypeS = e.GetType().ToString();
+                exceptionType = e.GetType().ToString();
                 // For an InvalidOperationException this reads "The program failed because of an
                 // System.InvalidOperationException. ...".
                 shortDesc = string.Format("The program failed because of an {0}. Please try again or call the helpdesk if the issue persists",
-                    exTypeS);
+                    exceptionType);
             }
             else
             {
                 shortDesc = "The program caught an unknown error. Please try again or call the helpdesk if the issue persists";
             }
 
-            ExceptionDialog ed = new ExceptionDialog();
+            ExceptionDialog dialog = new ExceptionDialog();
 
-            ed.cap = caption;
-            ed.desc = header;
-            ed.details = details;
+            dialog.cap = caption;
+            dialog.desc = header;
+            dialog.details = details;
             // The short description is shown through the dialog's longDesc field, while the header
             // goes to desc.
-            ed.longDesc = shortDesc;
+            dialog.longDesc = shortDesc;
 
-            ed.ShowDialog();
+            dialog.ShowDialog();
         }
 
         /// <summary>
@@ -75,28 +75,28 @@ namespace Priredor.TORBEVIK.Modules.Common.Helpers
         /// </summary>
         public static void ShowError(string messageText, string caption, string longDesc)
         {
-            ExceptionDialog ed = new ExceptionDialog();
+            ExceptionDialog dialog = new ExceptionDialog();
 
-            ed.cap = caption;
-            ed.desc = messageText;
-            ed.details ="";
-            ed.longDesc = longDesc;
+            dialog.cap = caption;
+            dialog.desc = messageText;
+            dialog.details ="";
+            dialog.longDesc = longDesc;
 
-            ed.ShowDialog();
+            dialog.ShowDialog();
         }
 
         public static void ShowError(string messageText, string caption)
         {
-            ExceptionDialog ed = new ExceptionDialog();
+            ExceptionDialog dialog = new ExceptionDialog();
 
-            ed.cap = caption;
+            dialog.cap = caption;
             // The caption fills both the title and the header, and the message text becomes the
             // long description.
-            ed.desc = caption;
-            ed.details = "";
-            ed.longDesc = messageText;
+            dialog.desc = caption;
+            dialog.details = "";
+            dialog.longDesc = messageText;
 
-            ed.ShowDialog();
+            dialog.ShowDialog();
         }
     }//class
 }//ns
