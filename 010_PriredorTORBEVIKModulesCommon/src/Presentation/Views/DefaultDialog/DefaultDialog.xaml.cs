@@ -57,11 +57,11 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.DefaultDialog
 
             textEditDetails.Text = sb.ToString();
 
-            DialogObject obj = new DialogObject();
+            DialogObject dialogObject = new DialogObject();
 
-            obj.Image = Properties.Resources.Question;
+            dialogObject.Image = Properties.Resources.Question;
 
-            theGrid.DataContext = obj;
+            theGrid.DataContext = dialogObject;
         }
 
         /// <param name="parent"></param>
@@ -88,20 +88,20 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.DefaultDialog
         private void SetupDialog(Window parent)
         {
             // The gap between the maximized and full screen widths is taken as the width of one
-            // border. For example, 1936 and 1920 give 8, and with a 23 pixel caption telestribe is
+            // border. For example, 1936 and 1920 give 8, and with a 23 pixel caption the top offset is
             // 31, so the dialog is 16 narrower and 39 shorter than the parent and starts 8 right
             // of and 31 below its corner.
             double borderWidth = (SystemParameters.MaximizedPrimaryScreenWidth - SystemParameters.FullPrimaryScreenWidth) / 2;
-            double telestribe = borderWidth + SystemParameters.WindowCaptionHeight;
+            double topOffset = borderWidth + SystemParameters.WindowCaptionHeight;
 
             Owner = parent;
             Width = parent.RenderSize.Width - 2 * borderWidth;
-            Height = parent.RenderSize.Height - (telestribe + borderWidth);
+            Height = parent.RenderSize.Height - (topOffset + borderWidth);
 
             // Manual placement makes the Left and Top set below decide where the window appears.
             WindowStartupLocation = WindowStartupLocation.Manual;
             Left = parent.Left + borderWidth;
-            Top = parent.Top + telestribe;
+            Top = parent.Top + topOffset;
         }
 
         //Called when OK button is clicked.

@@ -62,17 +62,17 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.DefaultInputDialog
         {
             // Uses the same layout rule as the modal dialog: a 1024 by 768 parent with margin 8
             // and top offset 31 gets a window 1008 wide and 729 tall.
-            var size = ((SystemParameters.MaximizedPrimaryScreenWidth - SystemParameters.FullPrimaryScreenWidth) / 2);
-            var toppos = size + SystemParameters.WindowCaptionHeight;
+            var borderWidth = ((SystemParameters.MaximizedPrimaryScreenWidth - SystemParameters.FullPrimaryScreenWidth) / 2);
+            var topOffset = borderWidth + SystemParameters.WindowCaptionHeight;
 
             Owner = parent;
 
-            Width = parent.RenderSize.Width - (size * 2);
-            Height = parent.RenderSize.Height - (toppos + size);
+            Width = parent.RenderSize.Width - (borderWidth * 2);
+            Height = parent.RenderSize.Height - (topOffset + borderWidth);
 
             WindowStartupLocation = WindowStartupLocation.Manual;
-            Left = parent.Left + size;
-            Top = parent.Top + toppos;
+            Left = parent.Left + borderWidth;
+            Top = parent.Top + topOffset;
         }
 
         private void btnOk_Click(object sender, RoutedEventArgs e)

@@ -61,17 +61,17 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.ModalDialog
             // Half the gap between the maximized and full screen widths becomes the side and
             // bottom margin. For example, widths of 1936 and 1920 give 8, and a caption height of
             // 23 then gives a top offset of 31.
-            var size = ((SystemParameters.MaximizedPrimaryScreenWidth - SystemParameters.FullPrimaryScreenWidth) / 2);
-            var toppos = size + SystemParameters.WindowCaptionHeight;
+            var borderWidth = ((SystemParameters.MaximizedPrimaryScreenWidth - SystemParameters.FullPrimaryScreenWidth) / 2);
+            var topOffset = borderWidth + SystemParameters.WindowCaptionHeight;
 
             Owner = parent;
 
-            Width = parent.RenderSize.Width - (size * 2);
-            Height = parent.RenderSize.Height - (toppos + size);
+            Width = parent.RenderSize.Width - (borderWidth * 2);
+            Height = parent.RenderSize.Height - (topOffset + borderWidth);
 
             WindowStartupLocation = WindowStartupLocation.Manual;
-            Left = parent.Left + size;
-            Top = parent.Top + toppos;
+            Left = parent.Left + borderWidth;
+            Top = parent.Top + topOffset;
         }
     }
 }
