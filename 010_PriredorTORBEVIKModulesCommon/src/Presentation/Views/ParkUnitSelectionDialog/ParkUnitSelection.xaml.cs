@@ -62,16 +62,16 @@ namespace Priredor.TORBEVIK.Modules.Common.Presentation.Views.ParkUnitSelectionD
         {
             get
             {
-                var rows = GridControlParkUnits.View.GetSelectedRowHandles();
-                BindingList<ParkUnit> solist = new BindingList<ParkUnit>();
-                foreach (int i in rows)
+                var rowHandles = GridControlParkUnits.View.GetSelectedRowHandles();
+                BindingList<ParkUnit> selectedParkUnits = new BindingList<ParkUnit>();
+                foreach (int rowHandle in rowHandles)
                 {
                     // Each selected row handle is mapped to its data item. An item that is not a
                     // ParkUnit is added as null, because the as-cast does not throw.
-                    solist.Add(GridControlParkUnits.GetRow(i) as ParkUnit);
+                    selectedParkUnits.Add(GridControlParkUnits.GetRow(rowHandle) as ParkUnit);
                 }
 
-                return solist;
+                return selectedParkUnits;
             }
         }
 
