@@ -41,7 +41,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Entities
 
                 // Only the Ids are compared: a starting Id of 5 with a selected Id of 7 gives
                 // true, while a different object with Id 5 gives false.
-                return SelectedItem.Id != initialId.Value ? true : false;
+                return SelectedItem.Id != initialId.Value;
             }
         }
 
