@@ -65,19 +65,19 @@ namespace Priredor.TORBEVIK.Modules.Common.ConfigurationsManagement
         {
             get
             {
-                String newdir = ConfigurationManager.AppSettings[LocalStorageDirectoryName];
+                String directory = ConfigurationManager.AppSettings[LocalStorageDirectoryName];
 
                 // A null, empty or missing configured folder all fall back to the application data
                 // path. A configured path is never created here; only the fallback is.
-                if (newdir == null || newdir == String.Empty || !Directory.Exists(newdir))
+                if (directory == null || directory == String.Empty || !Directory.Exists(directory))
                 {
-                    newdir =
+                    directory =
                       Path.Combine(
                         new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData))
                           .FullName, @"Priredor.TORBEVIK\");
                 }
 
-                DirectoryInfo info = new DirectoryInfo(newdir);
+                DirectoryInfo info = new DirectoryInfo(directory);
 
                 if (!info.Exists)
                 {
