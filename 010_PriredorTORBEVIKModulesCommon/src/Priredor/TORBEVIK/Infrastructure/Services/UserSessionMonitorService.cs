@@ -79,9 +79,9 @@ namespace Priredor.TORBEVIK.Infrastructure.Services
 
                 // Pipe name includes guid and process id so each client instance gets its own
                 // status pipe.
-                using (var pipeStatus = new NamedPipeServer(string.Format(_namedPipeStatusTemplate, sessionGuid.ToLower(), processId)))
+                using (var statusPipeServer = new NamedPipeServer(string.Format(_namedPipeStatusTemplate, sessionGuid.ToLower(), processId)))
                 {
-                    pipeStatus.newRequestEvent += (s, e) =>
+                    statusPipeServer.newRequestEvent += (s, e) =>
                     {
                         // Every request is answered "OK" before it is handled, including unknown
                         // actions.
@@ -108,9 +108,9 @@ namespace Priredor.TORBEVIK.Infrastructure.Services
         /// </summary>
         private void HandleNotification(string message)
         {
-            var splittedMessage = message.Split('@');
-            var action = splittedMessage[0];
-            var content = splittedMessage.Length == 2 ? splittedMessage[1] : string.Empty;
+            var messageParts = message.Split('@');
+            var action = messageParts[0];
+            var content = messageParts.Length == 2 ? messageParts[1] : string.Empty;
 
             switch (action)
             {
