@@ -18,19 +18,19 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            IUser temp = value as IUser;
-            if (temp == null)
+            IUser user = value as IUser;
+            if (user == null)
                 return "null";
             if (parameter != null)
             {
                 if (parameter.ToString().Equals("initials", StringComparison.OrdinalIgnoreCase))
-                    return temp.Initials;
+                    return user.Initials;
                 if (parameter.ToString().Equals("lastname", StringComparison.OrdinalIgnoreCase))
-                    return temp.SurName;
+                    return user.SurName;
                 if (parameter.ToString().Equals("emailaddress", StringComparison.OrdinalIgnoreCase))
-                    return temp.EmailAddress;
+                    return user.EmailAddress;
                 if (parameter.ToString().Equals("firstname", StringComparison.OrdinalIgnoreCase))
-                    return temp.FirstName;
+                    return user.FirstName;
                 // An unknown parameter gives this text rather than an empty value, so a misspelt
                 // parameter shows up in the UI.
                 return "no parameters";

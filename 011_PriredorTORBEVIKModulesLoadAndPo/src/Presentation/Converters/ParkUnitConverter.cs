@@ -21,10 +21,10 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Converters
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            IParkUnit temp = value as IParkUnit;
-            if (temp == null)
+            IParkUnit parkUnit = value as IParkUnit;
+            if (parkUnit == null)
                 return "not set";
-            return temp.Id.ToString();
+            return parkUnit.Id.ToString();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)

@@ -21,15 +21,15 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Converters
 
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            PresentationInconsistency temp = value as PresentationInconsistency;
-            if (temp == null)
+            PresentationInconsistency inconsistency = value as PresentationInconsistency;
+            if (inconsistency == null)
                 return "not set";
             if (parameter == null)
                 return "Parameter not set";
             // The match is case-sensitive and only "startangle" is supported; any other parameter
             // gives an empty string.
             if (parameter.Equals("startangle"))
-                return temp.StartAngle.ToString();
+                return inconsistency.StartAngle.ToString();
             return "";
         }
 
