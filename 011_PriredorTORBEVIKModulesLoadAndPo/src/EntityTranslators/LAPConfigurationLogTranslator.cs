@@ -40,11 +40,11 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.EntityTranslators
             // registered for those types decide how they are mapped.
             IUser user = service.Translate<IUser>(value.User);
             IParkUnit parkUnit = service.Translate<IParkUnit>(value.ParkUnit);
-            LAPConfigurationLog ret = new LAPConfigurationLog(value.Id, value.TimeStamp, user, parkUnit, (LAPSourceType)value.Source);
+            LAPConfigurationLog configurationLog = new LAPConfigurationLog(value.Id, value.TimeStamp, user, parkUnit, (LAPSourceType)value.Source);
             // Sectors are appended in contract order. A null LaPMSectors list would throw here.
             foreach (ContractLaPMSector sector in value.LaPMSectors)
-                ret.AddSector(service.Translate<LAPSector>(sector));
-            return ret;
+                configurationLog.AddSector(service.Translate<LAPSector>(sector));
+            return configurationLog;
         }
     }
 
