@@ -25,7 +25,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
         /// return the same instance.
         /// </summary>
         private DelegateCommand<object> generalStatusCommand;
-        private DelegateCommand<object> inconsistensiesCommand;
+        private DelegateCommand<object> inconsistenciesCommand;
         private DelegateCommand<object> notificationUsersCommand;
         #endregion
 
@@ -44,7 +44,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             // None of the commands has a can-execute check, so they are always enabled and each
             // call starts a new background request.
             generalStatusCommand = new DelegateCommand<object>(GetGeneralStatusAsync);
-            inconsistensiesCommand = new DelegateCommand<object>(GetInconsistenciesAsync);
+            inconsistenciesCommand = new DelegateCommand<object>(GetInconsistenciesAsync);
             notificationUsersCommand = new DelegateCommand<object>(GetNotificationUsersAsync);
         }
 
@@ -76,7 +76,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
         /// </summary>
         public ICommand GetInconsistenciesCommand
         {
-            get { return inconsistensiesCommand; }
+            get { return inconsistenciesCommand; }
         }
 
         /// <summary>
@@ -184,7 +184,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
         /// <param name="e">The DoWork event args.</param>
         private void GetInconsistenciesCallback(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
-            ((System.ComponentModel.BackgroundWorker)sender).RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(getInconsistenciesAsync_RunWorkerCompleted);
+            ((System.ComponentModel.BackgroundWorker)sender).RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(getInconsistenciesCallback_RunWorkerCompleted);
             ILoadAndPowerService service = this.Container.Resolve<ILoadAndPowerService>();
 
             // The raw list is translated item by item on the UI thread in the completed handler.
@@ -204,8 +204,8 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
                 // failure throws.
                 if (e.Error == null)
                 {
-                    LAPGenerelStatus model = e.Result as LAPGenerelStatus;
-                    View.GeneralStatus = LAPGenerelStatusFactory.Translate(model);
+                    LAPGenerelStatus status = e.Result as LAPGenerelStatus;
+                    View.GeneralStatus = LAPGenerelStatusFactory.Translate(status);
                 }
                 else
                 {
@@ -232,9 +232,9 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             {
                 if (e.Error == null)
                 {
-                    List<LAPNotificationUser> model = e.Result as List<LAPNotificationUser>;
+                    List<LAPNotificationUser> notificationUsers = e.Result as List<LAPNotificationUser>;
                     // A result that is not a List<LAPNotificationUser> reaches the view as null.
-                    View.NotificationUsers = model;
+                    View.NotificationUsers = notificationUsers;
                 }
                 else
                 {
@@ -252,23 +252,23 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
         /// </summary>
         /// <param name="sender">The instance of the background worker.</param>
         /// <param name="e">The RunWorkerCompleted event args.</param>
-        private void getInconsistenciesAsync_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        private void getInconsistenciesCallback_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             try
             {
                 if (e.Error == null)
                 {
-                    List<LAPInconsistency> model = e.Result as List<LAPInconsistency>;
-                    List<PresentationInconsistency> presentationModel = new List<PresentationInconsistency>();
+                    List<LAPInconsistency> inconsistencies = e.Result as List<LAPInconsistency>;
+                    List<PresentationInconsistency> presentationInconsistencies = new List<PresentationInconsistency>();
 
                     // The loop needs a non-null list. A null result here would throw, and the
                     // handler would still be removed in finally.
-                    foreach (LAPInconsistency item in model)
+                    foreach (LAPInconsistency item in inconsistencies)
                     {
-                        presentationModel.Add(LAPInconistencyFactory.Translate(item));
+                        presentationInconsistencies.Add(LAPInconistencyFactory.Translate(item));
                     }
                     // A new list replaces the view's inconsistencies on every completed request.
-                    View.Inconsistencies = presentationModel;
+                    View.Inconsistencies = presentationInconsistencies;
                 }
                 else
                 {
@@ -279,7 +279,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             }
             finally
             {
-                ((BackgroundWorker)sender).RunWorkerCompleted -= new System.ComponentModel.RunWorkerCompletedEventHandler(getInconsistenciesAsync_RunWorkerCompleted);
+                ((BackgroundWorker)sender).RunWorkerCompleted -= new System.ComponentModel.RunWorkerCompletedEventHandler(getInconsistenciesCallback_RunWorkerCompleted);
             }
         }
     }
