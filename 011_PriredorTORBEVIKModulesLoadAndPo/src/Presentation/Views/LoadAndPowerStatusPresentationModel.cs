@@ -57,7 +57,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
         /// Gets notification users from service level
         /// </summary>
         /// <returns>A list of LAPNotificationUser objects</returns>
-        public List<LAPNotificationUser> GetNofiticationUsers()
+        public List<LAPNotificationUser> GetNotificationUsers()
         {
             // Runs synchronously on the caller's thread, unlike GetNotificationUsersAsync.
             return this.Container.Resolve<ILoadAndPowerService>().GetNotificationUserList(this.IpAddress);
