@@ -123,10 +123,10 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
                 if (e.Error == null)
                 {
                     // Any result that is not a List<LAPConfigurationLog> arrives here as null.
-                    List<LAPConfigurationLog> model = e.Result as List<LAPConfigurationLog>;
+                    List<LAPConfigurationLog> logs = e.Result as List<LAPConfigurationLog>;
                     // RunWorkerCompleted is raised on the thread that started the worker, so the
                     // view can be touched here.
-                    this.View.Logs = LAPConfigurationLogFactory.Translate(model);
+                    this.View.Logs = LAPConfigurationLogFactory.Translate(logs);
                 }
                 else
                 {
