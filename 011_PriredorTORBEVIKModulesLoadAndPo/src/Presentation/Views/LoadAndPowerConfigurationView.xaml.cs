@@ -169,14 +169,14 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
             ICommonService service = Container.Resolve<ICommonService>();
 
             // Each logo path is the picture directory, a backslash, then the logo file name.
-            string path1 = session.Session.SessionDir.PictureDir + @"\" + session.Session.ReportLogo1;
-            string path2 = session.Session.SessionDir.PictureDir + @"\" + session.Session.ReportLogo2;
+            string logo1Path = session.Session.SessionDir.PictureDir + @"\" + session.Session.ReportLogo1;
+            string logo2Path = session.Session.SessionDir.PictureDir + @"\" + session.Session.ReportLogo2;
 
             // Find returns null when no user has the session's id, and that null is passed to the
             // report header.
             User user = service.GetUsers(session.Session.OnlineConnection.Address).Find(item => item.Id == session.Session.UserId);
 
-            ReportHeader header = new ReportHeader("Load and Power Modes", "Configuration", string.Empty, DateTime.Now, user, path1, path2, ServiceLocator.Resolve<ILocalizations>());
+            ReportHeader header = new ReportHeader("Load and Power Modes", "Configuration", string.Empty, DateTime.Now, user, logo1Path, logo2Path, ServiceLocator.Resolve<ILocalizations>());
             // The export previews the table view, so it reflects the rows and layout currently in
             // the grid.
             ExportHelper.MakeTableViewPreview(this.tableView, header, true);

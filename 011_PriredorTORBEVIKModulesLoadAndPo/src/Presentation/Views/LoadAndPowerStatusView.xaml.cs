@@ -167,12 +167,12 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
         {
             ISessionService session = this.Container.Resolve<ISessionService>();
             ICommonService service = this.Container.Resolve<ICommonService>();
-            string logoTemp1 = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo1;
-            string logoTemp2 = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo2;
+            string logo1Path = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo1;
+            string logo2Path = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo2;
             // Find returns null when no user with the session's UserId is in the list, so the
             // header is built without a user.
             User user = service.GetUsers(session.Session.OnlineConnection.Address).Find(item => item.Id == session.Session.UserId);
-            ReportHeader header = new ReportHeader("Load and Power Modes", "Notification profiles", "", DateTime.Now, user, logoTemp1, logoTemp2, ServiceLocator.Resolve<ILocalizations>());
+            ReportHeader header = new ReportHeader("Load and Power Modes", "Notification profiles", "", DateTime.Now, user, logo1Path, logo2Path, ServiceLocator.Resolve<ILocalizations>());
             ExportHelper.MakeTableViewPreview(this.tableViewNotificationUsers, header, true);
         }
         /// <summary>
@@ -183,10 +183,10 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Presentation.Views
         {
             ISessionService session = this.Container.Resolve<ISessionService>();
             ICommonService service = this.Container.Resolve<ICommonService>();
-            string logoTemp1 = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo1;
-            string logoTemp2 = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo2;
+            string logo1Path = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo1;
+            string logo2Path = session.Session.SessionDir.PictureDir + "\\" + session.Session.ReportLogo2;
             User user = service.GetUsers(session.Session.OnlineConnection.Address).Find(item => item.Id == session.Session.UserId);
-            ReportHeader header = new ReportHeader("Load and Power Modes", "Inconsistencies", "Turbine (SCADA)", DateTime.Now, user,logoTemp1,logoTemp2, ServiceLocator.Resolve<ILocalizations>());
+            ReportHeader header = new ReportHeader("Load and Power Modes", "Inconsistencies", "Turbine (SCADA)", DateTime.Now, user,logo1Path,logo2Path, ServiceLocator.Resolve<ILocalizations>());
             ExportHelper.MakeTableViewPreview(this.tableViewInconsistency, header, true);
         }
     }
