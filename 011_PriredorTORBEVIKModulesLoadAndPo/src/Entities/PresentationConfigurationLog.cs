@@ -39,7 +39,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Entities
         {
             get
             {
-                return ParkUnit == null ? -1 : ParkUnit.Id;
+                return ParkUnit == null ? TORBEVIKConsts.InvalidId : ParkUnit.Id;
             }
         }
         public string ParkUnitTitle

@@ -4,6 +4,8 @@
  * builds every pair once from the wrapped object. The park unit properties instead read through to
  * it on each access and fall back to fixed values when no park unit is attached.
  */
+using Priredor.TORBEVIK.Modules.Common.Entities;
+
 namespace Priredor.TORBEVIK.Modules.LoadAndPower.Entities
 {
     public class PresentationInconsistency
@@ -41,7 +43,7 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.Entities
                 if (this.Inconsistency.ParkUnit != null)
                     return this.Inconsistency.ParkUnit.Id;
 
-                return -1;
+                return TORBEVIKConsts.InvalidId;
             }
         }
 
