@@ -117,12 +117,12 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower
             // The configuration view is activated before the status view.
             RegionManager.Regions["LAPTabRegionMain"].Activate(configView);
 
-            ILoadAndPowerStatusPresentationModel statPm = Container.Resolve<ILoadAndPowerStatusPresentationModel>();
-            object statView = RegionManager.Regions["LAPTabRegionMain"].GetView("LoadAndPowerStatusView");
+            ILoadAndPowerStatusPresentationModel statusPm = Container.Resolve<ILoadAndPowerStatusPresentationModel>();
+            object statusView = RegionManager.Regions["LAPTabRegionMain"].GetView("LoadAndPowerStatusView");
 
             // Activated last, so in a region that keeps one view active, the status tab is the one
             // shown after activation.
-            RegionManager.Regions["LAPTabRegionMain"].Activate(statView);
+            RegionManager.Regions["LAPTabRegionMain"].Activate(statusView);
         }
 
         /// <summary>
