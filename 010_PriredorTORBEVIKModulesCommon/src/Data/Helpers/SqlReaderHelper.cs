@@ -10,18 +10,18 @@ namespace Priredor.TORBEVIK.Modules.Common.Data.Helpers
 {
     public class SqlReaderHelper
     {
-        public static T GetValue<T>(SqlDataReader reader, string parameter, out string errorMessage)
+        public static T GetValue<T>(SqlDataReader reader, string columnName, out string errorMessage)
         {
             errorMessage = string.Empty;
 
             try
             {
-                if (reader[parameter] != DBNull.Value)
+                if (reader[columnName] != DBNull.Value)
                 {
                     // This unboxes the value, so T must match the stored type exactly. For
                     // example, reading an int column as long throws InvalidCastException. Reading
                     // it as int? works.
-                    return (T)reader[parameter];
+                    return (T)reader[columnName];
                 }
 
                 // A database null gives null for reference and nullable types and zero for
@@ -30,17 +30,17 @@ namespace Priredor.TORBEVIK.Modules.Common.Data.Helpers
             }
             catch (InvalidCastException exception)
             {
-                errorMessage = parameter;
+                errorMessage = columnName;
                 throw exception;
             }
             catch (IndexOutOfRangeException exception)
             {
-                errorMessage = parameter;
+                errorMessage = columnName;
                 throw exception;
             }
             catch (Exception exception)
             {
-                errorMessage = parameter;
+                errorMessage = columnName;
                 throw exception;
             }
         }
