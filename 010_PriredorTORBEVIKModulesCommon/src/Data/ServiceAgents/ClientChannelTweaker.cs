@@ -10,7 +10,7 @@ namespace Priredor.TORBEVIK.Modules.Common.Data.ServiceAgents
 {
     public class ClientChannelTweaker : IDisposable
     {
-        private TimeSpan nativeTimeOut;
+        private TimeSpan originalTimeOut;
         private IClientChannel channel;
 
         public ClientChannelTweaker(IClientChannel channel, TimeSpan timeOut)
@@ -18,13 +18,13 @@ namespace Priredor.TORBEVIK.Modules.Common.Data.ServiceAgents
             this.channel = channel;
             // The saved value must be read before the new timeout is set below. Otherwise Dispose
             // would restore the temporary value.
-            nativeTimeOut = channel.OperationTimeout;
+            originalTimeOut = channel.OperationTimeout;
             channel.OperationTimeout = timeOut;
         }
 
         public void Dispose()
         {
-            channel.OperationTimeout = nativeTimeOut;
+            channel.OperationTimeout = originalTimeOut;
         }
     }
 }
