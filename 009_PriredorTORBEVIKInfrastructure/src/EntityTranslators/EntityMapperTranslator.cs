@@ -40,7 +40,7 @@ namespace Priredor.TORBEVIK.Infrastructure.EntityTranslators
             return (TTarget)Translate(service, typeof(TTarget), source, param);
         }
 
-        protected virtual TSecond TranslateToImport(IEntityTranslatorService service, TFirst value, object[] source)
+        protected virtual TSecond TranslateToImport(IEntityTranslatorService service, TFirst value, object[] param)
         {
             throw new NotSupportedException();
         }

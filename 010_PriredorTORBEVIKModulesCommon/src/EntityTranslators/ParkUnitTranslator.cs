@@ -28,7 +28,7 @@ namespace Priredor.TORBEVIK.Modules.Common.EntityTranslators
             return base.CanTranslate(targetType, sourceType);
         }
 
-        protected override ContractParkUnit TranslateToImport(IEntityTranslatorService service, IParkUnit value, object[] source)
+        protected override ContractParkUnit TranslateToImport(IEntityTranslatorService service, IParkUnit value, object[] param)
         {
             throw new System.NotSupportedException();
         }

@@ -15,7 +15,7 @@ namespace Priredor.TORBEVIK.Modules.Common.EntityTranslators
         /// Here import runs from the contract to the client, the opposite direction from the park
         /// unit and report profile translators.
         /// </summary>
-        protected override ReportArchive TranslateToImport(IEntityTranslatorService service, ContractReportArchive value, object[] source)
+        protected override ReportArchive TranslateToImport(IEntityTranslatorService service, ContractReportArchive value, object[] param)
         {
             return new ReportArchive(value.Id, value.Title);
         }

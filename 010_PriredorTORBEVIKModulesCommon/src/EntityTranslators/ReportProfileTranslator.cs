@@ -26,7 +26,7 @@ namespace Priredor.TORBEVIK.Modules.Common.EntityTranslators
             return base.CanTranslate(targetType, sourceType);
         }
 
-        protected override ContractReportProfile TranslateToImport(IEntityTranslatorService service, IReportProfile value, object[] source)
+        protected override ContractReportProfile TranslateToImport(IEntityTranslatorService service, IReportProfile value, object[] param)
         {
             throw new NotSupportedException();
         }

@@ -20,7 +20,7 @@ namespace Priredor.TORBEVIK.Modules.Common.EntityTranslators
         /// Builds a new Report with the contract's Id and appends one local column per contract
         /// column.
         /// </summary>
-        protected override Report TranslateToImport(IEntityTranslatorService service, ContractReport value, object[] source)
+        protected override Report TranslateToImport(IEntityTranslatorService service, ContractReport value, object[] param)
         {
             Report report = new Report(value.Id);
 

@@ -20,9 +20,9 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.EntityTranslators
         /// </summary>
         /// <param name="service">translator for converting other entities.</param>
         /// <param name="value">value.</param>
-        /// <param name="source">no impact.</param>
+        /// <param name="param">no impact.</param>
         /// <returns>Returns the ContractLaPMConfigurationLog.</returns>
-        protected override ContractLaPMConfigurationLog TranslateToImport(IEntityTranslatorService service, LAPConfigurationLog value, params object[] source)
+        protected override ContractLaPMConfigurationLog TranslateToImport(IEntityTranslatorService service, LAPConfigurationLog value, params object[] param)
         {
             // Only the contract-to-entity direction is implemented; calling this direction throws.
             throw new NotImplementedException();

@@ -21,9 +21,9 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.EntityTranslators
         /// </summary>
         /// <param name="service">translator for converting other entities.</param>
         /// <param name="value">value.</param>
-        /// <param name="source">no impact.</param>
+        /// <param name="param">no impact.</param>
         /// <returns>Returns the ContractLaPMInconsistency.</returns>
-        protected override ContractLaPMInconsistency TranslateToImport(IEntityTranslatorService service, LAPInconsistency value, params object[] source)
+        protected override ContractLaPMInconsistency TranslateToImport(IEntityTranslatorService service, LAPInconsistency value, params object[] param)
         {
             // Only the contract-to-entity direction exists.
             throw new NotImplementedException();

@@ -21,9 +21,9 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.EntityTranslators
         /// </summary>
         /// <param name="service">translator for converting other entities.</param>
         /// <param name="value">value.</param>
-        /// <param name="source">no impact.</param>
+        /// <param name="param">no impact.</param>
         /// <returns>Returns the ContractLaPMNotificationUser.</returns>
-        protected override ContractLaPMNotificationUser TranslateToImport(IEntityTranslatorService service, LAPNotificationUser value, params object[] source)
+        protected override ContractLaPMNotificationUser TranslateToImport(IEntityTranslatorService service, LAPNotificationUser value, params object[] param)
         {
             // This direction is not supported and throws.
             throw new NotImplementedException();

@@ -18,9 +18,9 @@ namespace Priredor.TORBEVIK.Modules.LoadAndPower.EntityTranslators
         /// </summary>
         /// <param name="service">translator for converting other entities.</param>
         /// <param name="value">value.</param>
-        /// <param name="source">no impact.</param>
+        /// <param name="param">no impact.</param>
         /// <returns>Returns the ContractLaPMSector.</returns>
-        protected override ContractLaPMSector TranslateToImport(IEntityTranslatorService service, LAPSector value, params object[] source)
+        protected override ContractLaPMSector TranslateToImport(IEntityTranslatorService service, LAPSector value, params object[] param)
         {
             // This direction is not supported and throws.
             throw new NotImplementedException();
