@@ -15,10 +15,10 @@ namespace LicenseManager.Client.Commons.Localization
         public Localizations()
         {
             var assemblyDir = Path.GetDirectoryName(typeof(Localizations).Assembly.Location);
-            AddLanguageLocalizationDate(Path.Combine(assemblyDir, "Files", "SYS", "UK", "WPF_LicenseManagerClient.txt"));
+            AddLanguageLocalizationData(Path.Combine(assemblyDir, "Files", "SYS", "UK", "WPF_LicenseManagerClient.txt"));
         }
 
-        private void AddLanguageLocalizationDate(string fileName)
+        private void AddLanguageLocalizationData(string fileName)
         {
             string[] lines;
 
