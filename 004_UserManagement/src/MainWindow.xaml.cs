@@ -327,7 +327,6 @@ namespace UserManagement
             AddUser.ShowDialog();
         }
 
-        //Issue 66: CanExecute for EditUser command moved to XAML
         private void EditUserCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             // The CanExecute in XAML allows this command only with exactly one selected row, so
