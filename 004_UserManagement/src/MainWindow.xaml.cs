@@ -322,9 +322,9 @@ namespace UserManagement
             // declined, they stay unsaved alongside the dialog's work.
             TrySave();
 
-            AddUser AddUser = new AddUser();
-            AddUser.Owner = this;
-            AddUser.ShowDialog();
+            AddUser addUser = new AddUser();
+            addUser.Owner = this;
+            addUser.ShowDialog();
         }
 
         private void EditUserCommand_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -335,9 +335,9 @@ namespace UserManagement
 
             TrySave();
 
-            EditUser EditUser = new EditUser(selectedUser);
-            EditUser.Owner = this;
-            EditUser.ShowDialog();
+            EditUser editUser = new EditUser(selectedUser);
+            editUser.Owner = this;
+            editUser.ShowDialog();
         }
 
         private void SingleUserCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -370,21 +370,21 @@ namespace UserManagement
         {
             // Get all available organisations
             TORBEVIKUser[] users = ObjectsFactory.AllUsers.Cast<TORBEVIKUser>().ToArray();
-            SetOrganisation SetOrg = new SetOrganisation();
-            SetOrg.Owner = this;
+            SetOrganisation setOrganisation = new SetOrganisation();
+            setOrganisation.Owner = this;
             // The drop-down lists the distinct organisations of all users, not only the selected
             // ones. A value is preselected only when exactly one user exists.
-            SetOrg.SetDropDownSources(users.Select(user => user.UserOrganisation).Distinct().ToArray());
+            setOrganisation.SetDropDownSources(users.Select(user => user.UserOrganisation).Distinct().ToArray());
 
             if (users.Length == 1)
-                SetOrg.Organisation = users.Single().UserOrganisation;
+                setOrganisation.Organisation = users.Single().UserOrganisation;
 
-            bool? dialogResult = SetOrg.ShowDialog();
+            bool? dialogResult = setOrganisation.ShowDialog();
             // ShowDialog returns a nullable bool, and only an explicit true applies the
             // organisation to the selected rows.
             if (dialogResult.HasValue && dialogResult.Value)
             {
-                ObjectsController.SetUserOrganisation(tvUsersView.SelectedRows.Cast<TORBEVIKUser>().ToArray(), SetOrg.Organisation);
+                ObjectsController.SetUserOrganisation(tvUsersView.SelectedRows.Cast<TORBEVIKUser>().ToArray(), setOrganisation.Organisation);
             }
         }
 
@@ -392,9 +392,9 @@ namespace UserManagement
         {
             TrySave();
 
-            AddRole AddRole = new AddRole();
-            AddRole.Owner = this;
-            AddRole.ShowDialog();
+            AddRole addRole = new AddRole();
+            addRole.Owner = this;
+            addRole.ShowDialog();
         }
 
         private void SetAccessLevelCommand_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -439,9 +439,9 @@ namespace UserManagement
         {
             TrySave();
 
-            EditRole EditRole = new EditRole((TORBEVIKRole)tvRolesView.DataControl.SelectedItem);
-            EditRole.Owner = this;
-            EditRole.ShowDialog();
+            EditRole editRole = new EditRole((TORBEVIKRole)tvRolesView.DataControl.SelectedItem);
+            editRole.Owner = this;
+            editRole.ShowDialog();
         }
 
         private void OnRoleEditCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
