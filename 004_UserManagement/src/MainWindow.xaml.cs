@@ -29,7 +29,7 @@ namespace UserManagement
         // Translations
         private readonly ILocalizations _localizations;
 
-        private readonly int _timeoutExpirity = 10;
+        private readonly int _timeoutExpiry = 10;
         private readonly int _activityNotificationInterval = 10;
         private Forms.UserLockedWindow lockedWarningWindow;
 
@@ -100,7 +100,7 @@ namespace UserManagement
             _timerInactivity = new DispatcherTimer();
             // After this many seconds without counted input, IdleDetected only records the current
             // mouse position.
-            _timerInactivity.Interval = TimeSpan.FromSeconds(_timeoutExpirity);
+            _timerInactivity.Interval = TimeSpan.FromSeconds(_timeoutExpiry);
             _timerInactivity.Tick += IdleDetected;
         }
 
@@ -465,7 +465,7 @@ namespace UserManagement
                 // An administrator who is not super may remove a role only if every feature of the
                 // role is also held by another role that administrator can manage. The check uses
                 // the last unlocked selected role.
-                TORBEVIKRole role = tvRolesView.DataControl.SelectedItems.Cast<TORBEVIKRole>().Last(role1 => (role1.Locked == false));
+                TORBEVIKRole role = tvRolesView.DataControl.SelectedItems.Cast<TORBEVIKRole>().Last(selected => (selected.Locked == false));
                 var features = new Dictionary<string, int>();
                 foreach (var feature in role.TorbevikFeatures)
                     features.Add(feature.FeatName, 0);
@@ -722,10 +722,10 @@ namespace UserManagement
             // Alt+V shows the SOAP client and server protocol versions.
             if (Keyboard.IsKeyDown(Key.V) && Keyboard.IsKeyDown(Key.LeftAlt))
             {
-                string m = string.Format(_localizations.GetLocalization("Protocol_Message1") + "\r\n" +
+                string message = string.Format(_localizations.GetLocalization("Protocol_Message1") + "\r\n" +
                 _localizations.GetLocalization("Protocol_Message2") + " {0}\r\n"+
                     _localizations.GetLocalization("Protocol_Message3") + " {1}", WebserviceInvoker.SOAPClientVersion, WebserviceInvoker.SOAPServerVersion);
-                MessageHelper.ShowError(m, _localizations.GetLocalization("Protocol_Caption"));
+                MessageHelper.ShowError(message, _localizations.GetLocalization("Protocol_Caption"));
             }
         }
 
