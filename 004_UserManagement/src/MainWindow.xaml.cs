@@ -146,10 +146,9 @@ namespace UserManagement
 
         private void ShowWarningLockedWindow()
         {
-            System.Windows.Threading.Dispatcher d = System.Windows.Application.Current.Dispatcher;
             // The dialog is queued on the application dispatcher, so this handler returns at once
             // instead of blocking on the modal ShowDialog.
-            d.BeginInvoke(new Action(() =>
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                  // The warning window is owned by this window, so it stays on top of it and shares
                  // its lifetime.
@@ -161,8 +160,7 @@ namespace UserManagement
 
         private void HideWarningLockedWindow()
         {
-            System.Windows.Threading.Dispatcher d = System.Windows.Application.Current.Dispatcher;
-            d.BeginInvoke(new Action(() =>
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                  lockedWarningWindow.Close();
                  lockedWarningWindow.Hide();
@@ -429,8 +427,7 @@ namespace UserManagement
             // new Version throws if DBVersion is not a dotted numeric string.
             Version actual = new Version(WebServiceSettings.DBVersion);
             Version expected = new Version(databaseVersion);
-            int result = actual.CompareTo(expected);
-            return result >= 0;
+            return actual.CompareTo(expected) >= 0;
         }
 
 

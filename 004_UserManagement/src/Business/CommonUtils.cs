@@ -167,8 +167,7 @@ namespace UserManagement.Business
             bool colChanged = false;
             foreach (var item in wholeCol)
             {
-                var eachIsFine = checkSatisfyFilter(item);
-                if (eachIsFine)
+                if (checkSatisfyFilter(item))
                 {
                     // Drops stale entries at the current position that no longer pass the filter;
                     // the last element is never removed here and is left to the trailing cleanup.

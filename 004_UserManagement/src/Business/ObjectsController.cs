@@ -30,14 +30,12 @@ namespace UserManagement.Business {
 
         public static Dictionary<int, TORBEVIKRole> GetAllRoles()
         {
-            var roles = AppState.WebServiceClient.GetAllTorbevikRoles(AppState.SessionToken);          
-            return roles;
+            return AppState.WebServiceClient.GetAllTorbevikRoles(AppState.SessionToken);
         }
 
         public static Dictionary<int, TORBEVIKFeature> GetAllFeatures()
         {
-            var roles = AppState.WebServiceClient.GetAllTorbevikFeatures(AppState.SessionToken);
-            return roles;
+            return AppState.WebServiceClient.GetAllTorbevikFeatures(AppState.SessionToken);
         }
 
         /// <summary>

@@ -161,8 +161,7 @@ namespace UserManagement.Business
             if (usersDict.ContainsKey(WebServiceSettings.UserId))
             {
                 int key = WebServiceSettings.UserId;
-                Priredor.TORBEVIK.Modules.Common.Entities.User user = new Priredor.TORBEVIK.Modules.Common.Entities.User(key, usersDict[key].UserName, usersDict[key].UserFirstName, usersDict[key].UserSurName, usersDict[key].UserOrganisation, usersDict[key].UserEmail);
-                WebServiceSettings.User = user;
+                WebServiceSettings.User = new Priredor.TORBEVIK.Modules.Common.Entities.User(key, usersDict[key].UserName, usersDict[key].UserFirstName, usersDict[key].UserSurName, usersDict[key].UserOrganisation, usersDict[key].UserEmail);
             }
             else
                 WebServiceSettings.User = null;

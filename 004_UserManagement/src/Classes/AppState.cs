@@ -42,8 +42,7 @@ namespace UserManagement.Classes
         private static void OnKeepConnectionAliveTimerElapsed(object sender, ElapsedEventArgs e)
         {
             // This runs on a thread-pool thread of System.Timers.Timer, not on the UI thread.
-            var isAlive = WebServiceClient.KeepAlive();
-            if (!isAlive)
+            if (!WebServiceClient.KeepAlive())
             {
                 // The timer is stopped before the message is shown, so a lost connection produces
                 // one error and not one every 15 seconds.

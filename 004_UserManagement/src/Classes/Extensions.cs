@@ -12,8 +12,7 @@ namespace UserManagement.Classes
         {
             // If the item is not present, IndexOf gives -1 and the same array is returned
             // unchanged; only the first match is removed.
-            var ind = Array.IndexOf(array, item);
-            return RemoveItemAt(array, ind);
+            return RemoveItemAt(array, Array.IndexOf(array, item));
         }
 
         public static T[] RemoveItemAt<T>(this T[] array, int index)

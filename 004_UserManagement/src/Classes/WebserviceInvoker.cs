@@ -102,9 +102,7 @@ namespace UserManagement.Classes
 
             System.Net.ServicePointManager.ServerCertificateValidationCallback += ValidateServerCertificate;
 
-            var invoker = new WebserviceInvoker(service);
-
-            return invoker;
+            return new WebserviceInvoker(service);
         }
 
         public static WebserviceInvoker CreateSecure()
@@ -141,8 +139,7 @@ namespace UserManagement.Classes
                 service = new UserManagementWSClient("CompressedHttps", endPoint2);
             }
 
-            var invoker = new WebserviceInvoker(service);
-            return invoker;
+            return new WebserviceInvoker(service);
         }
 
         private static bool ValidateServerCertificate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)
