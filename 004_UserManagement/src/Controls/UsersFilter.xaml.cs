@@ -200,7 +200,7 @@ namespace UserManagement.Controls
                 (includeDisabledUsers || user.Enabled) &&
                 (includeInactiveUsers || user.LastLoginDate != null) &&
                 (includePriredorUsers || !user.IsPriredorUser) &&
-                (organisation == null || string.Equals(organisation, user.UserOrganisation as string)) &&
+                (organisation == null || string.Equals(organisation, user.UserOrganisation)) &&
                 (selectedUsers == null || selectedUsers.ContainsKey(user.UserId));
 
             // Users must be filtered first, because the feature and role predicates test

@@ -33,7 +33,7 @@ namespace UserManagement.Localization
                     // The instance is static and resolved only once; if the service locator is not
                     // yet initialized, a fresh Localizations from the default settings is cached
                     // and used for the rest of the process.
-                    localizations = !ServiceLocator.IsInitialized ? (ILocalizations)new Localizations() : ServiceLocator.Resolve<ILocalizations>();
+                    localizations = !ServiceLocator.IsInitialized ? new Localizations() : ServiceLocator.Resolve<ILocalizations>();
                 }
 
                 return localizations.GetLocalization(key);
