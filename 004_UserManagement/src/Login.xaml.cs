@@ -156,11 +156,11 @@ namespace UserManagement
                         // Captured by the change-password callback and set only when the service
                         // accepts the new password, so it holds a value whenever the dialog below
                         // reports success.
-                        var password1 = null as String;
+                        var changedPassword = null as String;
 						// The callback shows the service's message and returns false when the
 						// change fails. It returns true only after the new password has been
-						// stored in password1.
-						SetPassword frm = new SetPassword(userName, (oldPassword, newPassword) =>
+						// stored in changedPassword.
+						SetPassword setPassword = new SetPassword(userName, (oldPassword, newPassword) =>
                         {
                             var userEdit = new UserManagementServiceReference.TORBEVIKUser();
                             userEdit.UserName = userName;
@@ -176,18 +176,18 @@ namespace UserManagement
                             }
                             MessageBox.Show(_localizations.GetLocalization("ChangingPasswordSuccess_Message"),
                                             _localizations.GetLocalization("ChangingPasswordSuccess_Caption"));
-                            password1 = newPassword;
+                            changedPassword = newPassword;
                             return true;
                         });
-                        frm.Owner = this;
-                        frm.ShowInTaskbar = true;
+                        setPassword.Owner = this;
+                        setPassword.ShowInTaskbar = true;
                         // ShowDialog returns a nullable bool. Null or false means no successful
                         // change, so the login window is shown again and false clears the password
                         // field. On success the login is retried with the new password, which runs
                         // this whole method again; if that retry fails, the window is shown again too.
-                        var show = frm.ShowDialog();
+                        var dialogResult = setPassword.ShowDialog();
                         // If user put in new valid password -> try to login
-                        if (show != null && show.Value && TryLogin(userName, password1))
+                        if (dialogResult != null && dialogResult.Value && TryLogin(userName, changedPassword))
                             return true;
                         Visibility = Visibility.Visible;
                         return false;
