@@ -127,12 +127,12 @@ namespace UserManagement.Business
                     memoryStream.Seek(0, SeekOrigin.Begin);
                     anotherMemoryStream.Seek(0, SeekOrigin.Begin);
 
-                    using (var sr1 = new StreamReader(memoryStream))
-                    using (var sr2 = new StreamReader(anotherMemoryStream))
+                    using (var reader = new StreamReader(memoryStream))
+                    using (var anotherReader = new StreamReader(anotherMemoryStream))
                     {
-                        string myStr1 = sr1.ReadToEnd();
-                        string myStr2 = sr2.ReadToEnd();
-                        return string.Equals(myStr1, myStr2);
+                        string text = reader.ReadToEnd();
+                        string anotherText = anotherReader.ReadToEnd();
+                        return string.Equals(text, anotherText);
                     }
                 }
             }

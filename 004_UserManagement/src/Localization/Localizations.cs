@@ -54,11 +54,11 @@ namespace UserManagement.Localization
 
         private void AddLanguageLocalizationDate(bool update, string fileName)
         {
-            string[] strings;
+            string[] lines;
 
             try
             {
-                strings = System.IO.File.ReadAllLines(fileName);
+                lines = System.IO.File.ReadAllLines(fileName);
             }
             catch (Exception)
             {
@@ -67,26 +67,26 @@ namespace UserManagement.Localization
                 return;
             }
 
-            foreach (var line in strings)
+            foreach (var line in lines)
             {
                 try
                 {
-                    String part1, part2;
+                    String key, value;
 
                     // Extracts the key and value from lines where ';' comes before '='
                     if ((line.IndexOf(';') != -1) && (line.IndexOf(';') < line.IndexOf('=')) && (line.IndexOf('=') < line.Length))
                     {
-                        part1 = line.Substring(0, line.IndexOf(';')).Trim();
+                        key = line.Substring(0, line.IndexOf(';')).Trim();
                         // TrimEnd with an empty array strips trailing whitespace only, so leading
                         // spaces in the value are kept.
-                        part2 = line.Substring(line.IndexOf('=') + 1, line.Length - (line.IndexOf('=') + 1)).TrimEnd(Array.Empty<char>());
+                        value = line.Substring(line.IndexOf('=') + 1, line.Length - (line.IndexOf('=') + 1)).TrimEnd(Array.Empty<char>());
                         if (update)
                         {
-                            _localizations[part1] = part2;
+                            _localizations[key] = value;
                         }
                         else
                         {
-                            _localizations.Add(part1, part2);
+                            _localizations.Add(key, value);
                         }
                     }
                 }
