@@ -83,9 +83,9 @@ namespace UserManagement.Classes
                 isUpdated = true;
             }
 
-            foreach (var c in collection)
+            foreach (var item in collection)
             {
-                this.Add(c);
+                this.Add(item);
             }
 
             if (isUpdated)

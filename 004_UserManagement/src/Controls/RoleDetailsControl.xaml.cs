@@ -83,11 +83,11 @@ namespace UserManagement.Controls {
 
         #region Methods.
 
-        public bool CheckAllControlsValid(bool highlightUnvalid) {
+        public bool CheckAllControlsValid(bool highlightInvalid) {
             // With true, an inner pass runs without the title rule and its result is discarded,
             // because the recursive call with false skips this block. The rule is then attached
             // and stays attached, so the pass below and later edits flag an empty title.
-            if (highlightUnvalid) {
+            if (highlightInvalid) {
                 UnsubscribeValidation();
                 this.CheckAllControlsValid(false);
                 SubscribeValidation();
@@ -95,8 +95,8 @@ namespace UserManagement.Controls {
 
             var res = true;
 
-            foreach (UIElement chld in this.gMainGrid.Children) {
-                var baseEdit = chld as BaseEdit;
+            foreach (UIElement child in this.gMainGrid.Children) {
+                var baseEdit = child as BaseEdit;
 
                 if (baseEdit != null) {
                     // The &= operator, unlike &&, keeps validating the rest of the editors after

@@ -102,7 +102,7 @@ namespace UserManagement.Controls
             var oldList = cbOrganisation.Items.Cast<ComboBoxEditItem>().ToList();
             var newList = new ObservableCollectionEx<ComboBoxEditItem>(oldList);
 
-            CommonUtils.FilterCollection(ref newList, str => true, alternatives);
+            CommonUtils.FilterCollection(ref newList, item => true, alternatives);
 
             // The items are rebuilt only when the count or the set of names has changed, so the
             // current selection survives ordinary user edits.
@@ -192,8 +192,8 @@ namespace UserManagement.Controls
             if (tvFilter.DataControl.SelectedItems.Count > 0)
             {
                 selectedUsers = new Dictionary<int, TORBEVIKUser>();
-                foreach (TORBEVIKUser userTORBEVIKUser in tvFilter.DataControl.SelectedItems)
-                    selectedUsers.Add(userTORBEVIKUser.UserId, userTORBEVIKUser);
+                foreach (TORBEVIKUser selectedUser in tvFilter.DataControl.SelectedItems)
+                    selectedUsers.Add(selectedUser.UserId, selectedUser);
             }
 
             Func<TORBEVIKUser, bool> predicateUser = user =>
