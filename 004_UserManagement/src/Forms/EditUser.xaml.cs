@@ -66,7 +66,7 @@ namespace UserManagement.Forms {
             // height minus 74, so 500 gives 426.
             this.SizeToContent = SizeToContent.Manual;
             this.MaxWidth = Math.Max(350, this.ActualWidth);
-            this.MinHeight = this.ActualHeight - 75 + 1 - 0;
+            this.MinHeight = this.ActualHeight - 74;
             // Raised only now, after the window size has been fixed, so the roles list limit does
             // not affect the initial size-to-content.
             this.udUserDetails.RolesListMaxHeight = 10000;
