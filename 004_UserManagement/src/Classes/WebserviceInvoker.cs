@@ -82,8 +82,8 @@ namespace UserManagement.Classes
         public static WebserviceInvoker CreateBasic()
         {
             IUserManagementWS service;
-            var endPoint1 = new System.ServiceModel.EndpointAddress("net.tcp://" + WebServiceSettings.Host + ":8007/UserManagementWS");
-            service = new UserManagementWSClient("MyNetTcp", endPoint1);
+            var endPoint = new System.ServiceModel.EndpointAddress("net.tcp://" + WebServiceSettings.Host + ":8007/UserManagementWS");
+            service = new UserManagementWSClient("MyNetTcp", endPoint);
 
             try
             {
@@ -96,8 +96,8 @@ namespace UserManagement.Classes
 
             if (SOAPServerVersion >= 3)
             {
-                var endPoint2 = new System.ServiceModel.EndpointAddress("net.tcp://" + WebServiceSettings.Host + ":8007/CompactUserManagementWS");
-                service = new UserManagementWSClient("CompressedNetTcp", endPoint2);
+                var compactEndPoint = new System.ServiceModel.EndpointAddress("net.tcp://" + WebServiceSettings.Host + ":8007/CompactUserManagementWS");
+                service = new UserManagementWSClient("CompressedNetTcp", compactEndPoint);
             }
 
             System.Net.ServicePointManager.ServerCertificateValidationCallback += ValidateServerCertificate;
@@ -109,8 +109,8 @@ namespace UserManagement.Classes
         {
             System.Net.ServicePointManager.ServerCertificateValidationCallback += ValidateServerCertificate;
 
-            var endPoint1 = new EndpointAddress(new Uri("https://" + WebServiceSettings.Host + ":8017/UserManagementWS"), new System.ServiceModel.Channels.AddressHeader[0]);
-            var service = new UserManagementWSClient("HttpsWithSession", endPoint1);
+            var endPoint = new EndpointAddress(new Uri("https://" + WebServiceSettings.Host + ":8017/UserManagementWS"), new System.ServiceModel.Channels.AddressHeader[0]);
+            var service = new UserManagementWSClient("HttpsWithSession", endPoint);
 
             //Test the secure connection
             int tempSoapServerVersion;
@@ -135,8 +135,8 @@ namespace UserManagement.Classes
 
             if (tempSoapServerVersion >= 3)
             {
-                var endPoint2 = new System.ServiceModel.EndpointAddress("https://" + WebServiceSettings.Host + ":8017/CompactUserManagementWS");
-                service = new UserManagementWSClient("CompressedHttps", endPoint2);
+                var compactEndPoint = new System.ServiceModel.EndpointAddress("https://" + WebServiceSettings.Host + ":8017/CompactUserManagementWS");
+                service = new UserManagementWSClient("CompressedHttps", compactEndPoint);
             }
 
             return new WebserviceInvoker(service);
@@ -308,12 +308,12 @@ namespace UserManagement.Classes
             return InvokeWebMethod(_localizations.GetLocalization("LoadingAllUsers_Message"), () => Service.GetAllTorbevikUsers(sessionToken));
         }
 
-        private Guid sessionTokenIns;
+        private Guid _sessionToken;
         private TORBEVIKUser _originalUser;
         private TORBEVIKUser _modifiedUser;
         public UpdateUserResult UpdateTorbevikUserInformation(TORBEVIKUser originalUser, TORBEVIKUser modifiedUser, Guid sessionToken)
         {
-            sessionTokenIns = sessionToken;
+            _sessionToken = sessionToken;
             _originalUser = originalUser;
             _modifiedUser = modifiedUser;
             Func<UpdateUserResult> updateCall = _UpdateTorbevikUserInformation;
@@ -332,7 +332,7 @@ namespace UserManagement.Classes
 
         private UpdateUserResult _UpdateTorbevikUserInformation()
         {
-            return Service.UpdateTorbevikUserInformation(_originalUser, _modifiedUser, sessionTokenIns);
+            return Service.UpdateTorbevikUserInformation(_originalUser, _modifiedUser, _sessionToken);
         }
 
         public UpdateUserResult UpdateTorbevikUserRoles(TORBEVIKUser originalUser, TORBEVIKUser modifiedUser, Guid sessionToken)
