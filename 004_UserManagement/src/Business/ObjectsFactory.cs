@@ -435,15 +435,15 @@ namespace UserManagement.Business
         /// </summary>
         private static ICollection<RoleFeature> GetRoleFeatureRelations()
         {
-            var roleRelations = new List<RoleFeature>();
+            var featureRelations = new List<RoleFeature>();
             foreach (var role in AllRoles)
             {
                 foreach (var feature in AllFeatures)
                 {
-                    roleRelations.Add(new RoleFeature(role, feature));
+                    featureRelations.Add(new RoleFeature(role, feature));
                 }
             }
-            return roleRelations;        
+            return featureRelations;        
         }
 
         public static void AddRole(TORBEVIKRole role)

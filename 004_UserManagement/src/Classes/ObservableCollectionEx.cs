@@ -74,13 +74,13 @@ namespace UserManagement.Classes
 
         public void AddRange(IEnumerable<T> collection)
         {
-            bool isUpdated = false;
+            bool beganUpdate = false;
             // A caller that already began an update keeps control of when notifications resume;
             // AddRange only closes an update it opened itself.
             if (!updating)
             {
                 BeginUpdate();
-                isUpdated = true;
+                beganUpdate = true;
             }
 
             foreach (var item in collection)
@@ -88,7 +88,7 @@ namespace UserManagement.Classes
                 this.Add(item);
             }
 
-            if (isUpdated)
+            if (beganUpdate)
             {
                 // An empty range raises no Reset. Count() enumerates the source a second time, so
                 // a one-shot enumerable is not suited here.

@@ -234,10 +234,10 @@ namespace UserManagement.Classes
             T res = default(T);
             try
             {
-                Boolean createWindow = !TryCreateProgressWindow();
+                Boolean batchRunning = !TryCreateProgressWindow();
                 progressWindow.Description = description;
 
-                if (createWindow)
+                if (batchRunning)
                 {
                     res = CommonUtils.MakeOperationWithSuspendingUI<T>(webMethod);
                     MoveBatchProgress();
