@@ -39,13 +39,13 @@ namespace UserManagement.Classes
         public static List<int> AdminRoles = new List<int>();
         public static string AdminUserName { get; set; }
         public static bool AdminIsSuper { get; set; }
-        public static bool CanAdminRole(int RoleId)
+        public static bool CanAdminRole(int roleId)
         {
             if (AdminIsSuper)
             {
                 return true;
             }
-            return AdminRoles.Contains(RoleId);
+            return AdminRoles.Contains(roleId);
         }
         public static void ReadSession(string sessionFile)
         {
@@ -75,13 +75,13 @@ namespace UserManagement.Classes
             Priredor.TORBEVIK.Modules.Common.Entities.StartupArgs.UserInit = Session.UserInit;
             ParseError = SettingsParseState.Success;
         }
-        public static bool CanAdminFeature(int FeatureId)
+        public static bool CanAdminFeature(int featureId)
         {
             if (AdminIsSuper)
             {
                 return true;
             }
-            return AdminFeatures.Contains(FeatureId);
+            return AdminFeatures.Contains(featureId);
         }
     }
 }
