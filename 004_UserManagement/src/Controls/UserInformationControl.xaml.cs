@@ -17,7 +17,7 @@ namespace UserManagement.Controls
 {
     public partial class UserInformationControl : UserControl, INotifyPropertyChanged
     {
-        #region NotyfyChanging
+        #region NotifyChanging
         public event PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>

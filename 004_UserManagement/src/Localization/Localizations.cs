@@ -29,11 +29,11 @@ namespace UserManagement.Localization
             {
                 // UK entries are added with Add, so a key repeated in the UK file throws and is
                 // reported per line; the first occurrence stays.
-                AddLanguageLocalizationDate(false, projectDir + "Files\\SYS\\UK\\" + fileName);
+                AddLanguageLocalizationData(false, projectDir + "Files\\SYS\\UK\\" + fileName);
             }
             else if (System.IO.File.Exists(sysDir + "UK\\" + fileName))
             {
-                AddLanguageLocalizationDate(false, sysDir + "UK\\" + fileName);
+                AddLanguageLocalizationData(false, sysDir + "UK\\" + fileName);
             }
 
             // Load any other language only after the UK file has been loaded
@@ -43,16 +43,16 @@ namespace UserManagement.Localization
                 {
                     // Language files overwrite UK entries by key, so any text missing from the
                     // language file falls back to the UK text.
-                    AddLanguageLocalizationDate(true, projectDir + "Files\\SYS\\" + language + "\\" + fileName);
+                    AddLanguageLocalizationData(true, projectDir + "Files\\SYS\\" + language + "\\" + fileName);
                 }
                 else if (System.IO.File.Exists(sysDir + language + "\\" + fileName))
                 {
-                    AddLanguageLocalizationDate(true, sysDir + language + "\\" + fileName);
+                    AddLanguageLocalizationData(true, sysDir + language + "\\" + fileName);
                 }
             }
         }
 
-        private void AddLanguageLocalizationDate(bool update, string fileName)
+        private void AddLanguageLocalizationData(bool update, string fileName)
         {
             string[] lines;
 
