@@ -29,7 +29,7 @@ namespace UserManagement
         // Translations
         private readonly ILocalizations _localizations;
 
-        private readonly int _timeoutExpirity = 10;
+        private readonly int _timeoutExpiry = 10;
         private readonly int _activityNotificationInterval = 10;
         private Forms.UserLockedWindow lockedWarningWindow;
 
@@ -100,7 +100,7 @@ namespace UserManagement
             _timerInactivity = new DispatcherTimer();
             // After this many seconds without counted input, IdleDetected only records the current
             // mouse position.
-            _timerInactivity.Interval = TimeSpan.FromSeconds(_timeoutExpirity);
+            _timerInactivity.Interval = TimeSpan.FromSeconds(_timeoutExpiry);
             _timerInactivity.Tick += IdleDetected;
         }
 
@@ -146,10 +146,9 @@ namespace UserManagement
 
         private void ShowWarningLockedWindow()
         {
-            System.Windows.Threading.Dispatcher d = System.Windows.Application.Current.Dispatcher;
             // The dialog is queued on the application dispatcher, so this handler returns at once
             // instead of blocking on the modal ShowDialog.
-            d.BeginInvoke(new Action(() =>
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                  // The warning window is owned by this window, so it stays on top of it and shares
                  // its lifetime.
@@ -161,8 +160,7 @@ namespace UserManagement
 
         private void HideWarningLockedWindow()
         {
-            System.Windows.Threading.Dispatcher d = System.Windows.Application.Current.Dispatcher;
-            d.BeginInvoke(new Action(() =>
+            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
             {
                  lockedWarningWindow.Close();
                  lockedWarningWindow.Hide();
@@ -322,12 +320,11 @@ namespace UserManagement
             // declined, they stay unsaved alongside the dialog's work.
             TrySave();
 
-            AddUser AddUser = new AddUser();
-            AddUser.Owner = this;
-            AddUser.ShowDialog();
+            AddUser addUser = new AddUser();
+            addUser.Owner = this;
+            addUser.ShowDialog();
         }
 
-        //Issue 66: CanExecute for EditUser command moved to XAML
         private void EditUserCommand_Executed(object sender, ExecutedRoutedEventArgs e)
         {
             // The CanExecute in XAML allows this command only with exactly one selected row, so
@@ -336,9 +333,9 @@ namespace UserManagement
 
             TrySave();
 
-            EditUser EditUser = new EditUser(selectedUser);
-            EditUser.Owner = this;
-            EditUser.ShowDialog();
+            EditUser editUser = new EditUser(selectedUser);
+            editUser.Owner = this;
+            editUser.ShowDialog();
         }
 
         private void SingleUserCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -371,21 +368,21 @@ namespace UserManagement
         {
             // Get all available organisations
             TORBEVIKUser[] users = ObjectsFactory.AllUsers.Cast<TORBEVIKUser>().ToArray();
-            SetOrganisation SetOrg = new SetOrganisation();
-            SetOrg.Owner = this;
+            SetOrganisation setOrganisation = new SetOrganisation();
+            setOrganisation.Owner = this;
             // The drop-down lists the distinct organisations of all users, not only the selected
             // ones. A value is preselected only when exactly one user exists.
-            SetOrg.SetDropDownSources(users.Select(user => user.UserOrganisation).Distinct().ToArray());
+            setOrganisation.SetDropDownSources(users.Select(user => user.UserOrganisation).Distinct().ToArray());
 
             if (users.Length == 1)
-                SetOrg.Organisation = users.Single().UserOrganisation;
+                setOrganisation.Organisation = users.Single().UserOrganisation;
 
-            bool? dialogResult = SetOrg.ShowDialog();
+            bool? dialogResult = setOrganisation.ShowDialog();
             // ShowDialog returns a nullable bool, and only an explicit true applies the
             // organisation to the selected rows.
             if (dialogResult.HasValue && dialogResult.Value)
             {
-                ObjectsController.SetUserOrganisation(tvUsersView.SelectedRows.Cast<TORBEVIKUser>().ToArray(), SetOrg.Organisation);
+                ObjectsController.SetUserOrganisation(tvUsersView.SelectedRows.Cast<TORBEVIKUser>().ToArray(), setOrganisation.Organisation);
             }
         }
 
@@ -393,9 +390,9 @@ namespace UserManagement
         {
             TrySave();
 
-            AddRole AddRole = new AddRole();
-            AddRole.Owner = this;
-            AddRole.ShowDialog();
+            AddRole addRole = new AddRole();
+            addRole.Owner = this;
+            addRole.ShowDialog();
         }
 
         private void SetAccessLevelCommand_Executed(object sender, ExecutedRoutedEventArgs e)
@@ -430,8 +427,7 @@ namespace UserManagement
             // new Version throws if DBVersion is not a dotted numeric string.
             Version actual = new Version(WebServiceSettings.DBVersion);
             Version expected = new Version(databaseVersion);
-            int result = actual.CompareTo(expected);
-            return result >= 0;
+            return actual.CompareTo(expected) >= 0;
         }
 
 
@@ -440,9 +436,9 @@ namespace UserManagement
         {
             TrySave();
 
-            EditRole EditRole = new EditRole((TORBEVIKRole)tvRolesView.DataControl.SelectedItem);
-            EditRole.Owner = this;
-            EditRole.ShowDialog();
+            EditRole editRole = new EditRole((TORBEVIKRole)tvRolesView.DataControl.SelectedItem);
+            editRole.Owner = this;
+            editRole.ShowDialog();
         }
 
         private void OnRoleEditCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e)
@@ -466,7 +462,7 @@ namespace UserManagement
                 // An administrator who is not super may remove a role only if every feature of the
                 // role is also held by another role that administrator can manage. The check uses
                 // the last unlocked selected role.
-                TORBEVIKRole role = tvRolesView.DataControl.SelectedItems.Cast<TORBEVIKRole>().Last(role1 => (role1.Locked == false));
+                TORBEVIKRole role = tvRolesView.DataControl.SelectedItems.Cast<TORBEVIKRole>().Last(selected => (selected.Locked == false));
                 var features = new Dictionary<string, int>();
                 foreach (var feature in role.TorbevikFeatures)
                     features.Add(feature.FeatName, 0);
@@ -723,10 +719,10 @@ namespace UserManagement
             // Alt+V shows the SOAP client and server protocol versions.
             if (Keyboard.IsKeyDown(Key.V) && Keyboard.IsKeyDown(Key.LeftAlt))
             {
-                string m = string.Format(_localizations.GetLocalization("Protocol_Message1") + "\r\n" +
+                string message = string.Format(_localizations.GetLocalization("Protocol_Message1") + "\r\n" +
                 _localizations.GetLocalization("Protocol_Message2") + " {0}\r\n"+
                     _localizations.GetLocalization("Protocol_Message3") + " {1}", WebserviceInvoker.SOAPClientVersion, WebserviceInvoker.SOAPServerVersion);
-                MessageHelper.ShowError(m, _localizations.GetLocalization("Protocol_Caption"));
+                MessageHelper.ShowError(message, _localizations.GetLocalization("Protocol_Caption"));
             }
         }
 

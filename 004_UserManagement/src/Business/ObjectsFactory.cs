@@ -161,8 +161,7 @@ namespace UserManagement.Business
             if (usersDict.ContainsKey(WebServiceSettings.UserId))
             {
                 int key = WebServiceSettings.UserId;
-                Priredor.TORBEVIK.Modules.Common.Entities.User user = new Priredor.TORBEVIK.Modules.Common.Entities.User(key, usersDict[key].UserName, usersDict[key].UserFirstName, usersDict[key].UserSurName, usersDict[key].UserOrganisation, usersDict[key].UserEmail);
-                WebServiceSettings.User = user;
+                WebServiceSettings.User = new Priredor.TORBEVIK.Modules.Common.Entities.User(key, usersDict[key].UserName, usersDict[key].UserFirstName, usersDict[key].UserSurName, usersDict[key].UserOrganisation, usersDict[key].UserEmail);
             }
             else
                 WebServiceSettings.User = null;
@@ -436,15 +435,15 @@ namespace UserManagement.Business
         /// </summary>
         private static ICollection<RoleFeature> GetRoleFeatureRelations()
         {
-            var roleRelations = new List<RoleFeature>();
+            var featureRelations = new List<RoleFeature>();
             foreach (var role in AllRoles)
             {
                 foreach (var feature in AllFeatures)
                 {
-                    roleRelations.Add(new RoleFeature(role, feature));
+                    featureRelations.Add(new RoleFeature(role, feature));
                 }
             }
-            return roleRelations;        
+            return featureRelations;        
         }
 
         public static void AddRole(TORBEVIKRole role)
